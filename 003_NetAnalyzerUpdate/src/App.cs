@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace NetAnalyzer.Update
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,73 @@
+using Fluent;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Controls;
+using NetAnalyzer.Protocol;
+
+namespace NetAnalyzer.Components.Hex
+{
+    /// <summary>
+    /// WinHexToPacket.xaml 的交互逻辑
+    /// </summary>
+    public partial class WinHexToPacket : RibbonWindow
+    {
+      /// <summary>
+      /// Cleared on every Add click, so after a successful Add it holds exactly one capture.
+      /// </summary>
+      public List<Pcap.RawCapture> rawCaptureList=new List<Pcap.RawCapture>();
+        public WinHexToPacket()
+        {
+            InitializeComponent();
+            txtPicker.Background = txtRaw.Background = new System.Windows.Media.SolidColorBrush(NetAnalyzer.Unitls.Config.Theme.General_Background);
+            txtPicker.Foreground = txtRaw.Foreground = new System.Windows.Media.SolidColorBrush(NetAnalyzer.Unitls.Config.Theme.General_Foreground);
+            btnAdd.Background = btnCancel.Background = new System.Windows.Media.SolidColorBrush(NetAnalyzer.Unitls.Config.Theme.Header_BackGround);
+            btnAdd.Foreground = btnCancel.Foreground = new System.Windows.Media.SolidColorBrush(NetAnalyzer.Unitls.Config.Theme.Header_ForeGround);
+            this.cbxHardType.ItemsSource = Enum.GetValues(typeof(LinkLayers));
+            // Picks the second value in LinkLayers declaration order as the default.
+            this.cbxHardType.SelectedIndex = 1;
+            // Shown in local time; on Add it is parsed back with DateTime.Parse and converted to
+            // UTC.
+            txtPicker.Text = DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
+        }
+        private void BtnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
+        }
+        public byte[] Data { get; set; }
+
+        private void BtnAdd_Click(object sender, RoutedEventArgs e)
+        {
+            // Cleared before parsing so a failed or empty attempt leaves no stale capture behind.
+            rawCaptureList.Clear();
+            try
+            {
+                Data = Unitls.FormatTools.StrToArry(txtRaw.Text);
+                // Empty input returns silently and keeps the dialog open.
+                if (Data == null || Data.Length == 0) return;
+                //时间转UTC
+                var timeUtc = DateTime.Parse(txtPicker.Text).ToUniversalTime();
+                ulong seconds = 0; ulong milliseconds = 0;
+                // The split seconds and sub-second parts go straight into the PosixTimeval built
+                // below.
+                Pcap.PosixTimeval.DateTimeToUnixTimeVal(timeUtc, out seconds, out milliseconds);
+                //PosixTimeval 时间是UTC
+                Pcap.PosixTimeval posix = new Pcap.PosixTimeval(seconds, milliseconds);
+                //构造RawCapature类
+                Pcap.RawCapture rawCapture = new Pcap.RawCapture((LinkLayers)cbxHardType.SelectedItem, posix, Data);
+                rawCaptureList.Add(rawCapture);
+                // Reached only after the capture is added; setting DialogResult closes the dialog.
+                this.DialogResult = true;
+            }
+            catch (Exception ex)
+            {
+                // Bad hex, an unparsable time or a failed cast all land here; the dialog stays
+                // open.
+                NetAnalyzer.Unitls.UI.NMessageBox.Show(this, ex.Message, "NetAnalyzer提示", Unitls.UI.NMessageButton.OK, null, 200);
+            }
+        }
+
+     
+    }
+}

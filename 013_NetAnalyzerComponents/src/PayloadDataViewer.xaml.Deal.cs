@@ -1,0 +1,7 @@
+using wf = System.Windows.Forms;
+namespace NetAnalyzer.Components
+{
+    public partial class PayloadDataViewer
+    {
+    }
+}

@@ -1,0 +1,87 @@
+using NetAnalyzer.ZalnetecProtocol.Utility;
+using System;
+using System.Linq;
+
+namespace NetAnalyzer.ZalnetecProtocol.BGP
+{
+    /// <summary>
+    /// Analysis of OPENpackets
+    /// </summary>
+    public class OpenMessage
+    {
+        /// <summary>
+        /// All fields are read on demand from this array at offsets given by OpenMessageFields.
+        /// </summary>
+        public byte[] rawData { get; set; }
+        
+        /// <summary>
+        /// Constructs an OpenMessage class object to analyze the data
+        /// </summary>
+        /// <param name="data">The original data used for packet resolution</param>
+        public OpenMessage(byte[] data)
+        {
+            rawData = data;
+        }
+
+        /// <summary>
+        /// Version number
+        /// </summary>
+        public byte Version
+        {
+            get
+            {
+                // Throws IndexOutOfRangeException if the array is empty.
+                return rawData[OpenMessageFields.VersionPostion];
+            }
+        }
+
+        public ushort MyAs
+        {
+            get
+            {
+                // The two-byte result of ToInt16 is returned as ushort, so the conversion decides
+                // whether values above 32767 survive.
+                return (rawData.CopyBytes(OpenMessageFields.MyAsPostion, OpenMessageFields.MyAs)).ToInt16();
+            }
+        }
+
+        public ushort HoldTime
+        {
+            get
+            {
+                return (rawData.CopyBytes(OpenMessageFields.HoldTimePostion, OpenMessageFields.HoldTime)).ToInt16();
+            }
+        }
+
+        public System.Net.IPAddress Identifier
+        {
+            get
+            {
+                // The identifier bytes are turned into a string and parsed back, so a malformed
+                // string makes Parse throw FormatException.
+                return System.Net.IPAddress.Parse(rawData.GetIpString(OpenMessageFields.IdentifierPostion));
+            }
+        }
+
+        public byte OptionalParametersLength 
+        {
+            get
+            {
+                // Only the single byte at this offset is read, so values range from 0 to 255.
+                return rawData[OpenMessageFields.OptionalParametersLengthPostion];
+            }
+        }
+
+        /// <summary>
+        /// Payload
+        /// </summary>
+        public byte[] PayloadData
+        {
+            get
+            {
+                // Everything after the fixed fields, regardless of OptionalParametersLength.
+                return rawData.Skip(OpenMessageFields.PayloadPostion).ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NetAnalyzer.ZalnetecProtocol.Unitls; 
+namespace NetAnalyzer.ZalnetecProtocol.DNS
+{
+    public enum AnswerType
+    {
+        Answers = 1,
+        AuthoritativeNameservers = 2,
+        AdditionalRecords = 3
+    }
+    /// <summary>
+    /// One resource record from the answer, authority or additional section.
+    /// </summary>
+    public class DnsResponse
+    {
+        public AnswerType AnswerType { get; set; }
+        public string name { get; set; }
+        public DnsType dnsType { get; set; }
+        public DnsClass dnsClass { get; set; }
+        public int TTL { get; set; }
+        public UInt16 payLength { get; set; }
+        public string rescData { get; set; }
+        /// <summary>
+        /// 协议包的起始位置
+        /// </summary>
+        public int Postion { get; set; }
+        /// <summary>
+        /// 包的长度
+        /// </summary>
+        public int length { get; set; }
+        /// <summary>
+        /// 返回所有回答的解析
+        /// </summary>
+        /// <param name="rawData">数据</param>
+        /// <param name="postion">偏移量</param>
+        /// <param name="answerCount">answer 第7，8字节</param>
+        /// <param name="AuthorCount">授权RR</param>
+        /// <param name="AdditionCount">additional RR</param>
+        /// <returns></returns>
+        public static List<DnsResponse> CreatResponse(byte[] rawData, int postion, int answerCount, int AuthorCount, int AdditionCount)
+        {
+
+            List<DnsResponse> RscRecord_list = new List<DnsResponse>();
+            int i = 0;
+            ///////回应报文中RR的name域可能用指针指向question区域中的完整域名
+
+            ///////记录的总数
+            int countRecord = answerCount + AuthorCount + AdditionCount;
+            // i decides the section: the first answerCount are answers, the next AuthorCount
+            // authority, the rest additional.
+            for (; i < countRecord; i++)
+            {
+                ////剩余数据不足一条RR的固定部分时停止解析
+                if (postion < 0 || postion + 12 > rawData.Length)
+                {
+                    break;
+                }
+                DnsResponse rscRecord = new DnsResponse();
+                /////这部分用于记录下记录的类型（ anwser或者 authority 或者addition?)
+                if (i >= 0 && i < answerCount)
+                {
+
+                    rscRecord.AnswerType = AnswerType.Answers;
+                }
+                else if (i >= answerCount && i < (AuthorCount + answerCount))
+                {
+
+                    rscRecord.AnswerType = AnswerType.AuthoritativeNameservers;
+                }
+                else
+                {
+                    rscRecord.AnswerType = AnswerType.AdditionalRecords;
+                }
+                // Start offset of this record, before the name.
+                rscRecord.Postion = postion;
+                ////接下来计算回应部分的域名，name域按两字节的指针处理
+                rscRecord.name = rawData.RolandGetDomainNameFromResponse(rawData[postion + 1]);
+                //////这里指针加二可以指向type了
+                postion += 2;
+                // Type and class are again the sum of two bytes, not a big-endian value.
+                int rtype = (int)rawData[postion++] + (int)rawData[postion++];
+                int rclass = (int)rawData[postion++] + (int)rawData[postion++];
+                /////把type和class的数值转换成枚举值，我们的表里就可以看懂它表示什么意思了
+                rscRecord.dnsType = (DnsType)(ushort)rtype;
+                rscRecord.dnsClass = (DnsClass)(ushort)rclass;
+                // Take guards the read, but the 12-byte check above already covers TTL and length.
+                rscRecord.TTL = rawData.Skip(postion).Take(4).ToArray().ToInt32();
+                postion += 4;
+                ///////接下来是两个字节的包长度，用来计算后续部分RDATA部分的长度
+                rscRecord.payLength = rawData.Skip(postion).Take(2).ToArray().ToUInt16();
+                postion += 2;
+                //////A类解析为IPv4地址，其他按域名数据解析
+                switch (rscRecord.dnsType)
+                {
+                    case DnsType.A:
+                        // A records need 4 RDATA bytes; a short buffer gives an empty string.
+                        rscRecord.rescData = postion + 4 <= rawData.Length ? rawData.ToIPv4(postion).ToString() : string.Empty;
+                        break;
+                    default:
+                        // Every other type is decoded as domain data, limited to payLength bytes.
+                        rscRecord.rescData = rawData.Skip(postion).Take(rscRecord.payLength).ToArray().PFDomainFromDnsData();
+                        break;
+                }
+                ////根据payload长度来把指针移动到下一个RR记录的开始部分
+                postion += rscRecord.payLength;
+                ///////此长度用来计算下一个协议的开始位置，12个字节是RDATA前的固定部分，再加上RDATA的长度
+                rscRecord.length = 12 + rscRecord.payLength;
+                RscRecord_list.Add(rscRecord);
+
+            }
+            return RscRecord_list;
+        }
+
+    }
+}

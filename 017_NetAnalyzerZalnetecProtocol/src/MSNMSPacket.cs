@@ -1,0 +1,39 @@
+using System.Runtime.CompilerServices;
+
+using NetAnalyzer.Unitls.Extensions;
+
+
+
+
+
+namespace NetAnalyzer.ZalnetecProtocol
+
+{
+    /// <summary>
+
+    /// 应用程序命令数据包类
+
+    /// 用于主机管理和服务管理的命令
+
+    /// </summary>
+
+    public class MSNMSPacket : ApplicationCommandPacket
+
+    {
+
+        /// <summary>
+        /// Parsing is inherited whole from ApplicationCommandPacket.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+
+        public MSNMSPacket(byte[] data)
+
+            : base(data)
+
+        {
+
+        }
+
+    }
+
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Linq;
+using NetAnalyzer.Unitls;
+
+namespace NetAnalyzer.ZalnetecProtocol
+{
+    public struct DCCPFields
+    {
+        /// <summary>
+        /// Generic header is 2+2+1+1+2+1+1 bytes, so sequence bytes start at offset 10 and
+        /// PayloadPostion is 16.
+        /// </summary>
+        public static readonly int SourcePort = 2;
+        public static readonly int DestinationPort = 2;
+        public static readonly int DataOffset = 1;
+        public static readonly int CCValCsCov = 1;
+        public static readonly int Checksum = 2;
+        public static readonly int R1TypeXR2 = 1;
+        public static readonly int RecBit = 1;
+        public static readonly int SequenceNumber = 6;
+
+        public static readonly int SourcePortPostion = 0;
+        public static readonly int DestinationPortPostion = SourcePortPostion + SourcePort;
+        public static readonly int DataOffsetPostion = DestinationPortPostion + DestinationPort;
+        public static readonly int CCValCsCovPostion = DataOffsetPostion + DataOffset;
+        public static readonly int ChecksumPostion = CCValCsCovPostion + CCValCsCov;
+        public static readonly int R1TypeXR2Postion = ChecksumPostion + Checksum;
+        public static readonly int RecBitPostion = R1TypeXR2Postion + R1TypeXR2;
+        public static readonly int SequenceNumberPostion = RecBitPostion + RecBit;
+        public static readonly int PayloadPostion = SequenceNumberPostion + SequenceNumber;
+    }
+    public class DCCPPacket
+    {
+        public byte[] rawData { get; set; }
+        public DCCPPacket(byte[] data)
+        {
+            this.rawData = data;
+        }
+        public int PacketHeadLength
+        {
+            get
+            {
+                // Whole buffer length, not the variable DCCP header size.
+                return this.rawData.Length;
+            }
+        }
+        public UInt16 SourcePort
+        {
+            get
+            {
+                return this.rawData.Skip(DCCPFields.SourcePortPostion, DCCPFields.SourcePort).ToUInt16();
+            }
+        }
+        public UInt16 DestinationPort
+        {
+            get
+            {
+                return this.rawData.Skip(DCCPFields.DestinationPortPostion, DCCPFields.DestinationPort).ToUInt16();
+            }
+        }
+        public byte DataOffset
+        {
+            get
+            {
+                return this.rawData[DCCPFields.DataOffsetPostion];
+            }
+        }
+        private byte CCVal_ChecksumCoverage
+        {
+            get
+            {
+                return this.rawData[DCCPFields.CCValCsCovPostion];
+            }
+        }
+        public int CCVal
+        {
+            get
+            {
+                // High nibble of byte 5; 0x52 gives CCVal 5 and ChecksumCoverage 2.
+                return (int)(this.CCVal_ChecksumCoverage & 0xF0) >> 4;
+            }
+        }
+        public int ChecksumCoverage
+        {
+            get
+            {
+                return (int)this.CCVal_ChecksumCoverage & 0x0F;
+            }
+        }
+        public UInt16 Checksum
+        {
+            get
+            {
+                return this.rawData.Skip(DCCPFields.ChecksumPostion, DCCPFields.Checksum).ToUInt16();
+            }
+        }
+
+        private byte R1TypeXR2
+        {
+            get
+            {
+                return this.rawData[DCCPFields.R1TypeXR2Postion];
+            }
+        }
+        public DCCPType DccpType
+        {
+            get
+            {
+                // Bits 1 to 4 of byte 8 after masking with 0x1E; 0x0D gives type 6 and X 1.
+                return (DCCPType)(byte)((this.R1TypeXR2 & 0x1E) >> 1);
+            }
+        }
+        public int X
+        {
+            get
+            {
+                // X selects the long form, which changes where the sequence, acknowledgement and
+                // payload sit.
+                return (int)this.R1TypeXR2 & 0x01;
+            }
+        }
+
+        public bool isAckPacket
+        {
+            get
+            {
+                // Same four types tested by AcknowledgementNumber and PayloadData; keep the three
+                // lists in step.
+                return DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck;
+            }
+        }
+        public byte RecBit
+        {
+            get
+            {
+                return this.rawData[DCCPFields.RecBitPostion];
+            }
+        }
+        public string SequenceNumber
+        {
+            get
+            {
+                // X set reads six sequence bytes; otherwise three, from the same start offset 10.
+                if (X == 1)
+                {
+                    return this.rawData.Skip(DCCPFields.SequenceNumberPostion, DCCPFields.SequenceNumber).BytesToHexStr();
+                }
+                else
+                {
+                    return this.rawData.Skip(DCCPFields.SequenceNumberPostion, 3).BytesToHexStr();
+                }
+            }
+        }
+        public string AcknowledgementNumber
+        {
+            get
+            {
+                // Only these four types carry an acknowledgement number; all others yield an empty
+                // string.
+                if (DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck)
+                {
+                    if (X == 1)
+                    {
+                        // Long form starts at 10+2+6 = 18, reading six bytes.
+                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 2 + 6, DCCPFields.SequenceNumber).BytesToHexStr();
+                    }
+                    else
+                    {
+                        // Short form starts at PayloadPostion+1+3 = 20, not counted from
+                        // SequenceNumberPostion as the payload is.
+                        return this.rawData.Skip(DCCPFields.PayloadPostion + 1 + 3, 3).BytesToHexStr();
+                    }
+                }
+                else
+                {
+                    return "";
+                }
+
+            }
+        }
+        public byte[] PayloadData
+        {
+            get
+            {
+                if (DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck)
+                {
+                    if (X == 1)
+                    {
+                        // Payload follows the six-byte acknowledgement: 10+2+6+6 = 26.
+                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 2 + 6 + 6).ToArray();
+                    }
+                    else
+                    {
+                        // Short form with acknowledgement: 10+1+3+3 = 17.
+                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 1 + 3 + 3).ToArray();
+                    }
+                }
+                else
+                {
+                    if (X == 1)
+                    {
+                        return this.rawData.Skip(DCCPFields.PayloadPostion).ToArray();
+                    }
+                    else
+                    {
+                        // Short form without acknowledgement: payload starts right after three
+                        // sequence bytes, at 13.
+                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 3).ToArray();
+                    }
+                }
+            }
+        }
+    }
+}
