@@ -74,11 +74,11 @@ namespace MangoScriptLib
         /// </summary>
         /// <param name="filePath"></param>
         /// <returns></returns>
-        public ScriptAssem GetAssemData(string filePath)
+        public ScriptAssem GetAssemData(string filePath, string code = null)
         {
             scriptModel = new ScriptAssem();
             SendLogs("代码链接中……", TraceLogType.Info);
-            CodeLink(filePath, true);
+            CodeLink(filePath, true, code);
             SendLogs("代码汇编中……", TraceLogType.Info);
             // Pages are assembled in dictionary order after linking; all blocks from every page
             // must be in BlockDic before BlockRelevance runs, because switch cases refer to blocks
@@ -95,7 +95,7 @@ namespace MangoScriptLib
             return scriptModel;
         }
 
-        private void CodeLink(string filePath, bool isMainPage)
+        private void CodeLink(string filePath, bool isMainPage, string code = null)
         {
             string pageName = Path.GetFileNameWithoutExtension(filePath);
             // Pages are keyed by file name without extension, so two imported files with the same
@@ -106,8 +106,8 @@ namespace MangoScriptLib
                 SendLogs("存在重复的引用：" + filePath, TraceLogType.Warning);
                 return;
             }
-            //1:从磁盘中获取与页面名称相同的文本数据
-            string assemCode = System.IO.File.ReadAllText(filePath, Encoding.UTF8);
+            //1:从磁盘中获取与页面名称相同的文本数据（给出代码文本时直接使用）
+            string assemCode = code ?? System.IO.File.ReadAllText(filePath, Encoding.UTF8);
             //新建页面 预设值
             Page page = new Page();
             page.PageName = pageName;

@@ -1,6 +1,5 @@
 using MangoScriptLib.API;
 using MangoScriptLib.Common;
-using MangoScriptLib.SecurityMethod;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -80,6 +79,14 @@ namespace MangoScriptLib
         public ScriptAssem AssemCodeByFile(string filePath)
         {
             return AssenTools.GetAssemData(filePath);
+        }
+
+        /// <summary>
+        /// 把一段代码文本，解析为ScriptAssem的类（页面名为 main，import 相对当前目录）
+        /// </summary>
+        public ScriptAssem AssemCode(string code)
+        {
+            return AssenTools.GetAssemData("main", code);
         }
 
         /// <summary>
