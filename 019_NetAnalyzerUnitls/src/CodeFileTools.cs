@@ -13,7 +13,7 @@ namespace NetAnalyzer.Unitls
         /// </summary>
         /// <param name="path"></param>
         /// <param name="content"></param>
-        public static void WriteFile(string path, string content)
+        public static void W(string path, string content)
         {
             // Overwrites any existing file. Encoding.UTF8 writes a byte order mark at the start.
             using (StreamWriter writer = new StreamWriter(path, false, Encoding.UTF8))
@@ -27,7 +27,7 @@ namespace NetAnalyzer.Unitls
         /// </summary>
         /// <param name="path"></param>
         /// <returns></returns>
-        public static string ReadFile(string path)
+        public static string R(string path)
         {
             // This StreamReader constructor detects byte order marks, so the BOM written by
             // WriteFile is not returned as content.

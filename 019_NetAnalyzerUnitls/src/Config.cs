@@ -1,6 +1,7 @@
 using Fluent;
 using NetAnalyzer.Log;
 using NetAnalyzer.Unitls.language;
+using NetAnalyzer.Unitls.FileModel;
 using System;
 using System.Xml.Serialization;
 using System.IO;
@@ -168,6 +169,23 @@ namespace NetAnalyzer.Unitls
 
         public static string loadFormFontColor { get; set; }
 
+        /// <summary>
+        /// 临时缓存目录
+        /// </summary>
+        public static string TmpCacheDir { get; set; }
+
+        /// <summary>
+        /// 脚本示例目录
+        /// </summary>
+        public static string ScriptDemoDir { get; set; }
+
+        /// <summary>
+        /// 转换命令列表文件及实例
+        /// </summary>
+        public static string CmdPath { get; set; }
+
+        public static CmdModel Cmd { get; set; }
+
         static Config()
         {
             IPExpression = @"^((2[0-4]\d|25[0-5]|[01]?\d\d?)\.){3}(2[0-4]\d|25[0-5]|[01]?\d\d?)$";
@@ -202,7 +220,7 @@ namespace NetAnalyzer.Unitls
             ThanksFile = System.Windows.Forms.Application.StartupPath + @"\Resources\README.html";
 
             //本地化文件目录
-            languageDirPath=System.Windows.Forms.Application.StartupPath +@"\Config\Languages";
+            languageDirPath=System.Windows.Forms.Application.StartupPath +@"\Config\Languages\";
             
             //本地IP定位库
             IPLocationFilePath = System.Windows.Forms.Application.StartupPath+@"\Resources\IP-17monipdb.dat";
@@ -219,17 +237,30 @@ namespace NetAnalyzer.Unitls
             TraceCache = System.Windows.Forms.Application.StartupPath+@"\Trace";
             TraceMap = System.Windows.Forms.Application.StartupPath+@"\Trace\World_Map.svg";
             MangoScriptDir = Application.StartupPath + @"\MangoScripts\";
-            // Only this directory is created at startup. The other directories set above are not
-            // created here.
+            ScriptDemoDir = Application.StartupPath + @"\ScriptDemo\";
+            TmpCacheDir = Application.StartupPath + @"\Temp\";
+            CmdPath = Application.StartupPath + @"\Config\CmdList.xml";
+            // Only these directories are created at startup. The other directories set above are
+            // not created here.
             if (!Directory.Exists(MangoScriptDir))
             {
                 Directory.CreateDirectory(MangoScriptDir);
             }
+            Directory.CreateDirectory(TmpCacheDir);
            DonateUrl = "http://git.oschina.net/dev_user/iNetAnalyzer/releases/";
             // Any failure here runs the catch in ReadConfig. If the retry in that catch also
             // fails, the exception leaves the static constructor, and every later use of Config
             // throws TypeInitializationException.
             ReadConfig();
+            Cmd = File.Exists(CmdPath) ? ReadByXML<CmdModel>(CmdPath) : new CmdModel();
+        }
+
+        /// <summary>
+        /// 保存转换命令列表
+        /// </summary>
+        public static void SaveCmdLst()
+        {
+            WriteByXML<CmdModel>(Cmd, CmdPath);
         }
 
         /// <summary>
@@ -292,9 +323,9 @@ namespace NetAnalyzer.Unitls
         /// </summary>
         public static void ReadTheme()
         {
-            // The file name is the enum member name. A ThemeType value named Dark would load
-            // Config\Dark.xml. Common must already be loaded.
-            string path = Application.StartupPath+ @"\Config\"+Common.ThemeType.ToString()+".xml";
+            // The file name is the base member name, BaseLight or BaseDark: the other names of a
+            // value are aliases, and ToString could return any of them. Common must already be loaded.
+            string path = Application.StartupPath+ @"\Config\"+(Common.ThemeType == ThemeType.BaseDark ? nameof(ThemeType.BaseDark) : nameof(ThemeType.BaseLight))+".xml";
             Theme = ReadByXML<Theme>(path);
           
           
@@ -312,6 +343,15 @@ namespace NetAnalyzer.Unitls
             // Keeps the accent currently detected (Item2) and swaps only the app theme. This needs
             // a running WPF Application.Current.
             ThemeManager.ChangeAppStyle(System.Windows.Application.Current,ThemeManager.DetectAppStyle().Item2, apptheme);
+        }
+
+        /// <summary>
+        /// 设置系统主题及强调色
+        /// </summary>
+        public static void SetTheme(string accent)
+        {
+            ReadTheme();
+            ThemeManager.ChangeAppStyle(System.Windows.Application.Current, ThemeManager.GetAccent(accent), ThemeManager.GetAppTheme(Theme.ThemeName));
         }
 
         /// <summary>

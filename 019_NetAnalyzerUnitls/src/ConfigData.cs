@@ -113,6 +113,11 @@ namespace NetAnalyzer.Unitls
         public bool IsShowPostion { get; set; }
 
         /// <summary>
+        /// 已登录成功的SSH远程主机
+        /// </summary>
+        public System.Collections.Generic.List<SSHRemoteData> SSHList { get; set; } = new System.Collections.Generic.List<SSHRemoteData>();
+
+        /// <summary>
         /// 获取编码对象
         /// </summary>
         [XmlIgnore]

@@ -1,4 +1,3 @@
-using NetAnalyzer.Config;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -18,7 +17,7 @@ namespace NetAnalyzer.Unitls
     /// <summary>
     /// 转换工具类
     /// </summary>
-    public class ConvertTools
+    public static class ConvertTools
     {
         #region 编码|解码
 
@@ -503,7 +502,7 @@ namespace NetAnalyzer.Unitls
         /// </summary>
         /// <param name="color"></param>
         /// <returns></returns>
-        public static System.Drawing.Color ColorConvert(System.Windows.Media.Color color)
+        public static System.Drawing.Color ColorConvert(this System.Windows.Media.Color color)
         {
             // Channels are copied one for one, alpha included.
             return  System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using System.Xml;
-using NetAnalyzer.Unitls.Http;
 
 namespace NetAnalyzer.Unitls
 {

@@ -130,21 +130,21 @@ namespace NetAnalyzer.Unitls {
 
         /// <summary>
         /// Decides whether the next token fits. For example, with 73 used and a 3-character escape
-        /// next, 73+3+1=77 is not below 76, so a soft '=' is appended and the count restarts at 3.
+        /// next, 73+3+1=77 is not below 76, so a soft line break ("=" CRLF) is appended and the count restarts at 3.
         /// </summary>
         static void buffCheck(int max,ref int nowDataLen,int nextDataLen,StringBuilder sb) {
             // max = 76
          
             if(nowDataLen + 1 == max) {
                 //마지막 문자열이 '=' 인 경우임
-                sb.Append("=");   //soft line break
+                sb.Append("=\r\n");   //soft line break
                 nowDataLen = nextDataLen;
             }
             else if(nowDataLen + nextDataLen + 1 < max) {
                 nowDataLen = nowDataLen + nextDataLen;
             }
             else {
-                sb.Append("=");   //soft line break
+                sb.Append("=\r\n");   //soft line break
                 nowDataLen = nextDataLen;
             }
         }

@@ -28,7 +28,16 @@ namespace NetAnalyzer.Unitls
         /// <summary>
         /// 基础暗黑主题。
         /// </summary>
-        BaseDark
+        BaseDark,
+        // 各程序沿用的旧名称,不写入配置文件
+        [System.Xml.Serialization.XmlIgnore] Light = BaseLight,
+        [System.Xml.Serialization.XmlIgnore] White = BaseLight,
+        [System.Xml.Serialization.XmlIgnore] LightTheme = BaseLight,
+        [System.Xml.Serialization.XmlIgnore] Fluent = BaseLight,
+        [System.Xml.Serialization.XmlIgnore] Dark = BaseDark,
+        [System.Xml.Serialization.XmlIgnore] Black = BaseDark,
+        [System.Xml.Serialization.XmlIgnore] ThemeDark = BaseDark,
+        [System.Xml.Serialization.XmlIgnore] 深色 = BaseDark
     }
 
 

@@ -20,7 +20,7 @@ using NetAnalyzer.Unitls.UI;
 
 namespace NetAnalyzer.Unitls
 {
-    public class Tools
+    public static class Tools
     {
         #region Pdf相关方法
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -429,7 +429,7 @@ namespace NetAnalyzer.Unitls
         /// <param name="bmap"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static BitmapSource BitmapToBitmapSource(System.Drawing.Bitmap bmap)
+        public static BitmapSource BitmapToBitmapSource(this System.Drawing.Bitmap bmap)
         {
             try
             {
@@ -529,6 +529,63 @@ namespace NetAnalyzer.Unitls
             ZXing.Common.BitMatrix matr = write.Encode(msg);
             System.Drawing.Bitmap bitmap = write.Write(matr);
             return bitmap;
+        }
+
+        /// <summary>
+        /// 查找可视树中所有T类型的子元素
+        /// </summary>
+        public static System.Collections.Generic.List<T> GetChildObjects<T>(DependencyObject obj) where T : DependencyObject
+        {
+            var list = new System.Collections.Generic.List<T>();
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(obj, i);
+                if (child is T t) list.Add(t);
+                list.AddRange(GetChildObjects<T>(child));
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 把数据写入临时文件(.data), 以文件路径为参数启动程序目录下的 app.exe
+        /// </summary>
+        public static void StartProcess(string app, byte[] data, Window owner)
+        {
+            try
+            {
+                string file = Path.Combine(Config.TmpCacheDir, Path.GetRandomFileName() + ".data");
+                File.WriteAllBytes(file, data);
+                System.Diagnostics.Process.Start(Path.Combine(Config.ProcessPath, app + ".exe"), "\"" + file + "\"");
+            }
+            catch (Exception ex)
+            {
+                NMessageBox.Show(owner, ex.Message, "提示", NMessageButton.OK, NMesageIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// 复制目录内容(含子目录)到目标目录, overwrite 为 false 时不覆盖已有文件
+        /// </summary>
+        public static void DirCopy(string srcDir, string dstDir, bool overwrite)
+        {
+            Directory.CreateDirectory(dstDir);
+            foreach (string file in Directory.GetFiles(srcDir))
+            {
+                string dst = Path.Combine(dstDir, Path.GetFileName(file));
+                if (overwrite || !File.Exists(dst)) File.Copy(file, dst, overwrite);
+            }
+            foreach (string dir in Directory.GetDirectories(srcDir))
+            {
+                DirCopy(dir, Path.Combine(dstDir, Path.GetFileName(dir)), overwrite);
+            }
+        }
+
+        /// <summary>
+        /// 取路径的最后一级目录名
+        /// </summary>
+        public static string GetLastSubDir(string dir)
+        {
+            return new DirectoryInfo(dir).Name;
         }
     }
 }

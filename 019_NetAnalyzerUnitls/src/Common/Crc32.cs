@@ -26,6 +26,8 @@ namespace NetAnalyzer.Unitls.Common
         /// </summary>
         private static readonly Crc32 s_hash = new Crc32();
 
+        public Crc32() : this(DefaultPolynomial) { }
+
         public Crc32(uint polynomial)
         {
             HashSizeValue = 32;

@@ -22,7 +22,7 @@ namespace NetAnalyzer.Unitls.FileModel
         /// Values are set explicitly; changing them alters how stored items map back to a kind.
         /// </summary>
         Section=0,
-        Content=1,
+        Text=1,
         Data=2
     }
 }

@@ -10,4 +10,9 @@ namespace NetAnalyzer.Unitls.Job
     public delegate void delOnJobStart(object sender, JobEventArgs e);
 
     public delegate void delOutputHandler(object sender, JobEventArgs e);
+
+    /// <summary>
+    /// 作业事件类型
+    /// </summary>
+    public enum JobEventKind { BEGIN, EXCETION, END }
 }

@@ -41,8 +41,7 @@ namespace NetAnalyzer.Unitls.Properties {
         }
         
         internal static System.Drawing.Bitmap GetBitmap() {
-            object obj = Manager.GetObject("qrcode", resourceCulture);
-            return ((System.Drawing.Bitmap)(obj));
+            return new System.Drawing.Bitmap(Manager.GetStream("qrcode", resourceCulture));
         }
         
         internal static string MessagePageTemplate() {

@@ -45,6 +45,14 @@ namespace NetAnalyzer.Unitls.UI
         /// <summary>
         /// 确定。
         /// </summary>
-        OK
+        OK,
+        /// <summary>
+        /// 是、取消。
+        /// </summary>
+        YesCancel,
+        // 各程序沿用的旧名称
+        OKCancel = OkCancel,
+        YesNoCancle = YesNoCancel,
+        Button1 = OK
     }
 }

@@ -31,9 +31,10 @@ namespace NetAnalyzer.Unitls.UI
         /// button. OkCancel and YesNoCancel give Cancel, YesNo gives No, and any other value gives
         /// OK.
         /// </summary>
-        public static NDialogResult Show(Window host, string msg, string title = "NetAnalyzer提示", NMessageButton button = NMessageButton.OK, BitmapSource icon = null)
+        public static NDialogResult Show(Window host, string msg, string title = "NetAnalyzer提示", NMessageButton button = NMessageButton.OK, BitmapSource icon = null, double minHeight = 0)
         {
             NMessageBox w = new NMessageBox();
+            w.MinHeight = minHeight;
             w.txtInfo.Text = msg;
             // The prefix is always added, so the default title shows as "NetAnalyzer
             // NetAnalyzer提示".
@@ -60,6 +61,11 @@ namespace NetAnalyzer.Unitls.UI
                     w.Result = NDialogResult.No;
                     break;
                 case NMessageButton.YesNoCancel:
+                    w.btnOK.Visibility = Visibility.Hidden;
+                    w.Result = NDialogResult.Cancel;
+                    break;
+                case NMessageButton.YesCancel:
+                    w.btnNo.Visibility = Visibility.Hidden;
                     w.btnOK.Visibility = Visibility.Hidden;
                     w.Result = NDialogResult.Cancel;
                     break;

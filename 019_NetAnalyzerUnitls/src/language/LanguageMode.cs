@@ -385,6 +385,10 @@ namespace NetAnalyzer.Unitls.language
         public string IEEE802_1Q;
         public string CFI;
         public string VLanId;
+        public string WillAfterTakeEffectAfterRestarting;
+        public string PkgListCannotNull;
+        public string FileTypeCannotRecognize;
+        public string WeException;
         /// <summary>
         /// Every field declared above gets its text here. A field added to the class but not
         /// assigned in this constructor stays null, and anything that prints or concatenates it
