@@ -78,7 +78,7 @@ namespace NetAnalyzer.ExTools
                     Content = content,
                     Key = key,
                     PackageName = packageName,
-                    ZipData = ms.GetBuffer(),
+                    ZipData = ms.ToArray(),
                     Version = 1,
                     PackageRootDir = new DirectoryInfo(dirPath).Name,
                     CreateTime = DateTime.Now.ToLocalTime()
