@@ -82,7 +82,7 @@ namespace NetAnalyzer.API
         public static System.Windows.Controls.RichTextBox HextxtOutput { get; set; }
 
         [APIMember(Description = "NetAnalyzer中的十六进制显示面板。")]
-        public static WPFHexEditor HexEditor { get; set; }
+        public static HexEditor HexEditor { get; set; }
 
 
         /// <summary>

@@ -14,6 +14,21 @@ namespace Fluent
 {
     public class RibbonWindow : Window { }
 
+    [ContentProperty("Tabs")]
+    public class Ribbon : ContentControl
+    {
+        public Ribbon() { Content = new ItemsControl { ItemsSource = Tabs }; }
+        public ObservableCollection<RibbonTabItem> Tabs { get; } = new ObservableCollection<RibbonTabItem>();
+        public object Menu { get; set; }
+    }
+
+    public class Backstage : ContentControl { }
+
+    public class BackstageTabControl : TabControl { }
+
+    public class BackstageTabItem : TabItem { }
+
+    [ContentProperty("Groups")]
     public class RibbonTabItem : HeaderedContentControl
     {
         public RibbonTabItem() { Content = new ItemsControl { ItemsSource = Groups }; }
@@ -21,6 +36,10 @@ namespace Fluent
     }
 
     public class RibbonGroupBox : HeaderedItemsControl { }
+
+    public class DropDownButton : HeaderedItemsControl { }
+
+    public enum RibbonControlSize { Small, Middle, Large }
 
     public class RibbonControlSizeDefinition
     {
@@ -34,6 +53,24 @@ namespace Fluent
         public object Icon { get; set; }
         public object LargeIcon { get; set; }
         public RibbonControlSizeDefinition SizeDefinition { get; set; }
+        public RibbonControlSize Size { get; set; }
+    }
+
+    public class ToggleButton : System.Windows.Controls.Primitives.ToggleButton
+    {
+        public object Header { get => Content; set => Content = value; }
+    }
+
+    public class ComboBox : System.Windows.Controls.ComboBox
+    {
+        public object Header { get; set; }
+    }
+
+    /// <summary>A number box: a Slider holding Value between Minimum and Maximum.</summary>
+    public class Spinner : Slider
+    {
+        public object Header { get; set; }
+        public string Format { get; set; }
     }
 
     public class AppTheme
