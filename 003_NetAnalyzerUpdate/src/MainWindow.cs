@@ -30,6 +30,7 @@ namespace NetAnalyzer.Update
             downurl = "http://update.example/files/NetAnalyzer.zip";
             zipfile = Path.Combine(Config.HttpCache, string.Format("\u004E\u0065\u0074\u0041\u006E\u0061\u006C\u0079\u007A\u0065\u0072\u005F\u007B\u0030\u007D\u002E\u007A\u0069\u0070", DateTime.Now.ToLocalTime().ToString("\u0079\u0079\u0079\u0079\u004D\u004D\u0064\u0064\u0068\u0068\u006D\u006D\u0073\u0073")));
             updatebat = Path.Combine(Config.HttpCache, string.Format("\u004E\u0065\u0074\u0041\u006E\u0061\u006C\u0079\u007A\u0065\u0072\u005F\u007B\u0030\u007D\u002E\u0062\u0061\u0074", DateTime.Now.ToLocalTime().ToString("\u0079\u0079\u0079\u0079\u004D\u004D\u0064\u0064\u0068\u0068\u006D\u006D\u0073\u0073")));
+            Directory.CreateDirectory(Config.HttpCache);
             webClient = new WebClient();
             InitializeComponent();
             webClient.DownloadProgressChanged += WebClient_DownloadProgressChanged;
@@ -151,7 +152,6 @@ namespace NetAnalyzer.Update
         private void CancelDownload()
         {
             webClient.CancelAsync();
-            webClient.Dispose();
         }
 
         private void StartDownload()
@@ -211,7 +211,7 @@ namespace NetAnalyzer.Update
         }
         private void WebClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
             {
                 this.Dispatcher.Invoke(new DownloadCompletedDelegate(OnDownloadCompleted), true);
             }

@@ -252,6 +252,7 @@ namespace NetAnalyzer.Unitls
             // fails, the exception leaves the static constructor, and every later use of Config
             // throws TypeInitializationException.
             ReadConfig();
+            if (!string.IsNullOrEmpty(Common.UpdateUrl)) UpdateUrl = Common.UpdateUrl;
             Cmd = File.Exists(CmdPath) ? ReadByXML<CmdModel>(CmdPath) : new CmdModel();
         }
 

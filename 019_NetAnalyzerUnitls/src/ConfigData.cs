@@ -113,6 +113,11 @@ namespace NetAnalyzer.Unitls
         public bool IsShowPostion { get; set; }
 
         /// <summary>
+        /// 更新清单地址（文件或网址），为空时用程序内置的地址
+        /// </summary>
+        public string UpdateUrl { get; set; }
+
+        /// <summary>
         /// 已登录成功的SSH远程主机
         /// </summary>
         public System.Collections.Generic.List<SSHRemoteData> SSHList { get; set; } = new System.Collections.Generic.List<SSHRemoteData>();
