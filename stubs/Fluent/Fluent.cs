@@ -12,42 +12,46 @@ using System.Windows.Markup;
 
 namespace Fluent
 {
-    public class RibbonWindow : Window { }
+    public partial class RibbonWindow : Window { }
 
     [ContentProperty("Tabs")]
-    public class Ribbon : ContentControl
+    public partial class Ribbon : ContentControl
     {
         public Ribbon() { Content = new ItemsControl { ItemsSource = Tabs }; }
         public ObservableCollection<RibbonTabItem> Tabs { get; } = new ObservableCollection<RibbonTabItem>();
         public object Menu { get; set; }
     }
 
-    public class Backstage : ContentControl { }
+    public partial class Backstage : ContentControl { }
 
-    public class BackstageTabControl : TabControl { }
+    public partial class BackstageTabControl : TabControl { }
 
-    public class BackstageTabItem : TabItem { }
+    public partial class BackstageTabItem : TabItem { }
 
     [ContentProperty("Groups")]
-    public class RibbonTabItem : HeaderedContentControl
+    public partial class RibbonTabItem : HeaderedContentControl
     {
         public RibbonTabItem() { Content = new ItemsControl { ItemsSource = Groups }; }
         public ObservableCollection<RibbonGroupBox> Groups { get; } = new ObservableCollection<RibbonGroupBox>();
     }
 
-    public class RibbonGroupBox : HeaderedItemsControl { }
+    public partial class RibbonGroupBox : HeaderedItemsControl { }
 
-    public class DropDownButton : HeaderedItemsControl { }
+    public partial class DropDownButton : HeaderedItemsControl
+    {
+        public object Icon { get; set; }
+        public RibbonControlSize Size { get; set; }
+    }
 
     public enum RibbonControlSize { Small, Middle, Large }
 
-    public class RibbonControlSizeDefinition
+    public partial class RibbonControlSizeDefinition
     {
         public string Size { get; }
         public RibbonControlSizeDefinition(string size) { Size = size; }
     }
 
-    public class Button : System.Windows.Controls.Button
+    public partial class Button : System.Windows.Controls.Button
     {
         public object Header { get => Content; set => Content = value; }
         public object Icon { get; set; }
@@ -56,37 +60,37 @@ namespace Fluent
         public RibbonControlSize Size { get; set; }
     }
 
-    public class ToggleButton : System.Windows.Controls.Primitives.ToggleButton
+    public partial class ToggleButton : System.Windows.Controls.Primitives.ToggleButton
     {
         public object Header { get => Content; set => Content = value; }
     }
 
-    public class ComboBox : System.Windows.Controls.ComboBox
+    public partial class ComboBox : System.Windows.Controls.ComboBox
     {
         public object Header { get; set; }
     }
 
     /// <summary>A number box: a Slider holding Value between Minimum and Maximum.</summary>
-    public class Spinner : Slider
+    public partial class Spinner : Slider
     {
         public object Header { get; set; }
         public string Format { get; set; }
     }
 
-    public class AppTheme
+    public partial class AppTheme
     {
         public string Name { get; }
         public AppTheme(string name) { Name = name; }
     }
 
-    public class Accent
+    public partial class Accent
     {
         public string Name { get; }
         public Accent(string name) { Name = name; }
     }
 
     /// <summary>Keeps the chosen theme and accent by name; plain WPF has no ribbon styles to swap.</summary>
-    public static class ThemeManager
+    public static partial class ThemeManager
     {
         static Tuple<AppTheme, Accent> current = Tuple.Create(new AppTheme("BaseLight"), new Accent("Blue"));
         public static AppTheme GetAppTheme(string name) => new AppTheme(name);
