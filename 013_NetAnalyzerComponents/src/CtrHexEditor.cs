@@ -1,4 +1,5 @@
 using MangoScriptLib;
+using FormatTools = NetAnalyzer.Unitls.FormatTools;
 using NetAnalyzer.Unitls;
 using System;
 using System.Collections.Generic;

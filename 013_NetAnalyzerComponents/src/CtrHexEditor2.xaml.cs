@@ -5,8 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using NetAnalyzer.Unitls;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using MangoScriptLib;
+using FormatTools = NetAnalyzer.Unitls.FormatTools;
 using System.Text;
 using NetAnalyzer.Components.EvalRun;
 
@@ -206,7 +207,7 @@ namespace NetAnalyzer.Components
             string rStr = "";
             try
             {
-                byte[] dataGzip = Common.GzipHelper.Gzip(data);
+                byte[] dataGzip = Unitls.Common.GzipHelper.Gzip(data);
                 if (dataGzip != null)
                 {
                     rStr = FormatTools.RawDataFormat(dataGzip);
@@ -235,7 +236,7 @@ namespace NetAnalyzer.Components
             string rStr = "";
             try
             {
-                byte[] dataUnGzip = Common.GzipHelper.UnGzip(data);
+                byte[] dataUnGzip = Unitls.Common.GzipHelper.UnGzip(data);
                 if (dataUnGzip != null)
                 {
                     rStr = FormatTools.RawDataFormat(dataUnGzip);

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using static NetAnalyzer.Unitls.Config;
+using NetAnalyzer.Unitls;
 
 namespace NetAnalyzer.Components
 {

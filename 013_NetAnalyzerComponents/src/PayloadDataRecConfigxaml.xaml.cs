@@ -77,8 +77,8 @@ namespace NetAnalyzer.Components
         {
             // The marker text boxes are parsed as hex. loadData fills them with
             // getArryStringWithSpace, so an unedited item is saved back from that same format.
-            DataRecognition.AddData(txtName.Text, txtExt.Text, GetDataType(cbxDisplayType.Text), ConvertTools.HexStrToBytes(txtStartFlag.Text), ConvertTools.HexStrToBytes(txtEndFlag.Text), txtDesp.Text);
-            DataRecognition.SaveData();
+            NetAnalyzer.Core.DataRecognition.AddData(txtName.Text, txtExt.Text, GetDataType(cbxDisplayType.Text), ConvertTools.HexStrToBytes(txtStartFlag.Text), ConvertTools.HexStrToBytes(txtEndFlag.Text), txtDesp.Text);
+            NetAnalyzer.Core.DataRecognition.SaveData();
         }
         /// <summary>
         /// 修改协议
@@ -94,7 +94,7 @@ namespace NetAnalyzer.Components
             FixCurrData.EndFlag = ConvertTools.HexStrToBytes(txtEndFlag.Text);
             FixCurrData.Description = txtDesp.Text;
 
-            DataRecognition.SaveData();
+            NetAnalyzer.Core.DataRecognition.SaveData();
         }
         /// <summary>
         /// 获得数据类型

@@ -1,6 +1,6 @@
 using Fluent;
 using NetAnalyzer.Core;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,6 @@
 using Fluent;
 using NetAnalyzer.API;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using System.Windows.Documents;
 using System.Windows.Media;
 

@@ -3,7 +3,7 @@ using NetAnalyzer.Unitls.SendMessage;
 using NetAnalyzer.Ver;
 using System.Windows;
 
-using static NetAnalyzer.Unitls.Config;
+using NetAnalyzer.Unitls;
 
 namespace NetAnalyzer.Components
 {

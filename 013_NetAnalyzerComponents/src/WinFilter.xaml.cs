@@ -2,7 +2,7 @@ using Fluent;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using NetAnalyzer.Components.Filter;
 using NetAnalyzer.Unitls.Arrows;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using System;
 using System.Collections.Generic;
 using System.Windows;

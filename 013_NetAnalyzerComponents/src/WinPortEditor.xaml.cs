@@ -153,6 +153,7 @@ namespace NetAnalyzer.Components
                     }
                     if (cpt.btnAddUdp.Tag != null && !string.IsNullOrEmpty(cpt.btnAddUdp.Tag.ToString()))
                     {
+                        tf = new TraceFlag();
                         tf.IsVaild = true;
                         tf.MangoScriptPath = cpt.btnAddUdp.Tag.ToString();
                         tf.TraceType = TraceType.Udp;

@@ -1,6 +1,6 @@
 using Fluent;
 using NetAnalyzer.Core;
-using NetAnalyzer.Pcap.LibPcap;
+using SharpPcap.LibPcap;
 using NetAnalyzer.Unitls;
 using System;
 using System.Collections.Generic;

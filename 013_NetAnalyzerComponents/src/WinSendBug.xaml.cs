@@ -22,7 +22,7 @@ namespace NetAnalyzer.Components
         /// <summary>
         /// ex is dereferenced here, so it must not be null.
         /// </summary>
-        public WinSendBug(string NameVersion, Exception ex, string msg,string pcapFile)
+        public WinSendBug(string NameVersion, Exception ex, string msg,string pcapFile = "")
         {
             InitializeComponent();
             textBox1.Text = Properties.Resources.SendBugMessage;

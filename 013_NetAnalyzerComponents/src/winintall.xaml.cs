@@ -1,5 +1,5 @@
 using Fluent;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -1,6 +1,6 @@
 using Fluent;
 using NetAnalyzer.Unitls;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 using NetAnalyzer.Unitls.UI;
 using System;
 using System.Windows;

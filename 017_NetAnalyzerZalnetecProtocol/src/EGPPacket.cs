@@ -5,6 +5,27 @@ using NetAnalyzer.Unitls;
 
 namespace NetAnalyzer.ZalnetecProtocol
 {
+    /// <summary>EGP 头部 (RFC 904): Version 0, Type 1, Code 2, Status 3, Checksum 4, AS 6, Sequence 8</summary>
+    public struct EGPFields
+    {
+        public static readonly int Version = 1;
+        public static readonly int Type = 1;
+        public static readonly int Code = 1;
+        public static readonly int Status = 1;
+        public static readonly int Checksum = 2;
+        public static readonly int AutonomousSystem = 2;
+        public static readonly int Sequence = 2;
+
+        public static readonly int VersionPostion = 0;
+        public static readonly int TypePostion = VersionPostion + Version;
+        public static readonly int CodePostion = TypePostion + Type;
+        public static readonly int StatusPostion = CodePostion + Code;
+        public static readonly int ChecksumPostion = StatusPostion + Status;
+        public static readonly int AutonomousSystemPostion = ChecksumPostion + Checksum;
+        public static readonly int SequencePostion = AutonomousSystemPostion + AutonomousSystem;
+        public static readonly int PayloadPostion = SequencePostion + Sequence;
+    }
+
     /// <summary>
     /// Wraps one captured EGP header; every property reads straight from rawData on each access, so
     /// a short array throws IndexOutOfRangeException only when a field past its end is read.

@@ -62,12 +62,9 @@ namespace NetAnalyzer.ZalnetecProtocol
         public int Version { get { return (Flags & 0xc0) >> 6; } }
         public int PGMType { get { return (Flags & 0x0f); } }
         public byte Options { get { return rawData[PGMFields.OptionsPostion]; } }
-        /// <summary>
-        /// All four option accessors read the same bit 0x01, so they always return equal values.
-        /// </summary>
-        public int E { get { return Options & 0x01; } }
-        public int N { get { return Options & 0x01; } }
-        public int T { get { return Options & 0x01; } }
+        public int E { get { return (Options & 0x80) >> 7; } }
+        public int N { get { return (Options & 0x40) >> 6; } }
+        public int T { get { return (Options & 0x02) >> 1; } }
         public int P { get { return Options & 0x01; } }
         public UInt16 Checksum { get { return rawData.Skip(PGMFields.ChecksumPostion).Take(PGMFields.Checksum).ToArray().ReverseByteToUInt16(); } }
         public String GlobalSourceID { get { return rawData.Skip(PGMFields.GlobalSourceIDPostion).Take(PGMFields.GlobalSourceID).ToArray().ByteToString(); } }

@@ -13,7 +13,6 @@ using System.Text.RegularExpressions;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 
-using NetAnalyzer.Pcap;
 using MangoScriptLib;
 using NetAnalyzer.Components.Payload.Lines;
 using NetAnalyzer.Unitls;
@@ -259,7 +258,7 @@ namespace NetAnalyzer.Components.EvalRun
                     EvalResultModel erm = this.traceManager.Eval(Host.DataStr, scriptStr);
                     if (erm == null)
                     {
-                        CodeInfo(TraceLogType.e, "无效的MangoScript表达式。");
+                        CodeInfo(TraceLogType.Error, "无效的MangoScript表达式。");
                         // The rejected expression is carried into the new line so it can be edited
                         // and run again.
                         AddNewCmd("=" + scriptStr, false);
@@ -271,7 +270,7 @@ namespace NetAnalyzer.Components.EvalRun
                 }
                 catch (Exception ex)
                 {
-                    CodeInfo(TraceLogType.e, ex.Message);
+                    CodeInfo(TraceLogType.Error, ex.Message);
                     AddNewCmd("=" + scriptStr, false);
                 }
                 finally
@@ -350,12 +349,12 @@ namespace NetAnalyzer.Components.EvalRun
             {
                 // Only errors and warnings get their own colour. Any other type is shown as info
                 // in the theme foreground.
-                case TraceLogType.e:
+                case TraceLogType.Error:
                     image = new BitmapImage(new Uri("pack://application:,,,/NetAnalyzer.Components;Component/Images/error.png", UriKind.Absolute));
                     r = new Run("[错误] " + msg);
                     p.Foreground = Brushes.Red;
                     break;
-                case TraceLogType.w:
+                case TraceLogType.Warning:
                     image = new BitmapImage(new Uri("pack://application:,,,/NetAnalyzer.Components;Component/Images/warning.png", UriKind.Absolute));
                     r = new Run("[警告] " + msg);
                     p.Foreground = Brushes.Orange;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
-using NetAnalyzer.Protocol;
+using PacketDotNet;
 
 namespace NetAnalyzer.Components.Hex
 {
@@ -16,7 +16,7 @@ namespace NetAnalyzer.Components.Hex
       /// <summary>
       /// Cleared on every Add click, so after a successful Add it holds exactly one capture.
       /// </summary>
-      public List<Pcap.RawCapture> rawCaptureList=new List<Pcap.RawCapture>();
+      public List<SharpPcap.RawCapture> rawCaptureList=new List<SharpPcap.RawCapture>();
         public WinHexToPacket()
         {
             InitializeComponent();
@@ -48,14 +48,10 @@ namespace NetAnalyzer.Components.Hex
                 if (Data == null || Data.Length == 0) return;
                 //时间转UTC
                 var timeUtc = DateTime.Parse(txtPicker.Text).ToUniversalTime();
-                ulong seconds = 0; ulong milliseconds = 0;
-                // The split seconds and sub-second parts go straight into the PosixTimeval built
-                // below.
-                Pcap.PosixTimeval.DateTimeToUnixTimeVal(timeUtc, out seconds, out milliseconds);
                 //PosixTimeval 时间是UTC
-                Pcap.PosixTimeval posix = new Pcap.PosixTimeval(seconds, milliseconds);
+                SharpPcap.PosixTimeval posix = new SharpPcap.PosixTimeval(timeUtc);
                 //构造RawCapature类
-                Pcap.RawCapture rawCapture = new Pcap.RawCapture((LinkLayers)cbxHardType.SelectedItem, posix, Data);
+                SharpPcap.RawCapture rawCapture = new SharpPcap.RawCapture((LinkLayers)cbxHardType.SelectedItem, posix, Data);
                 rawCaptureList.Add(rawCapture);
                 // Reached only after the capture is added; setting DialogResult closes the dialog.
                 this.DialogResult = true;

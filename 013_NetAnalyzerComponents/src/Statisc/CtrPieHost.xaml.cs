@@ -1,5 +1,4 @@
 using LiveCharts;
-using LiveCharts.Definitions.Charts;
 using NetAnalyzer.Core;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using NetAnalyzer.Payload;
 using NetAnalyzer.Unitls;
 using System.Windows;
 using System.Windows.Controls;

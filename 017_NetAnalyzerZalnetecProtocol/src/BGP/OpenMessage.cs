@@ -4,6 +4,23 @@ using System.Linq;
 
 namespace NetAnalyzer.ZalnetecProtocol.BGP
 {
+    /// <summary>BGP OPEN (RFC 4271 4.2): Version 0, MyAs 1, HoldTime 3, Identifier 5, 可选参数长度 9</summary>
+    public struct OpenMessageFields
+    {
+        public static readonly int Version = 1;
+        public static readonly int MyAs = 2;
+        public static readonly int HoldTime = 2;
+        public static readonly int Identifier = 4;
+        public static readonly int OptionalParametersLength = 1;
+
+        public static readonly int VersionPostion = 0;
+        public static readonly int MyAsPostion = VersionPostion + Version;
+        public static readonly int HoldTimePostion = MyAsPostion + MyAs;
+        public static readonly int IdentifierPostion = HoldTimePostion + HoldTime;
+        public static readonly int OptionalParametersLengthPostion = IdentifierPostion + Identifier;
+        public static readonly int PayloadPostion = OptionalParametersLengthPostion + OptionalParametersLength;
+    }
+
     /// <summary>
     /// Analysis of OPENpackets
     /// </summary>

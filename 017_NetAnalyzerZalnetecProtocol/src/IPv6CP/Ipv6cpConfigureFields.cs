@@ -1,5 +1,4 @@
 using NetAnalyzer.Log;
-using NetAnalyzer.ZalnetecProtocol.Base;
 
 namespace NetAnalyzer.ZalnetecProtocol.IPv6CP
 {

@@ -1,4 +1,3 @@
-using NetAnalyzer.ZalnetecProtocol.OSPFv3;
 using NetAnalyzer.Unitls;
 using System;
 using System.Collections.Generic;
@@ -10,6 +9,29 @@ using System.Text;
 //为新的头文件格式增加扩展使用的Options字段,增加了函数进行操作说明Options的意义；
 namespace NetAnalyzer.ZalnetecProtocol.OSPF
 {
+    /// <summary>
+    /// OSPFv2 Hello (RFC 2328 A.3.2): NetworkMask 0, HelloInterval 4, Options 6, RouterPriority 7,
+    /// RouterDeadInterval 8, DR 12, BDR 16, 邻居从 20 开始。
+    /// </summary>
+    public struct HelloFields
+    {
+        public static readonly int NetworkMask = 4;
+        public static readonly int HelloInterval = 2;
+        public static readonly int Options = 1;
+        public static readonly int RouterPriority = 1;
+        public static readonly int RouterDeadInterval = 4;
+        public static readonly int DesignatendRouterIP = 4;
+        public static readonly int BackDesignatendRouterIP = 4;
+
+        public static readonly int NetworkMaskPostion = 0;
+        public static readonly int HelloIntervalPostion = NetworkMaskPostion + NetworkMask;
+        public static readonly int OptionsPostion = HelloIntervalPostion + HelloInterval;
+        public static readonly int RouterPriorityPostion = OptionsPostion + Options;
+        public static readonly int RouterDeadIntervalPostion = RouterPriorityPostion + RouterPriority;
+        public static readonly int DesignatendRouterIPPostion = RouterDeadIntervalPostion + RouterDeadInterval;
+        public static readonly int BackDesignatendRouterIPPostion = DesignatendRouterIPPostion + DesignatendRouterIP;
+    }
+
     /// <summary>
     /// This class is Hello Packet
     /// </summary>

@@ -7,6 +7,19 @@ using NetAnalyzer.Unitls;
 //为新的头文件格式增加扩展使用的字段Options,增加了函数进行操作说明Options的意义；
 namespace NetAnalyzer.ZalnetecProtocol.OSPF
 {
+    /// <summary>OSPFv2 Link State Request 项 (RFC 2328 A.3.4): LSType 0, LinkStateID 4, AdvertisingRouter 8</summary>
+    public struct LS_RequestFields
+    {
+        public static readonly int LSType = 4;
+        public static readonly int LinkStateID = 4;
+        public static readonly int AdvertisingRouter = 4;
+
+        public static readonly int LSTypePostion = 0;
+        public static readonly int LinkStateIDPostion = LSTypePostion + LSType;
+        public static readonly int AdvertisingRouterPostion = LinkStateIDPostion + LinkStateID;
+        public static readonly int PayloadPostion = AdvertisingRouterPostion + AdvertisingRouter;
+    }
+
     /// <summary>
     /// Link State Request Packet
     /// </summary>

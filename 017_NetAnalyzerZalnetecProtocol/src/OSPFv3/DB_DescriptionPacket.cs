@@ -117,7 +117,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return (ushort)rawData.GetValue(DB_DescriptionFields.InterfaceMTUPostion, DB_DescriptionFields.InterfaceMTU).ToIntu16();
+                return (ushort)rawData.Sub(DB_DescriptionFields.InterfaceMTUPostion, DB_DescriptionFields.InterfaceMTU).ToIntu16();
             }
         }
         public byte ResBits1
@@ -171,7 +171,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return rawData.GetValue(DB_DescriptionFields.DDSequencePostion, DB_DescriptionFields.DDSequence).ToInt();
+                return rawData.Sub(DB_DescriptionFields.DDSequencePostion, DB_DescriptionFields.DDSequence).ToInt();
             }
         }
 

@@ -80,7 +80,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return rawData.GetValue(HelloFields.InterfaceIDPostion, HelloFields.InterfaceID).ToInt();
+                return rawData.Sub(HelloFields.InterfaceIDPostion, HelloFields.InterfaceID).ToInt();
             }
         }
 
@@ -189,7 +189,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return (ushort)rawData.GetValue(HelloFields.HelloIntervalPostion, HelloFields.HelloInterval).ToIntu16();
+                return (ushort)rawData.Sub(HelloFields.HelloIntervalPostion, HelloFields.HelloInterval).ToIntu16();
             }
         }
 
@@ -197,7 +197,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return (ushort)rawData.GetValue(HelloFields.RouterDeadIntervalPostion, HelloFields.RouterDeadInterval).ToIntu16();
+                return (ushort)rawData.Sub(HelloFields.RouterDeadIntervalPostion, HelloFields.RouterDeadInterval).ToIntu16();
             }
         }
 

@@ -66,7 +66,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return (ushort)rawData.GetValue(LS_AcknowledgePacketFields.LsAgePostion, LS_AcknowledgePacketFields.LsAge).ToIntu16();
+                return (ushort)rawData.Sub(LS_AcknowledgePacketFields.LsAgePostion, LS_AcknowledgePacketFields.LsAge).ToIntu16();
             }
         }
         public Ospfv3LsType LsType
@@ -75,7 +75,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
             {
                 // The 16-bit type is cast straight to Ospfv3LsType, so values with no matching
                 // member still produce an enum value without any error.
-                return (Ospfv3LsType)rawData.GetValue(LS_AcknowledgePacketFields.LsTypePostion, LS_AcknowledgePacketFields.LsType).ToIntu16();
+                return (Ospfv3LsType)rawData.Sub(LS_AcknowledgePacketFields.LsTypePostion, LS_AcknowledgePacketFields.LsType).ToIntu16();
             }
         }
         public IPAddress LinkStataID
@@ -96,21 +96,21 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return rawData.GetValue(LS_AcknowledgePacketFields.LSSequenceNumberPostion, LS_AcknowledgePacketFields.LSSequenceNumber).ToInt();
+                return rawData.Sub(LS_AcknowledgePacketFields.LSSequenceNumberPostion, LS_AcknowledgePacketFields.LSSequenceNumber).ToInt();
             }
         }
         public ushort LSChecksum
         {
             get
             {
-                return (ushort)rawData.GetValue(LS_AcknowledgePacketFields.LSChecksumPostion, LS_AcknowledgePacketFields.LSChecksum).ToIntu16();
+                return (ushort)rawData.Sub(LS_AcknowledgePacketFields.LSChecksumPostion, LS_AcknowledgePacketFields.LSChecksum).ToIntu16();
             }
         }
         public ushort Length
         {
             get
             {
-                return (ushort)rawData.GetValue(LS_AcknowledgePacketFields.LengthPostion, LS_AcknowledgePacketFields.Length).ToIntu16();
+                return (ushort)rawData.Sub(LS_AcknowledgePacketFields.LengthPostion, LS_AcknowledgePacketFields.Length).ToIntu16();
             }
         }
 

@@ -55,7 +55,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         {
             get
             {
-                return (ushort)rawData.GetValue(LS_RequestFields.ResBitsPostion, LS_RequestFields.ResBits).ToIntu16();
+                return (ushort)rawData.Sub(LS_RequestFields.ResBitsPostion, LS_RequestFields.ResBits).ToIntu16();
             }
         }
         public Ospfv3LsType LinkStataType
@@ -63,7 +63,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
             get
             {
                 // Any 16-bit value casts into Ospfv3LsType whether or not it names a member.
-                return (Ospfv3LsType)rawData.GetValue(LS_RequestFields.LinkStataTypePostion, LS_RequestFields.LinkStataType).ToIntu16();
+                return (Ospfv3LsType)rawData.Sub(LS_RequestFields.LinkStataTypePostion, LS_RequestFields.LinkStataType).ToIntu16();
             }
         }
         public IPAddress LinkStateID

@@ -15,7 +15,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
             {
                 // The first four bytes hold the LSA count; this value is not used to bound
                 // PayloadData.
-                return (int)rawData.GetValue(0, 4).ToInt();
+                return (int)rawData.Sub(0, 4).ToInt();
 
             }
         }

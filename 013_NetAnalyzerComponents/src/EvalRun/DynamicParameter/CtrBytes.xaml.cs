@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using NetAnalyzer.Unitls.CommandParameter;
 using NetAnalyzer.Unitls;
 
 namespace NetAnalyzer.Components.EvalRun.DynamicParameter

@@ -16,6 +16,9 @@ using System.Windows.Shapes;
 
 namespace NetAnalyzer.Components.Payload.Lines
 {
+    public delegate void DoHander();
+    public delegate void Hex3EnterKeyDown(object sender, EventArgs e);
+
     /// <summary>
     /// CvrtHexLine.xaml 的交互逻辑
     /// </summary>

@@ -1,5 +1,5 @@
 using NetAnalyzer.Core;
-using NetAnalyzer.Pcap;
+using SharpPcap;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Ver;
 using NetAnalyzer.Unitls.UI;

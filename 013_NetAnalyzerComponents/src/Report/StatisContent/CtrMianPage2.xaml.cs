@@ -23,7 +23,7 @@ namespace NetAnalyzer.Components.Report.StatisContent
         public void ShowInContentinfo()
         {
             txtSizeTotal.Text = FormatTools.GetPacketSize(PacketStatisticsManager.TotalLength);
-            txtCountTotal.Text = PacketStatisticsManager.TotalLength.ToString();
+            txtCountTotal.Text = PacketStatisticsManager.ToatalCount.ToString();
             txtSizeIP.Text = FormatTools.GetPacketSize(PacketStatisticsManager.ToIPLength);
             txtCountIP.Text = PacketStatisticsManager.ToIPCount.ToString();
             txtSizeErrIP.Text = FormatTools.GetPacketSize(PacketStatisticsManager.ToIPErrLength);

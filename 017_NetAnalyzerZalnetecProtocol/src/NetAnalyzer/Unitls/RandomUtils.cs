@@ -15,7 +15,7 @@ namespace NetAnalyzer.Unitls
         /// <param name="version">Ip地址版本</param>
         /// <returns>返回随机生成的一个Ip地址</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static IPAddress GetIPAddress(NetAnalyzer.Protocol.IpVersion version)
+        public static IPAddress GetIPAddress(PacketDotNet.IPVersion version)
         {
             // A fresh Random per call is seeded from the clock, so rapid repeated calls can yield
             // identical addresses.
@@ -23,14 +23,14 @@ namespace NetAnalyzer.Unitls
             Byte[] tByteArry;
             // Only IPv4 and IPv6 are accepted; any other version throws rather than returning
             // null.
-            if (version == NetAnalyzer.Protocol.IpVersion.IPv4)
+            if (version == PacketDotNet.IPVersion.IPv4)
             {
-                tByteArry = new byte[NetAnalyzer.Protocol.IPv4Fields.AddressLength];
+                tByteArry = new byte[PacketDotNet.IPv4Fields.AddressLength];
                 tRandom.NextBytes(tByteArry);
             }
-            else if (version == NetAnalyzer.Protocol.IpVersion.IPv6)
+            else if (version == PacketDotNet.IPVersion.IPv6)
             {
-                tByteArry = new byte[NetAnalyzer.Protocol.IPv6Fields.AddressLength];
+                tByteArry = new byte[PacketDotNet.IPv6Fields.AddressLength];
                 tRandom.NextBytes(tByteArry);
             }
             else

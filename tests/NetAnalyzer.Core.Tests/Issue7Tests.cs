@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using NetAnalyzer.Unitls;
+using PacketDotNet;
+using Xunit;
+
+namespace NetAnalyzer.Core.Tests
+{
+    public partial class CaptureTests
+    {
+        static string Temp(string name) => Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), name);
+
+        [Fact]
+        public void ConnectionListFollowsOneConversation()
+        {
+            IPAddress a = IPAddress.Parse("10.0.0.1"), b = IPAddress.Parse("10.0.0.2");
+            Read(WritePcap(new[]
+            {
+                Ip(a, b, new TcpPacket(40000, 80) { Synchronize = true }, new byte[0]),
+                Ip(b, a, new UdpPacket(53, 40000), new byte[] { 1 }),
+                Ip(b, a, new TcpPacket(80, 40000) { Synchronize = true, Acknowledgment = true }, new byte[0]),
+                Ip(a, b, new TcpPacket(40001, 80), new byte[] { 2 }),
+                Ip(a, b, new UdpPacket(40000, 53), new byte[] { 3 }),
+            }));
+            var all = PacketCaptureManager.CurrPacketList;
+            Assert.Equal(new[] { all[0], all[2] }, Connsion.GetConnectionList(2, ConnectionType.TcpUdpIP));
+            Assert.Equal(new[] { all[1], all[4] }, Connsion.GetConnectionList(4, ConnectionType.TcpUdpIP));
+            Assert.Equal(new[] { all[0], all[2], all[3] }, Connsion.GetConnectionList(0, ConnectionType.MultiTCP));
+        }
+
+        [Fact]
+        public void PacketListExportsToCsvAndHtml()
+        {
+            var rows = Sample().Select((p, i) => PacketCaptureManager.RowCells(new SharpPcap.RawCapture(LinkLayers.Ethernet, new SharpPcap.PosixTimeval(), p), i + 1, out _).Select(c => c.ToString()).ToArray()).ToList();
+            rows.Insert(0, new[] { "No.", "Info \"quoted\", with comma" });
+            string csv = Temp("list.csv");
+            Directory.CreateDirectory(Path.GetDirectoryName(csv));
+            File.WriteAllText(csv, DataExport.Csv(rows));
+            var back = File.ReadAllLines(csv).Select(l => Regex.Matches(l, "\"((?:[^\"]|\"\")*)\"").Cast<Match>().Select(m => m.Groups[1].Value.Replace("\"\"", "\"")).ToArray());
+            Assert.Equal(rows, back);
+            string html = DataExport.Html(rows);
+            Assert.Contains("<td>10.0.0.2 [53]</td><td>", html);
+            Assert.Contains("<td>Info &quot;quoted&quot;, with comma</td>", html);
+        }
+
+        [Fact]
+        public void FileHistoryKeepsMostRecentFirst()
+        {
+            string path = Temp("FileList.xml");
+            FileManager.list = new RecentList(path, "FileList", "File");
+            foreach (string f in new[] { "a.cp", "b.cp", "c.cp", "a.cp" }) FileManager.AddOrMoveFrist(f);
+            FileManager.Del("c.cp");
+            FileManager.SaveFileList();
+            Assert.Equal(new[] { "a.cp", "b.cp" }, new RecentList(path, "FileList", "File").Items);
+        }
+
+        [Fact]
+        public void RecognitionFindsPngAndZip()
+        {
+            DataRecognition.path = Temp("DataRecognition.xml");
+            byte[] png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 7, 7, 0x49, 0x45, 0x4E, 0x44, 0xAE, 0x42, 0x60, 0x82 };
+            byte[] data = new byte[] { 1, 2, 3 }.Concat(png).Concat(new byte[] { 0x50, 0x4B, 3, 4, 9 }).ToArray();
+            var found = DataRecognition.Rec(data);
+            Assert.Equal(new[] { ("PNG", 3, png.Length), ("ZIP", 3 + png.Length, 5) }, found.Select(f => (f.Name, f.RecStartIndex, f.RecLength)));
+            Assert.Empty(DataRecognition.Rec(new byte[] { 0x50, 0x4B, 3, 1, 2, 3 }));
+        }
+
+        [Fact]
+        public void PortTableRoundTrip()
+        {
+            PacketTools.path = Temp("AppProtoclSign.xml");
+            PacketTools.dicAppType = null;
+            PacketTools.DicAppType.TcpLst.Add(8080, "web");
+            PacketTools.DicAppType.UdpLst.Add(53, "dns");
+            PacketTools.SaveAppPort();
+            PacketTools.dicAppType = null;
+            Assert.Equal(("web", "dns"), (PacketTools.DicAppType.TcpLst[8080], PacketTools.DicAppType.UdpLst[53]));
+        }
+
+        [Fact]
+        public void SshLoginToClosedPortFails()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            Assert.False(LinuxSSH.Login(new SSHRemoteData { Host = "127.0.0.1", Port = port, User = "u", Password = "p" }));
+        }
+    }
+}
