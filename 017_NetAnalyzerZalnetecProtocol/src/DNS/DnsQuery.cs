@@ -88,12 +88,11 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
             name.Add(0);//补齐最后的结尾部分
             //pktPtr指向Name字段所占的末尾部分，还要加一字节	
             postion++;
-            // The two bytes are added, not combined as high and low bytes, so type 0x001C yields
-            // 28 but 0x0100 yields 1.
-            wQType = ByteAt(rawData, postion++) + ByteAt(rawData, postion++);
-            // Same byte sum for class; ByteAt returns 0 past the end, so a truncated packet gives
+            // Network order: high byte first, so type 0x001C yields 28 and 0x0100 yields 256.
+            wQType = (ByteAt(rawData, postion++) << 8) + ByteAt(rawData, postion++);
+            // Same for class; ByteAt returns 0 past the end, so a truncated packet gives
             // 0 instead of throwing.
-            wQClass = ByteAt(rawData, postion++) + ByteAt(rawData, postion++);
+            wQClass = (ByteAt(rawData, postion++) << 8) + ByteAt(rawData, postion++);
 
             Postion = postion;
             dMsg = new DnsQuery()
