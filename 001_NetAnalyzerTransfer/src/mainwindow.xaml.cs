@@ -83,15 +83,15 @@ namespace NetAnalyzer.Transfer
         }
 
         /// <summary>
-        /// OK saves before closing. Cancel keeps the window open and also skips writing the
+        /// Yes saves before closing. Cancel keeps the window open and also skips writing the
         /// recent-file list. Any other answer closes without saving the project.
         /// </summary>
         private void RibbonWindow_Closing(object sender, CancelEventArgs e)
         {
             if (!ctrLoadPay.IsSaved)
             {
-                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示");
-                if (res == NDialogResult.OK)
+                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示", NMessageButton.YesNoCancel);
+                if (res == NDialogResult.Yes)
                 {
                     ctrLoadPay.SaveProject();
                 }
@@ -176,7 +176,7 @@ namespace NetAnalyzer.Transfer
             }
             if (!ctrLoadPay.IsSaved)
             {
-                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示");
+                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示", NMessageButton.YesNoCancel);
 
                 if (res == NDialogResult.Yes)
                 {
@@ -209,7 +209,7 @@ namespace NetAnalyzer.Transfer
         {
             if (!ctrLoadPay.IsSaved)
             {
-                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示");
+                NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示", NMessageButton.YesNoCancel);
 
                 if (res == NDialogResult.Yes)
                 {

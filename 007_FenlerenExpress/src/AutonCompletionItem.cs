@@ -3,6 +3,7 @@ using System.Windows.Media;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
+using Tools = FenlerenExpress.ExpressTools;
 
 namespace FenlerenExpress {
     /// <summary>

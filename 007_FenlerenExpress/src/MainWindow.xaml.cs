@@ -33,6 +33,7 @@ using TreeItem = FenlerenExpress.TreeItem;
 using System.Windows.Documents;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using NetAnalyzer.Unitls;
+using FormatTools = NetAnalyzer.Unitls.FormatTools;
 using NetAnalyzer.Unitls.UI;
 using NetAnalyzer.Components.EvalRun;
 using System.Windows.Media.Imaging;
@@ -240,7 +241,7 @@ namespace FenlerenExpress
         {
             OpenFileDialog open = new OpenFileDialog();
             open.Filter = "全部文件|*.*";
-            if (open.ShowDialog() == DialogResult.OK)
+            if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 byte[] buffer = File.ReadAllBytes(open.FileName);
 
@@ -312,7 +313,7 @@ namespace FenlerenExpress
                         paragraph.Foreground = System.Windows.Media.Brushes.Orange;
                     }
                     break;
-                case TraceLogType.SafeOut:
+                case TraceLogType.UnSafe:
                     {
                         bmp = new BitmapImage(new Uri("pack://application:,,,/FenlerenExpress;Component/Images/error.png", UriKind.Absolute));
                         r = new Run("[不安全] " + msg);
@@ -570,7 +571,7 @@ namespace FenlerenExpress
 
 
 
-            Config.ConfigModel.TraceLayout = memoryStream.GetBuffer();
+            Config.ConfigModel.TraceLayout = memoryStream.ToArray();
             Config.ConfigModel.DataBuffer = hexEditor.Datas;
             Config.ConfigModel.IsTraceWindowsMax = (this.WindowState == WindowState.Maximized);
             Config.ConfigModel.TraceWindowsWidth = ActualWidth;
@@ -1306,7 +1307,7 @@ namespace FenlerenExpress
                     Msg = "是否确认要删除“" + item.Text + "”？";
                 }
 
-                if (NMessageBox.Show(this, Msg, "删除提示", NMessageButton.YesNo, NMesageIcon.Question, 200) == NDialogResult.OK)
+                if (NMessageBox.Show(this, Msg, "删除提示", NMessageButton.YesNo, NMesageIcon.Question, 200) == NDialogResult.Yes)
                 {
                     var path = item.Path;
 
@@ -1400,7 +1401,7 @@ namespace FenlerenExpress
         {
             OpenFileDialog open = new OpenFileDialog();
             open.Filter = "MangScript脚本文件(*.fenleren)|*.fenleren";
-            if (open.ShowDialog() == DialogResult.OK)
+            if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 var fileName = Path.GetFileName(open.FileName);
                 var openPath = "";
@@ -1431,7 +1432,7 @@ namespace FenlerenExpress
 
                 //打开文件
 
-                AddTreeCode(fileName, treeCode);
+                LoadMangoScript();
                 NewOpenCode(targetPath);
             }
         }
@@ -1449,7 +1450,7 @@ namespace FenlerenExpress
                 FolderBrowserDialog dialog = new FolderBrowserDialog();
                 dialog.ShowNewFolderButton = true;
                 dialog.Description = "选择需要导出MangScript脚本的文件夹";
-                if (dialog.ShowDialog() == DialogResult.OK)
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Tools.DirCopy(item.Path, dialog.SelectedPath, false);
                 }
@@ -1459,7 +1460,7 @@ namespace FenlerenExpress
                 SaveFileDialog dialog = new SaveFileDialog();
                 dialog.Filter = "MangScript脚本文件(*.fenleren)|*.fenleren";
                 dialog.FileName = item.Text;
-                if(dialog.ShowDialog()==DialogResult.OK)
+                if(dialog.ShowDialog()==System.Windows.Forms.DialogResult.OK)
                 {
                     File.Copy(item.Path, dialog.FileName);
                 }
@@ -1998,7 +1999,7 @@ namespace FenlerenExpress
                             // The whole array is reversed before reading, so with more bytes than
                             // the chosen width, the last bytes are used. For example, 01 02 03
                             // reverses to 03 02 01, and ToUInt16 then gives 0x0203 = 515.
-                            var reData = data.Reverse().ToArray();
+                            var reData = Enumerable.Reverse(data).ToArray();
                             if (data.Length >= 8)
                             {
                                 resultStr = BitConverter.ToUInt64(reData, 0).ToString();

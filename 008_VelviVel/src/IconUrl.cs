@@ -1,4 +1,3 @@
-using NetAnalyzer.Unitls.Config;
 using System;
 namespace VelviVel
 {

@@ -1,7 +1,9 @@
 using MangoScriptLib;
 using MangoScriptLib.API;
 using NetAnalyzer.Components.EvalRun;
+using NetAnalyzer.Core;
 using NetAnalyzer.Unitls;
+using FormatTools = NetAnalyzer.Unitls.FormatTools;
 using NetAnalyzer.Unitls.UI;
 using System;
 using System.IO;
@@ -604,7 +606,7 @@ namespace VelviVel
                         // Reversing first makes BitConverter read big-endian, but from the tail of
                         // the input. For bytes 01 02 03 the reversed array is 03 02 01, read as
                         // 0x0203 = 515, so the first byte is dropped.
-                        var rvs = bytes.Reverse().ToArray();
+                        var rvs = Enumerable.Reverse(bytes).ToArray();
                         if (bytes.Length >= 8) { UInt64 btByte = BitConverter.ToUInt64(rvs, 0); toStr = btByte.ToString(); }
                         else if (bytes.Length >= 4) { UInt32 btByte = BitConverter.ToUInt32(rvs, 0); toStr = btByte.ToString(); }
                         else if (bytes.Length >= 2) { UInt16 btByte = BitConverter.ToUInt16(rvs, 0); toStr = btByte.ToString(); }

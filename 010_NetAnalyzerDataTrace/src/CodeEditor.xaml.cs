@@ -14,7 +14,8 @@ using ICSharpCode.AvalonEdit.Indentation.CSharp;
 using ICSharpCode.AvalonEdit.Indentation;
 using NetAnalyzer.Unitls;
 using System.Text.RegularExpressions;
-using NetAnalyzer.Unitls.reflect;
+using MangoScriptLib.API;
+using FenlerenExpress;
 using ICSharpCode.AvalonEdit.Document;
 using Xceed.Wpf.AvalonDock.Layout;
 

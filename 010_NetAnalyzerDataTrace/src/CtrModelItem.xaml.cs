@@ -2,7 +2,7 @@ using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 
 namespace NetAnalyzer.DataTrace
 {

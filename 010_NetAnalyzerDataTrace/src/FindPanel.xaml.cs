@@ -6,11 +6,9 @@ using System.Windows.Controls;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
-using ICSharpCode.AvalonEdit.Highlighting.Xshd;
 using System.Windows.Media;
-using NetAnalyzer.Core.TraceCore;
+using MangoScriptLib;
 using NetAnalyzer.Unitls;
-using ICSharpCode.AvalonEdit.Search;
 using System.Windows.Input;
 using System.Media;
 

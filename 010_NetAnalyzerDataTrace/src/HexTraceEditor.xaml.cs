@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using NetAnalyzer.Unitls;
-using NetAnalyzer.Core.TraceCore;
+using MangoScriptLib;
 
 namespace NetAnalyzer.DataTrace
 {

@@ -11,7 +11,7 @@ namespace NetAnalyzer.DataTrace
 
         static IconUrl()
         {
-            Icon = new Uri("/NetAnalyzer.DataTrace;component/Image/registLog.ico", UriKind.Absolute);
+            Icon = new Uri("pack://application:,,,/DataTrace;component/Image/registLog.ico", UriKind.Absolute);
         }
 
     }

@@ -1,4 +1,4 @@
-using NetAnalyzer.Core.TraceCore;
+using MangoScriptLib;
 using Xceed.Wpf.AvalonDock.Layout;
 
 namespace NetAnalyzer.DataTrace

@@ -13,11 +13,11 @@ using System.Windows.Media.Imaging;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Components;
 using NetAnalyzer.Components.Com;
-using NetAnalyzer.Unitls.reflect;
+using MangoScriptLib.API;
 using Xceed.Wpf.AvalonDock.Layout;
 using Xceed.Wpf.AvalonDock.Themes;
 using NetAnalyzer.Unitls.UI;
-using NetAnalyzer.Core.TraceCore;
+using MangoScriptLib;
 using NetAnalyzer.Components.Payload;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 
@@ -36,6 +36,8 @@ namespace NetAnalyzer.DataTrace
         public bool isSaved = true; // 当前是否已经保存
 
         public MethodModel[] funList = null;
+
+        public TraceManager TraceManager = new TraceManager();
 
         public static TraceConfigModelModel ConfigModel { get; set; } // 主窗口配置
 
@@ -350,9 +352,7 @@ namespace NetAnalyzer.DataTrace
             XmlLayoutSerializer layout = new XmlLayoutSerializer(DockPage); // 界面布局配置文件对象
             MemoryStream stream = new MemoryStream();
             layout.Serialize(stream);
-            // GetBuffer returns the stream's internal array rather than a copy, and that array can
-            // be longer than the bytes actually written.
-            ConfigModel.TraceLayout = stream.GetBuffer();
+            ConfigModel.TraceLayout = stream.ToArray();
 
             // 这早设置窗口状态
             ConfigModel.IsTraceWindowsMax = this.WindowState == WindowState.Maximized ? true : false;

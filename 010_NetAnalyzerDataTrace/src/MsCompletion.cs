@@ -21,7 +21,7 @@ namespace NetAnalyzer.DataTrace
         /// </summary>
         public System.Windows.Media.ImageSource Image
         {
-            get { return new BitmapImage(new Uri("/NetAnalyzer.DataTrace;component/Resources/15.png", UriKind.Absolute)); }
+            get { return new BitmapImage(new Uri("pack://application:,,,/DataTrace;component/Resources/15.png", UriKind.Absolute)); }
         }
         public string Text { get; private set; }
 

@@ -1,10 +1,6 @@
-using NetAnalyzer.Core.TraceCore;
-using NetAnalyzer.ScriptCode;
+using MangoScriptLib;
 using NetAnalyzer.Unitls;
-using NetAnalyzer.Unitls.Collection;
-using NetAnalyzer.Unitls.Components;
 using NetAnalyzer.Unitls.reflect;
-using NetAnalyzer.Unitls.Script;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -58,9 +54,9 @@ namespace NetAnalyzer.DataTrace
 
 
 
-        public static Uri IconRight = new Uri(@"/img/success.png", UriKind.Absolute);
-        public static Uri IconWaring = new Uri(@"/img/attention.png", UriKind.Absolute);
-        public static Uri IconError = new Uri(@"/img/error.png", UriKind.Absolute);
+        public static Uri IconRight = new Uri(@"pack://application:,,,/img/success.png", UriKind.Absolute);
+        public static Uri IconWaring = new Uri(@"pack://application:,,,/img/attention.png", UriKind.Absolute);
+        public static Uri IconError = new Uri(@"pack://application:,,,/img/error.png", UriKind.Absolute);
 
         /// <summary>
         /// Appends one block group per node: a bold name line, an italic code line, then a

@@ -1,6 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Windows.Controls;
-using NetAnalyzer.Unitls.Config;
+using static NetAnalyzer.Unitls.Config;
 
 namespace NetAnalyzer.DataTrace
 {

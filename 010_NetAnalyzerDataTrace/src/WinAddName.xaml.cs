@@ -1,7 +1,6 @@
 using Fluent;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Unitls.UI;
-using NetAnalyzer.Unitls.Extension;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,5 @@
-using NetAnalyzer.DataTrace.Doc;
-using NetAnalyzer.Unitls.reflect;
+using MangoScriptLib.Document;
+using MangoScriptLib.API;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

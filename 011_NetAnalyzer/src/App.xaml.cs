@@ -24,6 +24,8 @@ namespace NetAnalyzer
         protected override void OnStartup(StartupEventArgs e)
         {
             Config.SetTheme();  //构建主题
+            //日志记录（路径由Config设置；日志文件名来自混淆字符串表，未解出时路径只是日志目录，不启动）
+            if (!System.IO.Directory.Exists(LogWriter.Path)) LogWriter.StartRecoder();
 
             SplashScreen splashScreen = new SplashScreen("Images/NetAnalyzer.png");
             // With true, the splash screen closes by itself once the main window has loaded.
@@ -90,7 +92,7 @@ namespace NetAnalyzer
             try
             {
                 //写日志
-                LogWriter.W(LogType.Error, ex.Message);
+                LogWriter.W(LogType.ERROR, ex.Message);
 
                 WinSendBug bugFrm = new WinSendBug(NetAnalyzerVersion.getVersionAndName, ex, "NetAnalyzerException");
                 bugFrm.ShowDialog();

@@ -11,8 +11,8 @@ using NetAnalyzer.Ver;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using NetAnalyzer.Core;
-using NetAnalyzer.Protocol;
-using NetAnalyzer.Pcap;
+using PacketDotNet;
+using SharpPcap;
 using NetAnalyzer.Convert;
 using System.Text.RegularExpressions;
 using NetAnalyzer.API;
@@ -186,7 +186,7 @@ namespace NetAnalyzer
             {
                 // Only an explicit unchecked state gives Normal mode. Checked, or a null
                 // (indeterminate) state, gives Promiscuous.
-                NetAnalyzer.Core.PacketCaptureManager.CurrMode = this.chkCaptureModel.IsChecked.HasValue && !this.chkCaptureModel.IsChecked.Value ? DeviceMode.Normal : DeviceMode.Promiscuous;
+                NetAnalyzer.Core.PacketCaptureManager.CurrMode = this.chkCaptureModel.IsChecked.HasValue && !this.chkCaptureModel.IsChecked.Value ? DeviceModes.None : DeviceModes.Promiscuous;
                 NetAnalyzer.Core.PacketCaptureManager.Filter = this.cbxFilter.Text.Trim();
                 // The filter goes into history before Start, so it is kept even when the device
                 // fails to open.
@@ -196,7 +196,7 @@ namespace NetAnalyzer
                 if (NetAnalyzer.Core.PacketCaptureManager.Start(this.cbxDeviceList.SelectedIndex))
                 {
                     SetCaptureRunningState(true, false);
-                    this.ShowLabStatusInfo("当前正在抓包中。。。。(设备:  " + NetAnalyzer.Core.PacketCaptureManager.CurrDevName + "  模式: " + (NetAnalyzer.Core.PacketCaptureManager.CurrMode == DeviceMode.Promiscuous ? "混杂" : "普通") + "  过滤器: " + NetAnalyzer.Core.PacketCaptureManager.Filter + "   )");
+                    this.ShowLabStatusInfo("当前正在抓包中。。。。(设备:  " + NetAnalyzer.Core.PacketCaptureManager.CurrDevName + "  模式: " + (NetAnalyzer.Core.PacketCaptureManager.CurrMode == DeviceModes.Promiscuous ? "混杂" : "普通") + "  过滤器: " + NetAnalyzer.Core.PacketCaptureManager.Filter + "   )");
                     // The device index is persisted so the next session can preselect the device
                     // that last worked.
                     Config.Common.DeviceIndex = this.cbxDeviceList.SelectedIndex;
@@ -336,12 +336,12 @@ namespace NetAnalyzer
                 case "ASCII":
                     // Each encoding has a ribbon button and a twin menu button, and both are kept
                     // in the same checked state.
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = true;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = true;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     // The six WinForms grid menu items are reused as an encoding marker, one item
                     // per encoding: SelectAll=ASCII, Show=UTF-8, Color=UTF-8-NOBOM, Find=GB2312,
@@ -352,12 +352,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnAscii.Header;
                     break;
                 case "UTF-8":
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = true;
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = true;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -365,12 +365,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnUtf8.Header;
                     break;
                 case "UTF-8-NOBOM":
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = true;
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = false;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = true;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = false;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -378,12 +378,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnUtf8_nbom.Header;
                     break;
                 case "GB2312":
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = true;
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = false;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = true;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = false;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -391,12 +391,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnGb2312.Header;
                     break;
                 case "BIG5":
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = true;
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = false;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = true;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = false;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -404,12 +404,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnBig5.Header;
                     break;
                 case "UNICODE":
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = true;
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = false;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = true;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = false;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -417,12 +417,12 @@ namespace NetAnalyzer
                     this.btnStatusEnode.Content = this.btnUnicode.Header;
                     break;
                 default:
-                    this.btnAscii.IsChecked = this.btnAscii1.IsChecked = true;
-                    this.btnUtf8.IsChecked = this.btnUtf81.IsChecked = false;
-                    this.btnUtf8_nbom.IsChecked = this.btnUtf8_nbom1.IsChecked = false;
-                    this.btnGb2312.IsChecked = this.btnGb23121.IsChecked = false;
-                    this.btnBig5.IsChecked = this.btnBig51.IsChecked = false;
-                    this.btnUnicode.IsChecked = this.btnUnicode1.IsChecked = false;
+                    this.btnAscii1.IsChecked = this.btnAscii.IsChecked = true;
+                    this.btnUtf81.IsChecked = this.btnUtf8.IsChecked = false;
+                    this.btnUtf8_nbom1.IsChecked = this.btnUtf8_nbom.IsChecked = false;
+                    this.btnGb23121.IsChecked = this.btnGb2312.IsChecked = false;
+                    this.btnBig51.IsChecked = this.btnBig5.IsChecked = false;
+                    this.btnUnicode1.IsChecked = this.btnUnicode.IsChecked = false;
 
                     this.gridMenuSelectAll.Checked = this.gridMenuShow.Checked = this.gridMenuColor.Checked = this.gridMenuFind.Checked = this.gridMenuHide.Checked = this.gridMenuClear.Checked = false;
 
@@ -480,7 +480,7 @@ namespace NetAnalyzer
         {
             this.SetExportControlsEnabled(true);
             // This uses the stored selectedRowIndex, not e.RowIndex.
-            this.GetPayMentAll(this.selectedRowIndex);
+            this.UpdateExportMenuForRow(this.selectedRowIndex);
         }
 
         //离开单元格
@@ -515,7 +515,7 @@ namespace NetAnalyzer
 
             SelectPacket(e.RowIndex);
             this.SetExportControlsEnabled(true);
-            this.GetPayMentAll(e.RowIndex);
+            this.UpdateExportMenuForRow(e.RowIndex);
             // Ctrl plus left click marks the selected rows red. Ctrl must be the only modifier
             // held.
             if (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control && e.Button == System.Windows.Forms.MouseButtons.Left)

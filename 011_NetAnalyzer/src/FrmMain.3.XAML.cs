@@ -48,18 +48,6 @@ namespace NetAnalyzer {
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void InitializeComponent() {
-            if (this.isInitialized) {
-                return;
-            }
-            this.isInitialized = true;
-            System.Uri resourceLocater = new System.Uri(StringTable.StringLookup.x1lJGb81vx(6478), System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal System.Delegate CreateEventHandler(System.Type delegateType, string handler) {
             return System.Delegate.CreateDelegate(delegateType, this, handler);
         }

@@ -705,7 +705,7 @@ namespace NetAnalyzer
             }
             catch (Exception ec)
             {
-                LogWriter.W(LogType.Debug, StringTable.StringLookup.x1lJGb81vx(3816) + ec.Message);
+                LogWriter.W(LogType.ERROR, StringTable.StringLookup.x1lJGb81vx(3816) + ec.Message);
                 // "throw ec" rethrows the same exception object but resets its stack trace to this
                 // line, so the log line above is the only record of the message before the caller
                 // sees it.
@@ -731,7 +731,7 @@ namespace NetAnalyzer
             }
             catch (Exception ec)
             {
-                LogWriter.W(LogType.Debug, StringTable.StringLookup.x1lJGb81vx(3834) + ec.Message);
+                LogWriter.W(LogType.ERROR, StringTable.StringLookup.x1lJGb81vx(3834) + ec.Message);
                 throw ec;
             }
         }
@@ -753,7 +753,7 @@ namespace NetAnalyzer
             {
                 // Only the connection type is logged here, not the exception message, so the log
                 // alone does not show why the export failed.
-                LogWriter.W(LogType.Debug, StringTable.StringLookup.x1lJGb81vx(3854) + connTye.ToString());
+                LogWriter.W(LogType.ERROR, StringTable.StringLookup.x1lJGb81vx(3854) + connTye.ToString());
                 throw ec;
             }
         }

@@ -5,7 +5,6 @@ using NetAnalyzer.Core;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Unitls.language;
 using NetAnalyzer.Unitls.UI;
-using Common = NetAnalyzer.Unitls.Config.Common;
 
 namespace NetAnalyzer
 {
@@ -14,6 +13,10 @@ namespace NetAnalyzer
     /// </summary>
     public partial class FrmMain
     {
+        //配置与语言（语言文件不存在时用默认文本）
+        static ConfigData Common => Config.Common;
+        static LanguageMode language => Config.language ?? new LanguageMode();
+
         /// <summary>
         /// 打开主页
         /// </summary>

@@ -15,7 +15,7 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using NetAnalyzer.Unitls.UI;
 using NetAnalyzer.Components;
-using NetAnalyzer.Protocol;
+using PacketDotNet;
 using NetAnalyzer.Core;
 using NetAnalyzer.Unitls;
 
@@ -202,8 +202,8 @@ namespace NetAnalyzer
                 // Column 0 holds the 1-based frame number, so frame N is CurrPacketList[N - 1].
                 // The packet is parsed again on every row, which keeps no payload cache in memory.
                 Packet packetObj = Packet.ParsePacket(PacketCaptureManager.CurrPacketList[index - 1].LinkLayerType, PacketCaptureManager.CurrPacketList[index - 1].Data);
-                TcpPacket tcpPacket = TcpPacket.GetEncapsulated(packetObj);
-                if (tcpPacket != null && tcpPacket.PayloadData.Length != 0)
+                TcpPacket tcpPacket = packetObj.Extract<TcpPacket>();
+                if (tcpPacket != null && tcpPacket.PayloadData?.Length > 0)
                 {
                     // Payload bytes are decoded with the configured encoding and lower-cased.
                     // Matching is case-insensitive only for characters the decoding yields.
@@ -211,8 +211,8 @@ namespace NetAnalyzer
                     if (tcPackStr.Contains(a)) return pageIndex - 1;
                 }
 
-                UdpPacket udpPacket = UdpPacket.GetEncapsulated(packetObj);
-                if (udpPacket != null && udpPacket.PayloadData.Length != 0)
+                UdpPacket udpPacket = packetObj.Extract<UdpPacket>();
+                if (udpPacket != null && udpPacket.PayloadData?.Length > 0)
                 {
                     string udPackStr = Config.Common.EnCode.GetString(udpPacket.PayloadData).ToLower();
                     if (udPackStr.Contains(a)) return pageIndex - 1;
@@ -319,7 +319,7 @@ namespace NetAnalyzer
 
         }
 
-        private void ctrHexEditorContextMenuStrip_Opening(object sender, ContextMenuEventArgs e)
+        private void OnHexMenuOpening(object sender, ContextMenuEventArgs e)
         {
             SetContextMenuEnabled(packetBytes != null);
         }
@@ -398,7 +398,7 @@ namespace NetAnalyzer
             }
 
         }
-        private void tsmProtocolCtl_save_Click(object sender, RoutedEventArgs e)
+        private void OnSaveBytesClick(object sender, RoutedEventArgs e)
         {
             if (packetBytes == null) return;
 
@@ -419,12 +419,12 @@ namespace NetAnalyzer
             ConvertRegister.CvrtClickReg(new CvrtRegisterClickHandler(OnConvertIPAddressClick), sender, e);
         }
 
-        private void tsmProtocolCtl_CopbyAsLInt_Click(object sender, EventArgs e)
+        private void OnConvertLittleSignedClick(object sender, EventArgs e)
         {
             if (packetBytes == null) return;
             hexProtocol.PopInfoNumbic(packetBytes, false, false, CommonResource.LittleEndianInteger);
 
-            ConvertRegister.CvrtClickReg(new CvrtRegisterClickHandler(tsmProtocolCtl_CopbyAsLInt_Click), sender, e);
+            ConvertRegister.CvrtClickReg(new CvrtRegisterClickHandler(OnConvertLittleSignedClick), sender, e);
         }
 
         private void OnConvertLittleUnsignedClick(object sender, EventArgs e)

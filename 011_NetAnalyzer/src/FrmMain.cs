@@ -10,15 +10,14 @@ using System.Windows.Media;
 using NetAnalyzer.Convert;
 using NetAnalyzer.Core;
 using NetAnalyzer.Log;
-using NetAnalyzer.Protocol;
-using NetAnalyzer.UserComponents;
+using PacketDotNet;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Unitls.UI;
 using NetAnalyzer.Ver;
 using WINFORMControl = System.Windows.Forms.Control;
 using DGV = System.Windows.Forms.DataGridView;
 using Cur = System.Windows.Input.Cursor;
-using PCap = NetAnalyzer.Pcap;
+using PCap = SharpPcap;
 using DrawingColor = System.Drawing.Color;
 
 namespace NetAnalyzer
@@ -347,7 +346,7 @@ namespace NetAnalyzer
             gridMenuRefresh.Enabled = isEnabled;
             treeMenuRename.Enabled = isEnabled;
             gridMenuProperties.Enabled = isEnabled;
-            menuExportSelected.Enabled = isEnabled;
+            treeMenuExportPdf.Enabled = isEnabled;
             gridMenuMoveTop.Enabled = isEnabled;
             treeMenuRemove.Enabled = isEnabled;
             this.ribExportPHTML.IsEnabled = isEnabled;
@@ -366,7 +365,7 @@ namespace NetAnalyzer
             // for UpdateExportMenuForConnection to set by the selected row's protocol.
             if (!isEnabled)
             {
-                gridMenuSave.Enabled = mniDataShow.Enabled = this.ribBtnPayloadData.IsEnabled = false;
+                gridMenuSave.Enabled = gridMenuPayload.Enabled = this.ribBtnPayloadData.IsEnabled = false;
                 this.ribBtnTcpSeq1.IsEnabled = false;
                 this.ribBtnTcpSeq.IsEnabled = false;
                 this.ribExportTCP.IsEnabled = gridMenuExpand.Enabled = false;
@@ -520,7 +519,7 @@ namespace NetAnalyzer
             // Payload and TCP-sequence actions are enabled for both TCP and UDP rows, because both
             // use the TCPorUDP type.
             bool isTcp = (ConnectionType.TCPorUDP == matchType);
-            gridMenuSave.Enabled = mniDataShow.Enabled = this.ribBtnPayloadData.IsEnabled = isTcp;
+            gridMenuSave.Enabled = gridMenuPayload.Enabled = this.ribBtnPayloadData.IsEnabled = isTcp;
             this.ribBtnTcpSeq1.IsEnabled = this.ribBtnTcpSeq.IsEnabled = isTcp;//tcp才可用
             // Exactly one of the TCP, ARP and ICMP export pairs is enabled, or none for other
             // protocols. Each ribbon button shares its state with a grid menu item.

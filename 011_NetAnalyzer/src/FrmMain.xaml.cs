@@ -90,6 +90,8 @@ namespace NetAnalyzer
         System.Windows.Forms.ToolStripMenuItem gridMenuRename;
         System.Windows.Forms.ToolStripMenuItem gridMenuRemove;
         System.Windows.Forms.ToolStripMenuItem gridMenuItemC;
+        System.Windows.Forms.ToolStripMenuItem gridMenuPayload;
+        System.Windows.Forms.ToolStripMenuItem gridMenuFirstTab;
 
         System.Windows.Forms.ContextMenuStrip treeContextMenu;
         System.Windows.Forms.ToolStripMenuItem treeMenuExpand;
@@ -102,6 +104,9 @@ namespace NetAnalyzer
         System.Windows.Forms.ToolStripMenuItem treeMenuRename;
         System.Windows.Forms.ToolStripMenuItem treeMenuRemove;
         System.Windows.Forms.ToolStripMenuItem treeMenuDetails;
+        System.Windows.Forms.ToolStripMenuItem treeMenuExportPdf;
+        //十六进制编辑器中选中的字节
+        byte[] packetBytes;
 
         /// <summary>
         /// 构造函数
@@ -195,9 +200,9 @@ namespace NetAnalyzer
             PacketCaptureManager.ShowTotalCountHandler = new OptionHandler(ShowTotalCount);
 
             // The language file path is built as the language folder plus the configured
-            // LanguageType plus ".ini". PacketTracer on the next line receives the result, so this
+            // LanguageType plus ".xml". PacketTracer on the next line receives the result, so this
             // assignment must come first.
-            Config.language = new LanguageManger().GetLanguage(Config.languageDirPath + Config.Common.LanguageType + ".ini");
+            Config.language = new LanguageManger().GetLanguage(Config.languageDirPath + Config.Common.LanguageType + ".xml");
             packetTracer = new PacketTracer(ConnectionTree, highlighter, Config.language);
 
             ConvertRegister.TxtModel = txtCvrtModel;
@@ -345,7 +350,7 @@ namespace NetAnalyzer
                         }
                         catch (Exception e0)
                         {
-                            LogWriter.W(LogType.Console, /*安装Winpcap文件失败*/ "NetAnalyzer.Winpcap_Install_Error");
+                            LogWriter.W(LogType.ERROR, /*安装Winpcap文件失败*/ "NetAnalyzer.Winpcap_Install_Error");
                         }
                     }
                     else

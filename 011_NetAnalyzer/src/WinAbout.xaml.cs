@@ -6,7 +6,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Ver;
-using NetAnalyzer.Pcap;
+using SharpPcap;
+using UpDateForm = NetAnalyzer.Update.MainWindow;
 using NetAnalyzer.Components.Com;
 
 namespace NetAnalyzer
@@ -37,7 +38,7 @@ namespace NetAnalyzer
 
             // The capture library version is listed below the application name and version, after
             // a blank line.
-            sb.AppendLine(Pcap.Pcap.Version);
+            sb.AppendLine(Pcap.Version);
 
             txtLab.Text = sb.ToString();
             labName.Text = NetAnalyzerVersion.getVersionAndName;

@@ -16,6 +16,7 @@ using Tools = NetAnalyzer.Unitls.Tools;
 using Button = Fluent.Button;
 using ToggleButton = Fluent.ToggleButton;
 using MenuItem = Fluent.MenuItem;
+using UI = NetAnalyzer.Unitls.UI;
 
 using NetAnalyzer.Components;
 using NetAnalyzer.Core;
@@ -94,13 +95,13 @@ namespace NetAnalyzer.Convert
 
             p.Inlines.Add(string.Format("{0}", tp));
 
-            Button btnCpy = CreatePayloadButton(data, p, "复制", new BitmapImage(new Uri("pack://application:,,,/Images/Cpy16.png", UriKind.Absolute)), OnCopyClick);
+            Button btnCpy = CreatePayloadButton(data, p, "复制", new BitmapImage(new Uri("pack://application:,,,/Convert;component/Images/Cpy16.png", UriKind.Absolute)), OnCopyClick);
             p.Inlines.Add(btnCpy);
             p.Inlines.Add("\t");
-            Button bSave = CreatePayloadButton(data, p, "保存", new BitmapImage(new Uri("pack://application:,,,/Images/Save16.png", UriKind.Absolute)), OnShowImageClick);
+            Button bSave = CreatePayloadButton(data, p, "显示", new BitmapImage(new Uri("pack://application:,,,/Convert;component/Images/atom-100.png", UriKind.Absolute)), OnShowImageClick);
             p.Inlines.Add(bSave);
             p.Inlines.Add("\t");
-            Button bHex = CreatePayloadButton(data, p, "显示", new BitmapImage(new Uri("pack://application:,,,/Images/atom-100.png", UriKind.Absolute)), (s, e) =>
+            Button bHex = CreatePayloadButton(data, p, "保存", new BitmapImage(new Uri("pack://application:,,,/Convert;component/Images/Save16.png", UriKind.Absolute)), (s, e) =>
             {
                 PayloadTag tag = (s as Button).Tag as PayloadTag;
                 System.Windows.Forms.SaveFileDialog dig = new System.Windows.Forms.SaveFileDialog();
@@ -518,7 +519,7 @@ namespace NetAnalyzer.Convert
             }
 
             // The NoImg placeholder is used when neither decoder can read the bytes.
-            InsertData(@object.GetParagraph().ContentEnd.InsertParagraphBreak(), "保存", "Img", null, bitmap);
+            InsertData(@object.GetParagraph().ContentEnd.InsertParagraphBreak(), "显示", "Img", null, bitmap);
         }
 
 

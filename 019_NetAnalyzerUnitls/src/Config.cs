@@ -229,7 +229,7 @@ namespace NetAnalyzer.Unitls
             // The trailing backslash lets file names be appended directly, as ModsIgnoreFile does.
             ModsPath = System.Windows.Forms.Application.StartupPath + @"\Mods\";
             ModsIgnoreFile = ModsPath + @"ModsIgnoreFile.xml";
-            UpdatePath =System.Windows.Forms.Application.StartupPath+@"\Update";
+            UpdatePath =System.Windows.Forms.Application.StartupPath+@"\NetAnalyzer.Update.exe";
             UpdateUrl = "http://git.oschina.net/dev_user/iNetAnalyzer/releases/";
             HttpCache = System.Windows.Forms.Application.StartupPath+@"\ModsCache";
             FilterPath = System.Windows.Forms.Application.StartupPath + @"\MangoScripts\";

@@ -133,9 +133,10 @@ namespace NetAnalyzer.Unitls
             get
             {
                 // EncodingStr must be set, since a null here throws. Upper-casing lets both
-                // "utf-8" and "UTF-8" take the branch below.
+                // "utf-8" and "UTF-8", and the no-BOM names (UTF-8-NOBOM, UTF-8-NBOM, UTF-8_NBOM),
+                // take the branch below.
                 var enc = EncodingStr.ToUpper();
-                if (enc == "UTF-8")
+                if (enc.StartsWith("UTF-8"))
                 {
                     // false means no byte-order mark, so written text starts with content rather
                     // than the three BOM bytes that GetEncoding("utf-8") would emit.
@@ -158,7 +159,7 @@ namespace NetAnalyzer.Unitls
             // values.
             EncodingStr = "utf-8";
             SearchTypeIndex = 0;
-            LanguageType = "zh-CN";
+            LanguageType = "Chinese";
             ThemeType = ThemeType.BaseDark;
             isRecoder = true;
             DeviceIndex = -1;

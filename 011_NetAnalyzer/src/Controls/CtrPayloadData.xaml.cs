@@ -1,9 +1,8 @@
 using NetAnalyzer.Components;
 using NetAnalyzer.Components.Payload;
 using NetAnalyzer.Core;
-using NetAnalyzer.Pcap;
+using SharpPcap;
 using NetAnalyzer.Unitls;
-using NetAnalyzer.Unitls.Algorithm;
 using NetAnalyzer.Unitls.UI;
 using System;
 using System.Collections.Generic;
@@ -249,7 +248,7 @@ namespace NetAnalyzer.Controls
 
             // The Tag is stored, not the Header. LoadPayloadRightEncodeItem compares the
             // upper-cased Tag, so new menu items need a Tag that matches one of its cases, for
-            // example "G2BIG5" for BIG5.
+            // example "BIG5".
             Config.Common.EncodingStr = item.Tag.ToString();
 
             if (this.EncodeChange != null)
@@ -278,13 +277,13 @@ namespace NetAnalyzer.Controls
                 case "UTF-8":
                     this.btnUTF8.IsChecked = true;
                     break;
-                case "UTF-8-NBOM":
+                case "UTF-8-NOBOM":
                     this.btnUTF8_NBOM.IsChecked = true;
                     break;
                 case "GB2312":
                     this.btnGB2312.IsChecked = true;
                     break;
-                case "G2BIG5":
+                case "BIG5":
                     this.btnBIG5.IsChecked = true;
                     break;
                 case "UNICODE":

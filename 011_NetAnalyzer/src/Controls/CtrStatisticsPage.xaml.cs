@@ -4,7 +4,6 @@ using NetAnalyzer.Components.Report.StatisContent;
 using NetAnalyzer.Core;
 using NetAnalyzer.Unitls;
 using NetAnalyzer.Unitls.UI;
-using NetAnalyzer.UserCControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -41,8 +41,7 @@ namespace NetAnalyzer.Ping.Properties {
         
         internal static System.Drawing.Bitmap pingicon {
             get {
-                object obj = ResourceManager.GetObject("pingicon", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return new System.Drawing.Bitmap(ResourceManager.GetStream("pingicon", resourceCulture));
             }
         }
     }
