@@ -19,8 +19,8 @@ namespace NetAnalyzer.Core
         public byte[] StartFlag { get; set; }
         public byte[] EndFlag { get; set; }
         //识别结果的位置与长度
-        public int RecStartIndex { get; internal set; }
-        public int RecLength { get; internal set; }
+        public int RecStartIndex { get; set; }
+        public int RecLength { get; set; }
         public override string ToString() => $"{Name}({ExtName})  {RecStartIndex}+{RecLength}";
     }
 

@@ -187,6 +187,8 @@ namespace NetAnalyzer
         private string GetPortByIP(string sIpInfo)
         {
             int start = sIpInfo.IndexOf('[');
+            // Rows of protocols without ports (ARP, ICMP, ...) have no "[port]" part.
+            if (start < 0) return "";
             int end = sIpInfo.LastIndexOf(']');
             string port = sIpInfo.Substring(start + 1, end - start - 1);
             return port;

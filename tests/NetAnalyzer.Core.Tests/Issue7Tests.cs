@@ -67,6 +67,9 @@ namespace NetAnalyzer.Core.Tests
             var found = DataRecognition.Rec(data);
             Assert.Equal(new[] { ("PNG", 3, png.Length), ("ZIP", 3 + png.Length, 5) }, found.Select(f => (f.Name, f.RecStartIndex, f.RecLength)));
             Assert.Empty(DataRecognition.Rec(new byte[] { 0x50, 0x4B, 3, 1, 2, 3 }));
+            //规则文件能保存并读回
+            DataRecognition.SaveData();
+            Assert.Equal("PNG", XmlStore.Load<List<DataRecognitionItem>>(DataRecognition.path)[0].Name);
         }
 
         [Fact]

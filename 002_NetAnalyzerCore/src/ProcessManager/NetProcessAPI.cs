@@ -68,7 +68,7 @@ namespace NetAnalyzer.Core.ProcessManager
                 {
                     IntPtr row = table + 4 + i * rowSize;
                     //本地端口（网络字节序）在TCP行第8字节、UDP行第4字节，进程号在行末
-                    int port = Marshal.ReadByte(row, rowSize - 16) << 8 | Marshal.ReadByte(row, rowSize - 15);
+                    int lp = tcp ? 8 : 4, port = Marshal.ReadByte(row, lp) << 8 | Marshal.ReadByte(row, lp + 1);
                     int pid = Marshal.ReadInt32(row, rowSize - 4);
                     if (!result.ContainsKey(pid)) result[pid] = new List<int>();
                     if (!result[pid].Contains(port)) result[pid].Add(port);
