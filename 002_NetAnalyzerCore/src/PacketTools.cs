@@ -66,16 +66,19 @@ namespace NetAnalyzer.Core
 
         public static void SaveTraces() => XmlStore.Save(TraceFlags, FilePath);
 
+        // 端口编辑器保存的是相对 MangoScriptDir 的脚本名
+        static string ScriptPath(TraceFlag f) => Path.IsPathRooted(f.MangoScriptPath) ? f.MangoScriptPath : Config.MangoScriptDir + f.MangoScriptPath;
+
         /// <summary>
         /// 端口有绑定脚本时返回解析树（Tag为MangoModel），否则null
         /// </summary>
         internal static TreeNode Trace(TraceType type, int srcPort, int dstPort, byte[] payload, int postion)
         {
-            TraceFlag flag = TraceFlags.FirstOrDefault(f => f.IsVaild && f.TraceType == type && (f.Flag == srcPort || f.Flag == dstPort) && File.Exists(f.MangoScriptPath));
+            TraceFlag flag = TraceFlags.FirstOrDefault(f => f.IsVaild && f.TraceType == type && (f.Flag == srcPort || f.Flag == dstPort) && File.Exists(ScriptPath(f)));
             if (flag == null) return null;
             try
             {
-                TraceNode root = manager.Analyse(payload, manager.AssemCodeByFile(flag.MangoScriptPath));
+                TraceNode root = manager.Analyse(payload, manager.AssemCodeByFile(ScriptPath(flag)));
                 return root == null ? null : Node(root, postion);
             }
             catch (System.Exception e)

@@ -46,6 +46,8 @@ namespace MangoScriptLib
         public string get(string value, Node node, Function fun, string offset, string length)
         {
             Node pre = node.PreNode;
+            //data() 节点不占数据位置（偏移、长度为 0），顺序读取越过它
+            while (pre != null && pre.FunctionList.FirstOrDefault()?.Name == "data") pre = pre.PreNode;
             return Select(value, node, fun, pre == null ? 0 : pre.Offset + pre.Length, offset, length);
         }
 
@@ -82,11 +84,11 @@ namespace MangoScriptLib
         }
 
         /// <summary>
-        /// 参数转为整数：[节点名] 换成该节点的值，END 换成 start 之后剩余的字节数
+        /// 参数转为整数：[节点名] 换成该节点的值（未转换的字节文本按大端数值），END 换成 start 之后剩余的字节数
         /// </summary>
         private int ToInt(string express, byte[] data, int start, Node node, Function fun)
         {
-            return Tool.GetInt(Tool.GetEndConstant(Tool.GetExpress(express, node, fun), data, start, node).Trim());
+            return Tool.GetInt(NumText(Tool.GetEndConstant(Tool.GetExpress(express, node, fun), data, start, node)).Trim());
         }
         #endregion
 
