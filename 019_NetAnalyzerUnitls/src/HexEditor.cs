@@ -61,6 +61,7 @@ namespace NetAnalyzer.Unitls
 
         public byte[] GetSelectData()
         {
+            if (SelectionLength == 0) return null; // 未选中字节, 调用方据此判断
             return DataBuff.Skip(SelectionStart).Take(SelectionLength).ToArray();
         }
 

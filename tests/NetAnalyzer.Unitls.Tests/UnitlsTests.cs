@@ -126,7 +126,20 @@ namespace NetAnalyzer.Unitls.Tests
             LanguageMode mode = new LanguageManger().GetLanguage(path);
             Assert.Equal("长度", mode.Length);
             Assert.Equal(new LanguageMode().Bytes, mode.Bytes);
+            // Every label has a default text; the language editor lists them with ToString.
+            Assert.DoesNotContain(typeof(LanguageMode).GetFields(), f => f.GetValue(mode) == null);
             Assert.Null(new LanguageManger().GetLanguage(path + ".missing"));
+        }
+
+        [Fact]
+        public void HexEditorSelectionIsCountedInBytes()
+        {
+            var hex = new HexEditor();
+            hex.LoadData(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 });
+            Assert.Null(hex.GetSelectData()); // nothing selected yet
+            hex.SelectData(2, 5);
+            Assert.Equal(new[] { 2, 3 }, new[] { hex.SelectionStart, hex.SelectionLength });
+            Assert.Equal(new byte[] { 2, 3, 4 }, hex.GetSelectData());
         }
 
         class FlagJob : NetAnalyzer.Unitls.Job.Job

@@ -46,9 +46,9 @@ namespace NetAnalyzer.ZalnetecProtocol.Tests
         [Fact]
         public void DnsQueryAndPointerAnswerDecodeNamesAndAddress()
         {
-            // Header, question a.bc type 0x0101 (CAA) IN, answer C0 0C A IN ttl 3600 127.0.0.1.
+            // Header, question a.bc type 0x0101 (CAA) IN, answer C0 0C A class 0x0101 ttl 3600 127.0.0.1.
             byte[] dns = Hex.B("00 07 81 80 00 01 00 01 00 00 00 00 01 61 02 62 63 00 01 01 00 01"
-                + " C0 0C 00 01 00 01 00 00 0E 10 00 04 7F 00 00 01");
+                + " C0 0C 00 01 01 01 00 00 0E 10 00 04 7F 00 00 01");
             var query = DnsQuery.CreatQuery(dns, 12);
             Assert.Equal("a.bc", query.name);
             Assert.Equal(257, (int)query.DnsType);
@@ -58,6 +58,7 @@ namespace NetAnalyzer.ZalnetecProtocol.Tests
             Assert.Equal("a.bc", answer.name);
             Assert.Equal(3600, answer.TTL);
             Assert.Equal("127.0.0.1", answer.rescData);
+            Assert.Equal(257, (int)answer.dnsClass);
             Assert.Equal(16, answer.length);
         }
 

@@ -79,9 +79,9 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                 rscRecord.name = rawData.RolandGetDomainNameFromResponse(rawData[postion + 1]);
                 //////这里指针加二可以指向type了
                 postion += 2;
-                // Type and class are again the sum of two bytes, not a big-endian value.
-                int rtype = (int)rawData[postion++] + (int)rawData[postion++];
-                int rclass = (int)rawData[postion++] + (int)rawData[postion++];
+                // Type and class are big-endian, as in the question.
+                int rtype = ((int)rawData[postion++] << 8) + (int)rawData[postion++];
+                int rclass = ((int)rawData[postion++] << 8) + (int)rawData[postion++];
                 /////把type和class的数值转换成枚举值，我们的表里就可以看懂它表示什么意思了
                 rscRecord.dnsType = (DnsType)(ushort)rtype;
                 rscRecord.dnsClass = (DnsClass)(ushort)rclass;

@@ -808,6 +808,10 @@ namespace NetAnalyzer.Unitls.language
             IEEE802_1Q = "IEEE 802.1Q";
             CFI = "CFI";
             VLanId = "VLAN ID";
+            WillAfterTakeEffectAfterRestarting = "Вступит в силу после перезапуска";
+            PkgListCannotNull = "Список пакетов не может быть пустым";
+            FileTypeCannotRecognize = "Тип файла не распознан";
+            WeException = "Исключение";
         }
     }
 }
