@@ -66,6 +66,7 @@ namespace NetAnalyzer.Transfer
             LoadMangoscript();
             LoadPjtLst();
             IniteConvertFunlst();
+            SetEncodeUI();
             if (!string.IsNullOrEmpty(this.PJTPath))
             {
                 string ext = Path.GetExtension(PJTPath);
@@ -297,6 +298,7 @@ namespace NetAnalyzer.Transfer
         /// </summary>
         private void BtnDoInsert_Click(object sender, RoutedEventArgs e)
         {
+            e.Handled = true;   //按钮在btnSpliteDataLine的下拉中：不再冒泡到它的Click（SplitData）
             try
             {
                 int count = int.Parse(txt_postion.Text);

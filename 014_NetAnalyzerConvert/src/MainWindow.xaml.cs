@@ -157,7 +157,7 @@ namespace NetAnalyzer.Convert
                     btnUtf8.IsChecked = true;
 
                     break;
-                case "UTF-8-NBOM":
+                case "UTF-8-NOBOM":
                     btnUtf8_nbom.IsChecked = true;
                     break;
                 case "GB2312":

@@ -3,6 +3,7 @@
 // a ribbon Button is a Button, group boxes and tabs are headered item controls.
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -63,6 +64,15 @@ namespace Fluent
     public partial class ToggleButton : System.Windows.Controls.Primitives.ToggleButton
     {
         public object Header { get => Content; set => Content = value; }
+        // Toggles that share a GroupName in one group box are exclusive.
+        public string GroupName { get; set; }
+        protected override void OnChecked(RoutedEventArgs e)
+        {
+            base.OnChecked(e);
+            if (GroupName == null || Parent == null) return;
+            foreach (var t in LogicalTreeHelper.GetChildren(Parent).OfType<ToggleButton>())
+                if (t != this && t.GroupName == GroupName) t.IsChecked = false;
+        }
     }
 
     public partial class ComboBox : System.Windows.Controls.ComboBox
