@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using System.Xml.Serialization;
+using NetAnalyzer.Unitls;
 
 namespace NetAnalyzer.Core
 {
     /// <summary>
-    /// XML序列化读写（读取失败返回默认值）
+    /// XML序列化读写，交给 Tools.ReadByXML/WriteByXML（读取失败返回默认值，保存时建立目录）
     /// </summary>
     internal static class XmlStore
     {
@@ -13,7 +13,7 @@ namespace NetAnalyzer.Core
         {
             try
             {
-                using (var fs = File.OpenRead(path)) return (T)new XmlSerializer(typeof(T)).Deserialize(fs);
+                return Tools.ReadByXML<T>(path);
             }
             catch (Exception)
             {
@@ -24,7 +24,7 @@ namespace NetAnalyzer.Core
         internal static void Save<T>(T data, string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (var fs = File.Create(path)) new XmlSerializer(typeof(T)).Serialize(fs, data);
+            Tools.WriteByXML(data, path);
         }
     }
 }
