@@ -336,6 +336,7 @@ namespace NetAnalyzer.Ping
             {
                 Config.Cfg.Plist.Add(ribCbxAddress.Text);
                 ribCbxAddress.Items.Add(ribCbxAddress.Text);
+                Config.SaveConfig();
             }
         }
         /// <summary>

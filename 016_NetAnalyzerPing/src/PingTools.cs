@@ -44,9 +44,9 @@ namespace NetAnalyzer.Ping
             ItemPing item = new ItemPing();
             if (null==e.Reply)
             {
-                // When there is no reply, the message comes from e.Error alone.
+                // When there is no reply, the message comes from e.Error alone; a cancelled request (Stop) has neither.
                 item.IconImage.Source = new BitmapImage(IconError);
-                item.txtInfo.Text = string.Format("信息：{0}", e.Error.Message);
+                item.txtInfo.Text = string.Format("信息：{0}", e.Error?.Message);
             }
             else
             {

@@ -92,13 +92,10 @@ namespace ICSharpCode.AvalonEdit.Document
 
 namespace ICSharpCode.AvalonEdit.CodeCompletion
 {
+    /// <summary>An entry of the completion list, shown by its Content.</summary>
     public interface ICompletionData
     {
-        ImageSource Image { get; }
-        string Text { get; }
         object Content { get; }
-        object Description { get; }
-        double Priority { get; }
         void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs);
     }
 

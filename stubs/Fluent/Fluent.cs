@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("urn:fluent-ribbon", "Fluent")]
-[assembly: XmlnsPrefix("urn:fluent-ribbon", "Fluent")]
 
 namespace Fluent
 {
@@ -46,10 +45,10 @@ namespace Fluent
 
     public enum RibbonControlSize { Small, Middle, Large }
 
+    // The stand-in's buttons have one size: the definition is not applied.
     public partial class RibbonControlSizeDefinition
     {
-        public string Size { get; }
-        public RibbonControlSizeDefinition(string size) { Size = size; }
+        public RibbonControlSizeDefinition(string size) { }
     }
 
     public partial class Button : System.Windows.Controls.Button

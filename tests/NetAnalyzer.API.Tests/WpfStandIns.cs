@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace System.Windows
 {
-    public enum Visibility { Visible, Hidden, Collapsed }
+    public enum Visibility { Visible, Collapsed }
 }
 
 namespace System.Windows.Media.Imaging
