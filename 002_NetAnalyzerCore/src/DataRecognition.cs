@@ -76,10 +76,17 @@ namespace NetAnalyzer.Core
             return result.ToArray();
         }
 
-        static int IndexOf(byte[] data, byte[] flag, int from)
+        /// <summary>
+        /// flag 在 data 中自 from 起第一次出现的位置，没有时为 -1
+        /// </summary>
+        public static int IndexOf(byte[] data, byte[] flag, int from)
         {
             for (int i = from; i <= data.Length - flag.Length; i++)
-                if (!flag.Where((b, k) => data[i + k] != b).Any()) return i;
+            {
+                int j = 0;
+                while (j < flag.Length && data[i + j] == flag[j]) j++;
+                if (j == flag.Length) return i;
+            }
             return -1;
         }
     }

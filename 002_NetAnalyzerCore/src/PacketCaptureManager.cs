@@ -289,15 +289,17 @@ namespace NetAnalyzer.Core
                 no = CurrPacketList.Count;
             }
             IsSaved = false;
-            PacketStatisticsManager.Add(raw);
-            if (grdProtocol != null) AddRow(raw, no);
+            //每个包只解析一次，统计与表格行共用
+            Packet p = Parse(raw);
+            PacketStatisticsManager.Add(raw, p);
+            if (grdProtocol != null) AddRow(raw, p, no);
         }
 
         //行：编号 协议 时间 源 目的 信息；Tag为各层协议名
-        static void AddRow(RawCapture raw, int no)
+        static void AddRow(RawCapture raw, Packet p, int no)
         {
             List<string> names;
-            object[] cells = RowCells(raw, no, out names);
+            object[] cells = RowCells(raw, p, no, out names);
             int gen = generation;
             //异步到界面线程，抓包线程不等待界面
             grdProtocol.BeginInvoke(new Action(() =>
@@ -310,9 +312,8 @@ namespace NetAnalyzer.Core
             }));
         }
 
-        internal static object[] RowCells(RawCapture raw, int no, out List<string> names)
+        internal static object[] RowCells(RawCapture raw, Packet p, int no, out List<string> names)
         {
-            Packet p = Parse(raw);
             names = new List<string>();
             for (Packet q = p; q != null; q = q.PayloadPacket) names.Add(q.GetType().Name.Replace("Packet", "").ToUpper());
             string app = AppName(p);
@@ -367,7 +368,7 @@ namespace NetAnalyzer.Core
             return appPorts.TryGetValue(t.DestinationPort, out string name) || appPorts.TryGetValue(t.SourcePort, out name) ? name : null;
         }
 
-        internal static Packet Parse(RawCapture raw)
+        public static Packet Parse(RawCapture raw)
         {
             try
             {
@@ -380,7 +381,7 @@ namespace NetAnalyzer.Core
         }
 
         //如 "ACK SYN"
-        internal static string TcpFlags(TcpPacket t)
+        public static string TcpFlags(TcpPacket t)
         {
             var f = new List<string>();
             if (t.Urgent) f.Add("URG");

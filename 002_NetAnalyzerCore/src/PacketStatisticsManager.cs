@@ -20,9 +20,8 @@ namespace NetAnalyzer.Core
         public static List<int> HostValueList = new List<int>();
         static readonly object locker = new object();
 
-        internal static void Add(RawCapture raw)
+        internal static void Add(RawCapture raw, Packet p)
         {
-            Packet p = PacketCaptureManager.Parse(raw);
             int len = raw.Data.Length;
             var ip = p?.Extract<IPPacket>();
             var arp = p?.Extract<PacketDotNet.ArpPacket>();
@@ -186,9 +185,9 @@ namespace NetAnalyzer.Core
             string s = ip.SourceAddress.ToString(), d = ip.DestinationAddress.ToString();
             //反方向已存在时记为目的端
             bool isSrc = !buffer.TryGetValue(new PacketTransferFlag { SrcIP = d, DstIP = s, Protocol = protocol }, out PacketTransferItem item) || s == d;
-            if (isSrc) item = buffer.GetOrAdd(new PacketTransferFlag { SrcIP = s, DstIP = d, Protocol = protocol }, k => new PacketTransferItem());
             if (isSrc)
             {
+                item = buffer.GetOrAdd(new PacketTransferFlag { SrcIP = s, DstIP = d, Protocol = protocol }, k => new PacketTransferItem());
                 item.SrcPacketCount++;
                 item.SrcPacketSize += payload;
                 item.SrcRawPacketSize += len;

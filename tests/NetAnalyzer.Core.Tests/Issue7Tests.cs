@@ -35,7 +35,8 @@ namespace NetAnalyzer.Core.Tests
         [Fact]
         public void PacketListExportsToCsvAndHtml()
         {
-            var rows = Sample().Select((p, i) => PacketCaptureManager.RowCells(new SharpPcap.RawCapture(LinkLayers.Ethernet, new SharpPcap.PosixTimeval(), p), i + 1, out _).Select(c => c.ToString()).ToArray()).ToList();
+            var rows = Sample().Select(p => new SharpPcap.RawCapture(LinkLayers.Ethernet, new SharpPcap.PosixTimeval(), p))
+                .Select((r, i) => PacketCaptureManager.RowCells(r, PacketCaptureManager.Parse(r), i + 1, out _).Select(c => c.ToString()).ToArray()).ToList();
             rows.Insert(0, new[] { "No.", "Info \"quoted\", with comma" });
             string csv = Temp("list.csv");
             Directory.CreateDirectory(Path.GetDirectoryName(csv));

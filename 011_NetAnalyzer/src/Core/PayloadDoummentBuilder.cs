@@ -53,9 +53,9 @@ namespace NetAnalyzer.Core
             var seen = new Dictionary<bool, uint>();   //每个方向已列出载荷的末尾序号，用于跳过重传
             foreach (var raw in PacketList ?? new List<RawCapture>())
             {
-                var p = Packet.ParsePacket(raw.LinkLayerType, raw.Data);
-                var ip = p.Extract<IPPacket>();
-                var t = p.Extract<TransportPacket>();
+                var p = PacketCaptureManager.Parse(raw);
+                var ip = p?.Extract<IPPacket>();
+                var t = p?.Extract<TransportPacket>();
                 if (ip == null || t == null) continue;
                 var s = new Segment { Raw = raw, T = t, SrcIP = ip.SourceAddress.ToString(), Data = t.PayloadData ?? t.PayloadPacket?.Bytes ?? new byte[0] };
                 s.IsSame = s.SrcIP == ID.SrcIP && t.SourcePort == ID.SrcPort;
@@ -139,7 +139,7 @@ namespace NetAnalyzer.Core
             }
             foreach (var m in msgs)
             {
-                int split = IndexOf(m.Data, CrLf2, 0);
+                int split = DataRecognition.IndexOf(m.Data, CrLf2, 0);
                 string head = Encoding.ASCII.GetString(m.Data, 0, split < 0 ? m.Data.Length : split);
                 byte[] body = split < 0 ? new byte[0] : m.Data.Skip(split + 4).ToArray();
                 RegexOptions o = RegexOptions.IgnoreCase | RegexOptions.Multiline;
@@ -155,23 +155,12 @@ namespace NetAnalyzer.Core
         {
             var o = new List<byte>();
             int i = 0, n;
-            for (int e; (e = IndexOf(b, CrLf, i)) >= 0; i = e + 2 + n + 2)
+            for (int e; (e = DataRecognition.IndexOf(b, CrLf, i)) >= 0; i = e + 2 + n + 2)
             {
                 if (!int.TryParse(Encoding.ASCII.GetString(b, i, e - i).Split(';')[0].Trim(), NumberStyles.HexNumber, null, out n) || n == 0) break;
                 o.AddRange(b.Skip(e + 2).Take(n));
             }
             return o.ToArray();
-        }
-
-        static int IndexOf(byte[] b, byte[] pat, int from)
-        {
-            for (int i = from; i <= b.Length - pat.Length; i++)
-            {
-                int j = 0;
-                while (j < pat.Length && b[i + j] == pat[j]) j++;
-                if (j == pat.Length) return i;
-            }
-            return -1;
         }
 
         /// <summary>
@@ -190,7 +179,7 @@ namespace NetAnalyzer.Core
                 if (s.T is TcpPacket t)
                 {
                     d.ProType = ProtocolType.Tcp;
-                    d.TcpFlag = string.Join(" ", new[] { t.Acknowledgment ? "ACK" : null, t.Synchronize ? "SYN" : null, t.Finished ? "FIN" : null, t.Reset ? "RST" : null, t.Push ? "PSH" : null }.Where(f => f != null));
+                    d.TcpFlag = PacketCaptureManager.TcpFlags(t);
                     d.Content = string.Format("{0} Seq={1} Ack={2} Len={3}", d.TcpFlag, t.SequenceNumber, t.AcknowledgmentNumber, s.Data.Length);
                     if (next.TryGetValue(s.IsSame, out uint expect) && expect != t.SequenceNumber)
                     {
