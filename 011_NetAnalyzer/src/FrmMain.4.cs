@@ -15,7 +15,7 @@ namespace NetAnalyzer
     {
         //配置与语言（语言文件不存在时用默认文本）
         static ConfigData Common => Config.Common;
-        static LanguageMode language => Config.language ?? new LanguageMode();
+        static LanguageMode language => Config.language ?? (Config.language = new LanguageMode());
 
         /// <summary>
         /// 打开主页
