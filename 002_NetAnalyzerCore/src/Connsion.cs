@@ -20,6 +20,7 @@ namespace NetAnalyzer.Core
         /// </summary>
         public static List<RawCapture> GetConnectionList(int rowIndex, ConnectionType type, DataGridView grid)
         {
+            if (rowIndex < 0 || rowIndex >= grid.Rows.Count) return new List<RawCapture>();
             return GetConnectionList(System.Convert.ToInt32(grid.Rows[rowIndex].Cells[0].Value) - 1, type);
         }
 

@@ -874,7 +874,7 @@ namespace NetAnalyzer.Components
             if (!IsSaved)
             {
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
-                if (re == NDialogResult.OK)
+                if (re == NDialogResult.Yes)
                 {
                     SaveProject();
                 }
@@ -1207,7 +1207,7 @@ namespace NetAnalyzer.Components
             if (!IsSaved)
             {
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
-                if (re == NDialogResult.OK)
+                if (re == NDialogResult.Yes)
                 {
                     SaveProject();
                 }
@@ -1245,7 +1245,7 @@ namespace NetAnalyzer.Components
             if (!IsSaved)
             {
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
-                if (re == NDialogResult.OK)
+                if (re == NDialogResult.Yes)
                 {
                     SaveProject();
                 }

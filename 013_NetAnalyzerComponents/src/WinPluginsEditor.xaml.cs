@@ -127,7 +127,7 @@ namespace NetAnalyzer.Components
         private void LnkplugsImport_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog ofd = new System.Windows.Forms.OpenFileDialog();
-            ofd.Filter = "NetAnalyzer插件安装包(*.ntpk)|*.ntpk";
+            ofd.Filter = "NetAnalyzer插件安装包(*.ntpk;*.pim)|*.ntpk;*.pim";
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 try

@@ -180,13 +180,19 @@ namespace NetAnalyzer.Components
         {
             if (listView1.FocusedItem != null)
             {
-                if (listView1.FocusedItem.Index < RemoteDevManager.RemotePcapList.Count)
+                // 列表先列SSH，再列RPCAP（已保存的、本次添加的）
+                int i = listView1.FocusedItem.Index - Config.Common.SSHList.Count;
+                if (i < 0)
                 {
-                    RemoteDevManager.RemotePcapList.RemoveAt(listView1.FocusedItem.Index);
+                    Config.Common.SSHList.RemoveAt(listView1.FocusedItem.Index);
+                }
+                else if (i < RemoteDevManager.RemotePcapList.Count)
+                {
+                    RemoteDevManager.RemotePcapList.RemoveAt(i);
                 }
                 else
                 {
-                    RemoteDevManager.tempPcapList.RemoveAt(listView1.FocusedItem.Index - RemoteDevManager.RemotePcapList.Count);
+                    RemoteDevManager.tempPcapList.RemoveAt(i - RemoteDevManager.RemotePcapList.Count);
                 }
                 listView1.Items.Remove(listView1.FocusedItem);
             }

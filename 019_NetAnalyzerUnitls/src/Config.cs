@@ -247,6 +247,7 @@ namespace NetAnalyzer.Unitls
                 Directory.CreateDirectory(MangoScriptDir);
             }
             Directory.CreateDirectory(TmpCacheDir);
+            Directory.CreateDirectory(ModsPath);
            DonateUrl = "http://git.oschina.net/dev_user/iNetAnalyzer/releases/";
             // Any failure here runs the catch in ReadConfig. If the retry in that catch also
             // fails, the exception leaves the static constructor, and every later use of Config

@@ -30,6 +30,8 @@ namespace NetAnalyzer.Core.Tests
             Assert.Equal(new[] { all[0], all[2] }, Connsion.GetConnectionList(2, ConnectionType.TcpUdpIP));
             Assert.Equal(new[] { all[1], all[4] }, Connsion.GetConnectionList(4, ConnectionType.TcpUdpIP));
             Assert.Equal(new[] { all[0], all[2], all[3] }, Connsion.GetConnectionList(0, ConnectionType.MultiTCP));
+            //表格还没有行时（无数据包或清空后）为空表
+            Assert.Empty(Connsion.GetConnectionList(0, ConnectionType.TcpUdpIP, new System.Windows.Forms.DataGridView()));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace NetAnalyzer.Unitls.Tests
     public class StartupFolders : IDisposable
     {
         static readonly string root = System.Windows.Forms.Application.StartupPath;
-        static readonly string[] dirs = { "Config", "log", "MangoScripts", "Temp" };
+        static readonly string[] dirs = { "Config", "log", "MangoScripts", "Temp", "Mods" };
         readonly List<string> made = new List<string>();
 
         public StartupFolders()

@@ -109,7 +109,7 @@ namespace NetAnalyzer.Components.EvalRun
             else
             {
                 // Removes the entry from the list only. Config is not touched until SaveCmd runs.
-                if (NMessageBox.Show(this, "是否删除命名：“" + ctr.txtCmdName.Text + "”?", "命令提示") == NDialogResult.Yes)
+                if (NMessageBox.Show(this, "是否删除命名：“" + ctr.txtCmdName.Text + "”?", "命令提示", NMessageButton.YesNo) == NDialogResult.Yes)
                 {
                     LstCmd.Items.Remove(ctr);
                 }
