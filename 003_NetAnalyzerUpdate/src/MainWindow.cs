@@ -27,7 +27,7 @@ namespace NetAnalyzer.Update
         public MainWindow()
         {
 
-            downurl = "http://update.example/files/NetAnalyzer.zip";
+            downurl = Config.UpdateZipUrl;
             zipfile = Path.Combine(Config.HttpCache, string.Format("\u004E\u0065\u0074\u0041\u006E\u0061\u006C\u0079\u007A\u0065\u0072\u005F\u007B\u0030\u007D\u002E\u007A\u0069\u0070", DateTime.Now.ToLocalTime().ToString("\u0079\u0079\u0079\u0079\u004D\u004D\u0064\u0064\u0068\u0068\u006D\u006D\u0073\u0073")));
             updatebat = Path.Combine(Config.HttpCache, string.Format("\u004E\u0065\u0074\u0041\u006E\u0061\u006C\u0079\u007A\u0065\u0072\u005F\u007B\u0030\u007D\u002E\u0062\u0061\u0074", DateTime.Now.ToLocalTime().ToString("\u0079\u0079\u0079\u0079\u004D\u004D\u0064\u0064\u0068\u0068\u006D\u006D\u0073\u0073")));
             Directory.CreateDirectory(Config.HttpCache);
@@ -172,9 +172,9 @@ namespace NetAnalyzer.Update
             this.labInfo.Text = "\u6B63\u5728\u4E0B\u8F7D:" + (num / 1024).ToString() + "K\u002F\u603B\u5171:" + (totalNum / 1024).ToString() + "K  \u5DF2\u5B8C\u6210" + proc.ToString() + "%";
         }
 
-        private delegate void DownloadCompletedDelegate(bool isCompleted);
-        //描述:完成下载
-        private void OnDownloadCompleted(bool isCompleted)
+        private delegate void DownloadCompletedDelegate(bool isCompleted, string error);
+        //描述:完成下载; 下载失败时 error 为其错误信息, 取消时为 null
+        private void OnDownloadCompleted(bool isCompleted, string error)
         {
             if (isCompleted)
             {
@@ -198,7 +198,7 @@ namespace NetAnalyzer.Update
             }
             else
             {
-                this.labInfo.Text = "\u4E0B\u8F7D:\u5B9E\u4F8B\u88AB\u53D6\u6D88\u3002";
+                this.labInfo.Text = error ?? "\u4E0B\u8F7D:\u5B9E\u4F8B\u88AB\u53D6\u6D88\u3002";
             }
             this.pgrProcess.Value = 0;
             this.btnDownload.IsEnabled = true;
@@ -213,11 +213,11 @@ namespace NetAnalyzer.Update
         {
             if (!e.Cancelled && e.Error == null)
             {
-                this.Dispatcher.Invoke(new DownloadCompletedDelegate(OnDownloadCompleted), true);
+                this.Dispatcher.Invoke(new DownloadCompletedDelegate(OnDownloadCompleted), true, null);
             }
             else
             {
-                this.Dispatcher.Invoke(new DownloadCompletedDelegate(OnDownloadCompleted), false);
+                this.Dispatcher.Invoke(new DownloadCompletedDelegate(OnDownloadCompleted), false, e.Cancelled ? null : e.Error.Message);
             }
         }
     }

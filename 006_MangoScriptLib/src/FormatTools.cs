@@ -532,91 +532,21 @@ namespace MangoScriptLib
 
 
 
+        /// <summary>
+        /// 字节按 UTF-16 小端解码为文字
+        /// </summary>
         public static string ToUnicodeString(Byte[] values)
         {
-            if (values.Length == 0)
-            {
-                return "";
-            }
-            int j = 0;
-            string str = "";
-            for (int i = 0; i < values.Length; i += j)
-            {
-                if ((values[i] >= 33 && values[i] <= 126) || (values[i] == 10 || values[i] == 13))
-                {
-                    str += System.Text.Encoding.ASCII.GetString(new Byte[] { values[i] });
-                    j = 1;
-                }
-                else if (i + 1 < values.Length)
-                {
-                    byte b1 = values[i];
-                    byte b2 = values[i + 1];
-
-                    // Reads a little-endian UTF-16 pair and keeps it only when it falls in the CJK
-                    // Unified Ideographs block 0x4E00..0x9FFF; otherwise the scan moves on by one
-                    // byte.
-                    string strTest = System.Text.Encoding.Unicode.GetString(new byte[] { b1, b2 }, 0, 2);
-                    int a = char.ConvertToUtf32(strTest, 0);
-
-                    if (0x4e00 <= a && a <= 0x9fff)
-                    {
-                        str += strTest;
-                        j = 2;
-                    }
-                    else
-                    {
-                        str += ".";
-                        j = 1;
-                    }
-                }
-                else
-                {
-                    str += ".";
-                    j = 1;
-                }
-            }
-            return str;
+            return System.Text.Encoding.Unicode.GetString(values);
         }
 
 
+        /// <summary>
+        /// 字节按 UTF-8 解码为文字
+        /// </summary>
         public static string ToUtf8String(Byte[] values)
         {
-            if (values.Length == 0)
-            {
-                return "";
-            }
-            int j = 0;
-            string str = "";
-            for (int i = 0; i < values.Length; i += j)
-            {
-                if ((values[i] >= 33 && values[i] <= 126) || (values[i] == 10 || values[i] == 13))
-                {
-                    str += System.Text.Encoding.ASCII.GetString(new Byte[] { values[i] });
-                    j = 1;
-                }
-                else if (i + 2 < values.Length)
-                {
-                    byte b1 = values[i]; byte b2 = values[i + 1]; byte b3 = values[i + 2];
-                    // Only lead bytes 0xE4..0xE8 are taken as a 3-byte UTF-8 character, which
-                    // covers the common CJK range; the other two bytes are not checked.
-                    if (0xe4 <= b1 && b1 <= 0xe8)
-                    {
-                        str += System.Text.Encoding.UTF8.GetString(new byte[] { b1, b2, b3 });
-                        j = 3;
-                    }
-                    else
-                    {
-                        str += ".";
-                        j = 1;
-                    }
-                }
-                else
-                {
-                    str += ".";
-                    j = 1;
-                }
-            }
-            return str;
+            return System.Text.Encoding.UTF8.GetString(values);
         }
 
 

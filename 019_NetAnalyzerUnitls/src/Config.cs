@@ -101,6 +101,11 @@ namespace NetAnalyzer.Unitls
         public static string UpdateUrl { get;  set; }
 
         /// <summary>
+        /// 更新包(zip)下载URL
+        /// </summary>
+        public static string UpdateZipUrl { get; set; }
+
+        /// <summary>
         /// 程序运行日志路径
         /// </summary>
         public static string VerLog { get; private set; }
@@ -231,6 +236,7 @@ namespace NetAnalyzer.Unitls
             ModsIgnoreFile = ModsPath + @"ModsIgnoreFile.xml";
             UpdatePath =System.Windows.Forms.Application.StartupPath+@"\NetAnalyzer.Update.exe";
             UpdateUrl = "http://git.oschina.net/dev_user/iNetAnalyzer/releases/";
+            UpdateZipUrl = "http://update.example/files/NetAnalyzer.zip";
             HttpCache = System.Windows.Forms.Application.StartupPath+@"\ModsCache";
             FilterPath = System.Windows.Forms.Application.StartupPath + @"\MangoScripts\";
             DataRecognition = System.Windows.Forms.Application.StartupPath+@"\DataRecogCache";
@@ -253,6 +259,7 @@ namespace NetAnalyzer.Unitls
             // throws TypeInitializationException.
             ReadConfig();
             if (!string.IsNullOrEmpty(Common.UpdateUrl)) UpdateUrl = Common.UpdateUrl;
+            if (!string.IsNullOrEmpty(Common.UpdateZipUrl)) UpdateZipUrl = Common.UpdateZipUrl;
             Cmd = File.Exists(CmdPath) ? ReadByXML<CmdModel>(CmdPath) : new CmdModel();
         }
 

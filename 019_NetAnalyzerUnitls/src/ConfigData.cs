@@ -118,6 +118,11 @@ namespace NetAnalyzer.Unitls
         public string UpdateUrl { get; set; }
 
         /// <summary>
+        /// 更新包(zip)下载地址（文件或网址），为空时用程序内置的地址
+        /// </summary>
+        public string UpdateZipUrl { get; set; }
+
+        /// <summary>
         /// 已登录成功的SSH远程主机
         /// </summary>
         public System.Collections.Generic.List<SSHRemoteData> SSHList { get; set; } = new System.Collections.Generic.List<SSHRemoteData>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -11,6 +12,8 @@ namespace NetAnalyzer.Unitls {
         /// </summary>
         public static string Decode(string input,Encoding encoding) {
             StringBuilder sb = new StringBuilder();
+            // 连续的 =XX 转义（跨软换行也算）是一段字节，遇到其它字符或硬换行时按所选编码一次解码
+            List<byte> run = new List<byte>();
             using(var sr = new StringReader(input)) {
                 string line = sr.ReadLine();
                 while(line != null) {
@@ -30,6 +33,7 @@ namespace NetAnalyzer.Unitls {
                         || bytes[index] == (byte)(char)9 // tab character
                         || bytes[index] == (byte)(char)32 // space character
                         ) {
+                            Flush(sb,run,encoding);
                             sb.Append(Convert.ToChar(bytes[index]));
                         }
                         else if(bytes[index] == (byte)'=') {
@@ -38,38 +42,31 @@ namespace NetAnalyzer.Unitls {
                                 buff_append = false;
                                 break;
                             }
-                            else if(bytes[index+1] == (byte)'3' && bytes[index+2] == (byte)'D' ) {
-                                // = static character
-                                index++;
-                                // Skips the "3D"; the loop's own increment moves past the last
-                                // digit.
-                                index++;
-                                sb.Append("=");
-                            }
                             else {
-                                // Escapes are decoded two at a time as "=XX=YY", so multi-byte
-                                // characters come out whole. For example, "=C3=A9" gives "é" with
-                                // UTF-8. This needs six bytes from the '='.
-                                byte[] datas = new byte[2];
-                                datas[0] = Convert.ToByte( Convert.ToChar(bytes[index+1]).ToString() + Convert.ToChar(bytes[index+2]).ToString() , 16);
+                                // "=3D" too is a byte of the run, so '=' comes out right in any encoding
+                                run.Add(Convert.ToByte( Convert.ToChar(bytes[index+1]).ToString() + Convert.ToChar(bytes[index+2]).ToString() , 16));
+                                // Skips the two hex digits; the loop's own increment moves past the last one.
                                 index++;
                                 index++;
-                                index++;
-                                datas[1] = Convert.ToByte( Convert.ToChar(bytes[index+1]).ToString() + Convert.ToChar(bytes[index+2]).ToString() , 16);
-                                index++;
-                                index++;
-                                sb.Append(encoding.GetString(datas));
                             }
                         }
                     }
                     line = sr.ReadLine();
 
                     // CRLF goes only between lines, never after the last one.
-                    if(line != null && buff_append)
+                    if(line != null && buff_append) {
+                        Flush(sb,run,encoding);
                         sb.Append("\r\n");
+                    }
                 }
             }
+            Flush(sb,run,encoding);
             return sb.ToString();
+        }
+
+        static void Flush(StringBuilder sb,List<byte> run,Encoding encoding) {
+            sb.Append(encoding.GetString(run.ToArray()));
+            run.Clear();
         }
 
         public static string Encode(string input,Encoding encoding) {

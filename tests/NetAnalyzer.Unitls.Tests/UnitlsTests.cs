@@ -104,6 +104,10 @@ namespace NetAnalyzer.Unitls.Tests
             Assert.All(encoded.Split('\n'), line => Assert.True(line.TrimEnd('\r').Length <= 76));
             Assert.Contains("=3D =C3=A9", encoded);
             Assert.Equal(text, QuotedPrintable.Decode(encoded, Encoding.UTF8));
+            // Consecutive escapes are one byte run, also across a soft line break inside a character.
+            Assert.Equal("中", QuotedPrintable.Decode("=E4=B8=AD", Encoding.UTF8));
+            string zh = "é" + new string('中', 30); // the "é" makes the first soft break fall inside a "中"
+            Assert.Equal(zh, QuotedPrintable.Decode(QuotedPrintable.Encode(zh, Encoding.UTF8), Encoding.UTF8));
         }
 
         [Fact]
@@ -129,6 +133,22 @@ namespace NetAnalyzer.Unitls.Tests
             // Every label has a default text; the language editor lists them with ToString.
             Assert.DoesNotContain(typeof(LanguageMode).GetFields(), f => f.GetValue(mode) == null);
             Assert.Null(new LanguageManger().GetLanguage(path + ".missing"));
+        }
+
+        [Theory]
+        [InlineData("Chinese")]
+        [InlineData("English")]
+        public void ShippedLanguageFileSetsEveryLabelInItsLanguage(string lang)
+        {
+            // 019 ships the files with its Config folder, which the build copies beside the program.
+            LanguageMode mode = new LanguageManger().GetLanguage(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "Languages", lang + ".xml"));
+            Assert.NotNull(mode);
+            var defaults = new LanguageMode();
+            Assert.All(typeof(LanguageMode).GetFields(), f =>
+            {
+                Assert.False(string.IsNullOrWhiteSpace((string)f.GetValue(mode)), f.Name);
+                Assert.NotEqual(f.GetValue(defaults), f.GetValue(mode));
+            });
         }
 
         [Fact]
