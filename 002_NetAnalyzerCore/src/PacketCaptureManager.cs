@@ -355,17 +355,22 @@ namespace NetAnalyzer.Core
             return new object[] { no, protocol, raw.Timeval.Date.ToLocalTime().ToString("HH:mm:ss.ffffff"), src, dst, info };
         }
 
-        //端口 -> 应用层协议（名称同LanguageMode字段）
+        //端口 -> 应用层协议（文本命令行协议的名称同LanguageMode字段，其余见PacketTracer.Apps）
         static readonly Dictionary<int, string> appPorts = new Dictionary<int, string>
         {
-            { 53, "DNS" }, { 520, "RIP" }, { 80, "HTTP" }, { 8080, "HTTP" }, { 21, "FTP" }, { 25, "SMTP" }, { 110, "POP3" }, { 1900, "SSDP" }
+            { 53, "DNS" }, { 520, "RIP" }, { 80, "HTTP" }, { 8080, "HTTP" }, { 21, "FTP" }, { 25, "SMTP" }, { 110, "POP3" }, { 1900, "SSDP" },
+            { 5060, "SIP" }, { 554, "RTSP" }, { 2427, "MGCP" }, { 2727, "MGCP" }, { 119, "NNTP" }, { 70, "Gopher" }, { 143, "IMAP" }, { 109, "POP" },
+            { 587, "ESMTP" }, { 1863, "MSNMS" }, { 631, "IPP" }, { 2501, "Kismet" },
+            { 67, "DHCP" }, { 68, "DHCP" }, { 179, "BGP" }, { 23, "Telnet" }, { 521, "RIPng" }, { 8000, "QQ" }, { 3288, "COPS" }, { 1973, "DCAP" },
+            { 49, "TACACS" }, { 3478, "STUN" }, { 6069, "TRIP" }, { 848, "GDOI" }, { 654, "AODV" }, { 7, "Echo" }
         };
 
         internal static string AppName(Packet p)
         {
             var t = p?.Extract<TransportPacket>();
-            if (t?.PayloadData == null || t.PayloadData.Length == 0) return null;
-            return appPorts.TryGetValue(t.DestinationPort, out string name) || appPorts.TryGetValue(t.SourcePort, out name) ? name : null;
+            byte[] d = PacketTracer.AppData(t);
+            if (d == null || d.Length == 0) return null;
+            return appPorts.TryGetValue(t.DestinationPort, out string name) || appPorts.TryGetValue(t.SourcePort, out name) ? name : PacketTracer.IsRtp(t, d) ? "RTP" : null;
         }
 
         public static Packet Parse(RawCapture raw)

@@ -14,7 +14,7 @@ namespace NetAnalyzer.Core
     /// <summary>
     /// 协议分析树：PacketDotNet解析各层，应用层由ZalnetecProtocol解析；节点Tag为SelectText（字节位置）
     /// </summary>
-    public class PacketTracer
+    public partial class PacketTracer
     {
         public LanguageMode l;
         TreeView tree;
@@ -45,6 +45,8 @@ namespace NetAnalyzer.Core
             int o = 0;
             for (Packet q = p; q != null; q = q.PayloadPacket)
             {
+                //DHCP在应用层由017的DhcpFields解析
+                if (q is DhcpV4Packet) break;
                 int hl = q.HeaderData.Length;
                 switch (q)
                 {
@@ -114,9 +116,10 @@ namespace NetAnalyzer.Core
             string name = PacketCaptureManager.AppName(p);
             var t = p?.Extract<TransportPacket>();
             TreeNode mango = null;
-            if (t?.PayloadData?.Length > 0)
+            byte[] payload = AppData(t);
+            if (payload?.Length > 0)
             {
-                d = t.PayloadData;
+                d = payload;
                 mango = PacketTracerExtension.Trace(t is TcpPacket ? TraceType.Tcp : TraceType.Udp, t.SourcePort, t.DestinationPort, d, o);
             }
             if (mango != null)
@@ -126,6 +129,7 @@ namespace NetAnalyzer.Core
             }
             try
             {
+                if (App(nodes, name, t, d, o)) return;
                 if (name == "DNS" && p.Extract<UdpPacket>() != null && d.Length >= 12)
                 {
                     Func<int, int> u16 = i => d[i] << 8 | d[i + 1];

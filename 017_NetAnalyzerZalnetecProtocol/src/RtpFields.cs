@@ -26,8 +26,7 @@ namespace NetAnalyzer.ZalnetecProtocol
         public static readonly int TimestampPostion = SequenceNumberPostion + SequenceNumber;
         public static readonly int SSRCPostion = TimestampPostion + Timestamp;
         /// <summary>
-        /// CSRC gets a single 4-byte slot, so the payload offset is fixed at 16 whatever the CC
-        /// count says.
+        /// CSRC is one 4-byte entry per CC count; PayloadPostion holds for CC = 1 only.
         /// </summary>
         public static readonly int CSRCPostion = SSRCPostion + SSRC;
 

@@ -164,13 +164,12 @@ namespace NetAnalyzer.ZalnetecProtocol
         /// <summary>
         /// 时间戳
         /// </summary>
-        public int Timestamp
+        public uint Timestamp
         {
             get
             {
                 byte[] data = DataTransform.GetBytes(this.rawData, (int)RtpFields.TimestampPostion, (int)RtpFields.Timestamp);
-                // Returned as signed int, so timestamps at or above 2^31 read as negative.
-                int value = DataTransform.ToInt32(data);
+                uint value = (uint)DataTransform.ToInt32(data);
                 return value;
             }
         }
@@ -187,8 +186,8 @@ namespace NetAnalyzer.ZalnetecProtocol
         /// </summary>
         public Byte[] CSRC
         {
-            // Everything from offset 12 to the end, payload included, not just CC × 4 bytes.
-            get { return this.rawData.Skip((int)RtpFields.CSRCPostion).ToArray(); }
+            // CC × 4 bytes from offset 12.
+            get { return this.rawData.Skip((int)RtpFields.CSRCPostion).Take(CC * RtpFields.CSRC).ToArray(); }
 
         }
 
@@ -197,8 +196,8 @@ namespace NetAnalyzer.ZalnetecProtocol
         /// </summary>
         public byte[] PayloadData
         {
-            // Always skips exactly 16 bytes, whatever CC, X or P say.
-            get { return this.rawData.Skip((int)RtpFields.PayloadPostion).ToArray(); }
+            // After the 12-byte header and its CC CSRC entries; X and P are not looked at.
+            get { return this.rawData.Skip((int)RtpFields.CSRCPostion + CC * RtpFields.CSRC).ToArray(); }
         }
     }
 }

@@ -6,8 +6,8 @@ namespace NetAnalyzer.ZalnetecProtocol
 {
     /// <summary>
     /// Byte layout of the STUN header, each position chained from the previous one. Type is at 0 to
-    /// 1, Length at 2 to 3, MagicCookie at 4 to 7, TransactionID at 8 to 23, and the payload starts
-    /// at 24.
+    /// 1, Length at 2 to 3, MagicCookie at 4 to 7, TransactionID at 8 to 19, and the payload starts
+    /// at 20.
     /// </summary>
     public struct StunFields
     {
@@ -24,9 +24,9 @@ namespace NetAnalyzer.ZalnetecProtocol
         /// </summary>
         public readonly static int MagicCookie = 4;
         /// <summary>
-        /// TransactionID域占16个字节
+        /// TransactionID域占12个字节
         /// </summary>
-        public readonly static int TransactionID = 16;
+        public readonly static int TransactionID = 12;
         /// <summary>
         /// StunType域位置0
         /// </summary>
@@ -55,7 +55,7 @@ namespace NetAnalyzer.ZalnetecProtocol
     }
 
     /// <summary>
-    /// Reads STUN header fields at the offsets in StunFields. The header is always treated as 24
+    /// Reads STUN header fields at the offsets in StunFields. The header is always treated as 20
     /// bytes, whatever the buffer length.
     /// </summary>
     public class StunPacket
@@ -68,7 +68,7 @@ namespace NetAnalyzer.ZalnetecProtocol
         }
 
         /// <summary>
-        /// The fixed value from StunFields (24), not taken from the packet.
+        /// The fixed value from StunFields (20), not taken from the packet.
         /// </summary>
         public Int32 PacketHeadLength {
             get
@@ -108,7 +108,7 @@ namespace NetAnalyzer.ZalnetecProtocol
         {
             get
             {
-                // Everything from offset 24 on. Nothing is trimmed to the Length field, so
+                // Everything from offset 20 on. Nothing is trimmed to the Length field, so
                 // trailing bytes are included.
                 return this.rawData.Skip(StunFields.PayloadPostion).ToArray();
             }

@@ -52,8 +52,8 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
             // authority, the rest additional.
             for (; i < countRecord; i++)
             {
-                ////剩余数据不足一条RR的固定部分时停止解析
-                if (postion < 0 || postion + 12 > rawData.Length)
+                ////剩余数据不足一条RR（至少1字节的根域名加10字节固定部分）时停止解析
+                if (postion < 0 || postion + 11 > rawData.Length)
                 {
                     break;
                 }
@@ -75,28 +75,38 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                 }
                 // Start offset of this record, before the name.
                 rscRecord.Postion = postion;
-                ////接下来计算回应部分的域名，name域按两字节的指针处理
-                rscRecord.name = rawData.RolandGetDomainNameFromResponse(rawData[postion + 1]);
-                //////这里指针加二可以指向type了
-                postion += 2;
+                ////接下来计算回应部分的域名（压缩指针指向整个报文），之后指向type
+                rscRecord.name = rawData.RolandGetDomainNameFromResponse(postion, out postion);
+                if (postion + 10 > rawData.Length) break;
                 // Type and class are big-endian, as in the question.
                 int rtype = ((int)rawData[postion++] << 8) + (int)rawData[postion++];
                 int rclass = ((int)rawData[postion++] << 8) + (int)rawData[postion++];
                 /////把type和class的数值转换成枚举值，我们的表里就可以看懂它表示什么意思了
                 rscRecord.dnsType = (DnsType)(ushort)rtype;
                 rscRecord.dnsClass = (DnsClass)(ushort)rclass;
-                // Take guards the read, but the 12-byte check above already covers TTL and length.
+                // The check after the name covers TTL and length.
                 rscRecord.TTL = rawData.Skip(postion).Take(4).ToArray().ToInt32();
                 postion += 4;
                 ///////接下来是两个字节的包长度，用来计算后续部分RDATA部分的长度
                 rscRecord.payLength = rawData.Skip(postion).Take(2).ToArray().ToUInt16();
                 postion += 2;
-                //////A类解析为IPv4地址，其他按域名数据解析
+                //////A、AAAA解析为IP地址，CNAME等与MX（2字节优先级之后）为报文中的域名，其他按域名数据解析
                 switch (rscRecord.dnsType)
                 {
                     case DnsType.A:
                         // A records need 4 RDATA bytes; a short buffer gives an empty string.
                         rscRecord.rescData = postion + 4 <= rawData.Length ? rawData.ToIPv4(postion).ToString() : string.Empty;
+                        break;
+                    case DnsType.AAAA:
+                        rscRecord.rescData = postion + 16 <= rawData.Length ? new System.Net.IPAddress(rawData.Skip(postion).Take(16).ToArray()).ToString() : string.Empty;
+                        break;
+                    case DnsType.NS:
+                    case DnsType.CNAME:
+                    case DnsType.PTR:
+                        rscRecord.rescData = rawData.RolandGetDomainNameFromResponse(postion, out _);
+                        break;
+                    case DnsType.MX:
+                        rscRecord.rescData = rawData.Skip(postion).Take(2).ToArray().ToUInt16() + " " + rawData.RolandGetDomainNameFromResponse(postion + 2, out _);
                         break;
                     default:
                         // Every other type is decoded as domain data, limited to payLength bytes.
@@ -105,8 +115,8 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                 }
                 ////根据payload长度来把指针移动到下一个RR记录的开始部分
                 postion += rscRecord.payLength;
-                ///////此长度用来计算下一个协议的开始位置，12个字节是RDATA前的固定部分，再加上RDATA的长度
-                rscRecord.length = 12 + rscRecord.payLength;
+                ///////此长度用来计算下一个协议的开始位置：从name到RDATA之后
+                rscRecord.length = postion - rscRecord.Postion;
                 RscRecord_list.Add(rscRecord);
 
             }

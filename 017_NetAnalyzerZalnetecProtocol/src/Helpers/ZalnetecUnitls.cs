@@ -22,10 +22,28 @@ namespace NetAnalyzer.ZalnetecProtocol.Unitls
             return string.Join(".", labels);
         }
 
-        /// <summary>回应中的 name 为压缩指针, offset 是其低字节, 指向报文中的完整域名</summary>
-        public static string RolandGetDomainNameFromResponse(this byte[] data, byte offset)
+        /// <summary>
+        /// 回应中的域名: data 为整个DNS报文, 从 offset 读标签, 压缩指针(高两位为1)指向报文中的位置;
+        /// end 为域名在 offset 处所占字节之后的位置
+        /// </summary>
+        public static string RolandGetDomainNameFromResponse(this byte[] data, int offset, out int end)
         {
-            return data.Skip(offset).ToArray().PFDomainFromDnsData();
+            List<string> labels = new List<string>();
+            end = -1;
+            for (int jumps = 0; offset < data.Length && data[offset] != 0 && jumps < data.Length; )
+            {
+                if (data[offset] >= 0xC0)
+                {
+                    if (end < 0) end = offset + 2;
+                    offset = (data[offset] & 0x3F) << 8 | data.Skip(offset + 1).FirstOrDefault();
+                    jumps++;
+                    continue;
+                }
+                labels.Add(StringMethods.Ba2ass(data.Skip(offset + 1).Take(data[offset]).ToArray()));
+                offset += data[offset] + 1;
+            }
+            if (end < 0) end = offset + 1;
+            return string.Join(".", labels);
         }
     }
 }
