@@ -1,10 +1,12 @@
 // Stand-in for Fluent.Ribbon (assembly Fluent): members the programs 001 (DataTransfer), 008 and
-// 011 call that Fluent.cs lacks. The stand-in ribbon does not show its backstage menu, so IsOpen
-// only keeps the value.
+// 011 call that Fluent.cs lacks. IsOpen tells whether the ribbon shows the backstage (its "文件"
+// header is selected); setting it opens the backstage or goes back to the selected tab.
 namespace Fluent
 {
     public partial class Backstage
     {
-        public bool IsOpen { get; set; }
+        internal Ribbon Owner;
+        internal bool isOpen;
+        public bool IsOpen { get => isOpen; set { isOpen = value; Owner?.ShowMenu(value); } }
     }
 }

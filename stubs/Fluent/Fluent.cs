@@ -1,7 +1,10 @@
 // Stand-in for the Fluent.Ribbon library (assembly Fluent), which is not served here.
 // Only the members the project calls, on plain WPF controls: RibbonWindow is a Window,
-// a ribbon Button is a Button, group boxes and tabs are headered item controls.
+// a ribbon Button is a Button, the ribbon is a TabControl whose tabs show their group boxes
+// side by side, and the backstage menu is the content of a first "文件" header.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -14,28 +17,97 @@ namespace Fluent
 {
     public partial class RibbonWindow : Window { }
 
+    /// <summary>
+    /// A strip of tab headers with the selected one's content below. The first header, "文件",
+    /// is shown while Menu is set and holds the menu (the backstage); the others are the Tabs.
+    /// </summary>
     [ContentProperty("Tabs")]
     public partial class Ribbon : ContentControl
     {
-        public Ribbon() { Content = new ItemsControl { ItemsSource = Tabs }; }
+        readonly TabControl strip = new TabControl();
+        readonly TabItem menuHeader = new TabItem { Header = "文件", Visibility = Visibility.Collapsed };
+
+        public Ribbon()
+        {
+            strip.Items.Add(menuHeader);
+            strip.SelectionChanged += OnStripSelectionChanged;
+            Tabs.CollectionChanged += (s, e) =>
+            {
+                Sync(Tabs, strip.Items, 1);
+                if (IsInitialized && strip.SelectedItem == null) strip.SelectedItem = FirstVisibleTab;
+            };
+            Content = strip;
+        }
+
         public ObservableCollection<RibbonTabItem> Tabs { get; } = new ObservableCollection<RibbonTabItem>();
-        public object Menu { get; set; }
+
+        object menu;
+        public object Menu
+        {
+            get => menu;
+            set
+            {
+                menu = value;
+                menuHeader.Content = value;
+                menuHeader.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
+                if (value is Backstage b) b.Owner = this;
+            }
+        }
+
+        // Once all tabs of the XAML are in, the first visible one is selected.
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            if (!(strip.SelectedItem is RibbonTabItem t) || t.Visibility != Visibility.Visible) strip.SelectedItem = FirstVisibleTab;
+        }
+
+        /// <summary>Puts the items of from into to, in the same order, from index offset on.</summary>
+        internal static void Sync<T>(IList<T> from, IList to, int offset)
+        {
+            foreach (var x in to.OfType<T>().Except(from).ToList()) to.Remove(x);
+            for (int i = 0; i < from.Count; i++)
+            {
+                int at = to.IndexOf(from[i]);
+                if (at == i + offset) continue;
+                if (at >= 0) to.RemoveAt(at);
+                to.Insert(i + offset, from[i]);
+            }
+        }
     }
 
     public partial class Backstage : ContentControl { }
 
-    public partial class BackstageTabControl : TabControl { }
+    /// <summary>Headers on the left; a button among the items stands in the header strip itself.</summary>
+    public partial class BackstageTabControl : TabControl
+    {
+        public BackstageTabControl() { TabStripPlacement = Dock.Left; }
+        protected override bool IsItemItsOwnContainerOverride(object item) => item is UIElement;
+    }
 
     public partial class BackstageTabItem : TabItem { }
 
+    /// <summary>A tab of the ribbon; its content is its Groups side by side, wrapping when narrow.</summary>
     [ContentProperty("Groups")]
-    public partial class RibbonTabItem : HeaderedContentControl
+    public partial class RibbonTabItem : TabItem
     {
-        public RibbonTabItem() { Content = new ItemsControl { ItemsSource = Groups }; }
+        public RibbonTabItem()
+        {
+            var panel = new WrapPanel();
+            Content = panel;
+            Groups.CollectionChanged += (s, e) => Ribbon.Sync(Groups, panel.Children, 0);
+        }
         public ObservableCollection<RibbonGroupBox> Groups { get; } = new ObservableCollection<RibbonGroupBox>();
     }
 
-    public partial class RibbonGroupBox : HeaderedItemsControl { }
+    /// <summary>A group: its header above its controls, which stand in a row and wrap.</summary>
+    public partial class RibbonGroupBox : HeaderedItemsControl
+    {
+        public RibbonGroupBox()
+        {
+            ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel)));
+            Margin = new Thickness(4, 0, 4, 0);
+        }
+    }
 
     public partial class DropDownButton : HeaderedItemsControl
     {
