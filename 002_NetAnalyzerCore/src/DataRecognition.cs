@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -59,6 +60,8 @@ namespace NetAnalyzer.Core
 
         public static DataRecognitionItem[] Rec(HexEditor hex) => Rec(FormatTools.StrToArry(hex.Text));
 
+        static readonly byte[] zipEnd = { 0x50, 0x4B, 0x05, 0x06 };
+
         internal static DataRecognitionItem[] Rec(byte[] data)
         {
             var result = new List<DataRecognitionItem>();
@@ -66,11 +69,14 @@ namespace NetAnalyzer.Core
                 for (int start = IndexOf(data, rule.StartFlag, 0); start >= 0; start = IndexOf(data, rule.StartFlag, start + 1))
                 {
                     int end = rule.EndFlag == null || rule.EndFlag.Length == 0 ? -1 : IndexOf(data, rule.EndFlag, start + rule.StartFlag.Length);
+                    int stop = end < 0 ? data.Length : end + rule.EndFlag.Length;
+                    //ZIP的目录结束记录共22字节，其后是注释（长度在记录第20字节起，小端）
+                    if (end >= 0 && rule.EndFlag.SequenceEqual(zipEnd)) stop = Math.Min(data.Length, end + 22 + (end + 22 <= data.Length ? data[end + 20] | data[end + 21] << 8 : 0));
                     result.Add(new DataRecognitionItem
                     {
                         Name = rule.Name, ExtName = rule.ExtName, Description = rule.Description, DisplayType = rule.DisplayType, StartFlag = rule.StartFlag, EndFlag = rule.EndFlag,
                         RecStartIndex = start,
-                        RecLength = (end < 0 ? data.Length : end + rule.EndFlag.Length) - start
+                        RecLength = stop - start
                     });
                 }
             return result.ToArray();

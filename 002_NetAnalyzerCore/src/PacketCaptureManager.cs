@@ -132,6 +132,11 @@ namespace NetAnalyzer.Core
         public static void ReCapture()
         {
             if (device == null) return;
+            //重新打开设备（Close会去掉OnPacketArrival）：暂停期间内核排队的包随旧句柄丢弃，抓包线程空闲时StopCapture留下的停止请求也随之失效
+            device.Close();
+            device.OnPacketArrival += OnPacketArrival;
+            device.Open(new DeviceConfiguration { Mode = CurrMode, ReadTimeout = 500 });
+            if (!string.IsNullOrEmpty(Filter)) device.Filter = Filter;
             device.StartCapture();
             IsPauseFlag = false;
         }
@@ -223,13 +228,16 @@ namespace NetAnalyzer.Core
             {
                 try
                 {
-                    while (!OpenFileCancel && reader.GetNextPacket(out PacketCapture e) == GetPacketStatus.PacketRead)
+                    GetPacketStatus status = GetPacketStatus.PacketRead;
+                    while (!OpenFileCancel && (status = reader.GetNextPacket(out PacketCapture e)) == GetPacketStatus.PacketRead)
                     {
                         RawCapture raw = e.GetPacket();
                         AddPacket(raw);
                         pos += raw.Data.Length + 16;
                         if (CurrPacketList.Count % 200 == 0) ShowProgerssBar?.Invoke(true, false, (uint)(pos >> 10));
                     }
+                    //文件截断等读取错误：已读的包保留，错误同其他读取错误显示
+                    if (status == GetPacketStatus.Error) throw new IOException(reader.LastError);
                     ShowStatus?.Invoke("已打开文件：" + path + "  数据包：" + CurrPacketList.Count + (OpenFileCancel ? "（已中断）" : ""));
                 }
                 catch (Exception ex)
@@ -316,7 +324,10 @@ namespace NetAnalyzer.Core
         {
             names = new List<string>();
             for (Packet q = p; q != null; q = q.PayloadPacket) names.Add(q.GetType().Name.Replace("Packet", "").ToUpper());
-            string app = AppName(p);
+            //内置表没有名称的端口用端口编辑器保存的名称
+            var t = p?.Extract<TransportPacket>();
+            var saved = t is TcpPacket ? PacketTools.DicAppType.TcpLst : PacketTools.DicAppType.UdpLst;
+            string app = AppName(p) ?? (t?.PayloadData?.Length > 0 && (saved.TryGetValue(t.DestinationPort, out string s) || saved.TryGetValue(t.SourcePort, out s)) ? s : null);
             if (app != null) names.Add(app);
             var ip = p?.Extract<IPPacket>();
             var arp = p?.Extract<ArpPacket>();

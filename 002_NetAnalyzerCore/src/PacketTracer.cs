@@ -92,7 +92,10 @@ namespace NetAnalyzer.Core
                 }
                 o += hl;
             }
-            if (o < d.Length) Application(nodes, p, d.Skip(o).ToArray(), o);
+            //应用层数据只在IP长度之内（传输层载荷，或没有传输层时其余的字节），以太网填充不算
+            var ipLayer = p?.Extract<IPPacket>();
+            int appEnd = ipLayer == null ? 0 : Math.Min(d.Length, ipLayer.HeaderSegment.Offset + ipLayer.TotalLength);
+            if (o < appEnd) Application(nodes, p, d.Skip(o).Take(appEnd - o).ToArray(), o);
             return nodes.ToArray();
         }
 

@@ -21,6 +21,7 @@ namespace NetAnalyzer.Core.Tests
         {
             FileManager.list = new RecentList(Temp("FileList.xml"), "FileList", "File");
             PacketTracerExtension.traceFlags = new List<TraceFlag>();
+            PacketTools.dicAppType = new AppType();
         }
 
         static readonly PhysicalAddress macA = PhysicalAddress.Parse("02-00-00-00-00-01"), macB = PhysicalAddress.Parse("02-00-00-00-00-02");
@@ -82,6 +83,14 @@ namespace NetAnalyzer.Core.Tests
             Read(saved);
             Assert.Equal(sample, PacketCaptureManager.CurrPacketList.Select(r => r.Data));
             Assert.Equal(saved, PacketCaptureManager.File);
+            //截断的文件：截断前的包留在列表中，错误显示在状态栏
+            string msg = null, cut = WritePcap(sample);
+            using (var f = File.OpenWrite(cut)) f.SetLength(f.Length - 10);
+            PacketCaptureManager.ShowStatus = m => msg = m;
+            Read(cut);
+            PacketCaptureManager.ShowStatus = null;
+            Assert.Equal(sample.Take(3), PacketCaptureManager.CurrPacketList.Select(r => r.Data));
+            Assert.StartsWith("读取文件错误：truncated dump file", msg);
         }
 
         [Fact]
@@ -115,18 +124,36 @@ namespace NetAnalyzer.Core.Tests
         {
             PacketCaptureManager.GetDeviceNameList();
             int lo = CaptureDeviceList.New().ToList().FindIndex(d => d.Name == "lo");
-            PacketCaptureManager.Filter = "udp and dst port 47123";
+            //随机端口，不收到同时运行的其他测试的包
+            int port = new Random().Next(40000, 60000);
+            PacketCaptureManager.Filter = "udp and dst port " + port;
             PacketCaptureManager.CurrMode = DeviceModes.None;
             Assert.True(PacketCaptureManager.Start(lo));
             byte[] payload = Guid.NewGuid().ToByteArray();
             using (var c = new UdpClient())
                 for (int i = 0; i < 50 && PacketCaptureManager.CurrPacketList.Count == 0; i++)
                 {
-                    c.Send(payload, payload.Length, "127.0.0.1", 47123);
+                    c.Send(payload, payload.Length, "127.0.0.1", port);
                     Thread.Sleep(100);
                 }
-            PacketCaptureManager.Stop();
             Assert.Equal(payload, PacketCaptureManager.Parse(PacketCaptureManager.CurrPacketList[0]).Extract<UdpPacket>().PayloadData);
+            //无流量时暂停：暂停期间的包不加入，继续后照常抓包
+            Thread.Sleep(1000);
+            PacketCaptureManager.Pause();
+            int n = PacketCaptureManager.CurrPacketList.Count;
+            using (var c = new UdpClient())
+            {
+                c.Send(new byte[] { 1 }, 1, "127.0.0.1", port);
+                Thread.Sleep(200);
+                PacketCaptureManager.ReCapture();
+                for (int i = 0; i < 50 && PacketCaptureManager.CurrPacketList.Count == n; i++)
+                {
+                    c.Send(new byte[] { 2 }, 1, "127.0.0.1", port);
+                    Thread.Sleep(100);
+                }
+            }
+            PacketCaptureManager.Stop();
+            Assert.Equal(new byte[] { 2 }, PacketCaptureManager.CurrPacketList.Skip(n).Select(r => PacketCaptureManager.Parse(r).Extract<UdpPacket>().PayloadData[0]).Distinct());
         }
     }
 }

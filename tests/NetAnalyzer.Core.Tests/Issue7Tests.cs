@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -71,6 +72,16 @@ namespace NetAnalyzer.Core.Tests
             //规则文件能保存并读回
             DataRecognition.SaveData();
             Assert.Equal("PNG", XmlStore.Load<List<DataRecognitionItem>>(DataRecognition.path)[0].Name);
+            //ZIP到目录结束记录及其注释为止，截出的字节能作为zip打开
+            var ms = new MemoryStream();
+            using (var z = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(z.CreateEntry("a.txt").Open())) w.Write("hello");
+            byte[] zip = ms.ToArray().Concat(new byte[] { 0x21, 0x21, 0x21 }).ToArray();
+            zip[zip.Length - 5] = 3;
+            var rec = DataRecognition.Rec(new byte[] { 1 }.Concat(zip).Concat(new byte[] { 9, 9 }).ToArray()).Single();
+            Assert.Equal((1, zip.Length), (rec.RecStartIndex, rec.RecLength));
+            using (var z = new ZipArchive(new MemoryStream(zip)))
+                Assert.Equal("hello", new StreamReader(z.GetEntry("a.txt").Open()).ReadToEnd());
         }
 
         [Fact]
@@ -80,9 +91,14 @@ namespace NetAnalyzer.Core.Tests
             PacketTools.dicAppType = null;
             PacketTools.DicAppType.TcpLst.Add(8080, "web");
             PacketTools.DicAppType.UdpLst.Add(53, "dns");
+            PacketTools.DicAppType.UdpLst.Add(9999, "MYAPP");
             PacketTools.SaveAppPort();
             PacketTools.dicAppType = null;
             Assert.Equal(("web", "dns"), (PacketTools.DicAppType.TcpLst[8080], PacketTools.DicAppType.UdpLst[53]));
+            //表格协议列：内置表没有名称的端口用保存的名称，内置表有的仍用内置名称
+            var cells = new[] { Ip(ipA, ipB, new UdpPacket(40000, 9999), new byte[] { 1 }), Sample()[1] }
+                .Select(b => new SharpPcap.RawCapture(LinkLayers.Ethernet, new SharpPcap.PosixTimeval(), b)).Select(r => PacketCaptureManager.RowCells(r, PacketCaptureManager.Parse(r), 1, out _)[1]);
+            Assert.Equal(new object[] { "MYAPP", "DNS" }, cells);
         }
 
         [Fact]

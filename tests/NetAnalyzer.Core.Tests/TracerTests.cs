@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NetAnalyzer.Unitls.language;
+using PacketDotNet;
+using SharpPcap;
 using Xunit;
 
 namespace NetAnalyzer.Core.Tests
@@ -16,6 +18,11 @@ namespace NetAnalyzer.Core.Tests
             var dns = nodes.Last();
             Assert.Equal("DNS", dns.Text);
             Assert.Contains(dns.Nodes.Cast<System.Windows.Forms.TreeNode>(), n => n.Text.StartsWith("example.com") && ((SelectText)n.Tag).StartPostion == 42 + 12);
+            //以太网填充（补足60字节）不是应用层数据：ARP与TCP SYN没有数据节点，UDP载荷只有1字节
+            var l = new LanguageMode { Data = "Data", Bytes = "bytes" };
+            var last = new[] { Sample()[3], Ip(ipA, ipB, new TcpPacket(40000, 80) { Synchronize = true }, new byte[0]), Ip(ipA, ipB, new UdpPacket(40000, 9999), new byte[] { 1 }) }
+                .Select(b => new PacketTracer(null, null, l).Trace(new RawCapture(LinkLayers.Ethernet, new PosixTimeval(), b.Concat(new byte[60 - b.Length]).ToArray())).Last().Text);
+            Assert.Equal(new[] { l.ARP, l.TCP, "Data: 1 bytes" }, last);
         }
 
         [Fact]
