@@ -372,7 +372,8 @@ namespace NetAnalyzer.Core
         {
             try
             {
-                return Packet.ParsePacket(raw.LinkLayerType, raw.Data);
+                //各层逐一解析，PacketDotNet解析出错的一层之后留作字节（交给ZalnetecProtocol）
+                return PacketTracer.Settle(Packet.ParsePacket(raw.LinkLayerType, raw.Data));
             }
             catch (Exception)
             {

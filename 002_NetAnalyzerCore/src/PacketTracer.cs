@@ -14,7 +14,7 @@ namespace NetAnalyzer.Core
     /// <summary>
     /// 协议分析树：PacketDotNet解析各层，应用层由ZalnetecProtocol解析；节点Tag为SelectText（字节位置）
     /// </summary>
-    public class PacketTracer
+    public partial class PacketTracer
     {
         public LanguageMode l;
         TreeView tree;
@@ -43,19 +43,21 @@ namespace NetAnalyzer.Core
                 (l.LinkLayerType, raw.LinkLayerType, 0, 0));
             Packet p = PacketCaptureManager.Parse(raw);
             int o = 0;
+            if (p == null) o = Link(nodes, raw.LinkLayerType, d, ref p);
             for (Packet q = p; q != null; q = q.PayloadPacket)
             {
                 int hl = q.HeaderData.Length;
                 switch (q)
                 {
-                    case EthernetPacket e:
+                    case EthernetPacket e when (int)e.Type > 1500:
                         Layer(nodes, l.EthernetII, o, hl, (l.Destination, e.DestinationHardwareAddress, 0, 6), (l.Source, e.SourceHardwareAddress, 6, 6), (l.Type, e.Type, 12, 2));
                         break;
                     case ArpPacket a:
                         Layer(nodes, l.ARP, o, hl, (l.HardwareType, a.HardwareAddressType, 0, 2), (l.ProtocolType, a.ProtocolAddressType, 2, 2),
                             (l.HardwareSize, a.HardwareAddressLength, 4, 1), (l.ProtocolSize, a.ProtocolAddressLength, 5, 1), (l.Operation, a.Operation, 6, 2),
                             (l.SenderHardwareAddress, a.SenderHardwareAddress, 8, 6), (l.SenderProtocolAddress, a.SenderProtocolAddress, 14, 4),
-                            (l.TargetHardwareAddress, a.TargetHardwareAddress, 18, 6), (l.TargetProtocolAddress, a.TargetProtocolAddress, 24, 4));
+                            (l.TargetHardwareAddress, a.TargetHardwareAddress, 18, 6), (l.TargetProtocolAddress, a.TargetProtocolAddress, 24, 4))
+                            .Tag = new SelectText(o, hl, a.HardwareAddressLength, a.ProtocolAddressLength);
                         break;
                     case IPv4Packet v4:
                         Layer(nodes, l.IPv4, o, hl, (l.Version, v4.Version, 0, 1), (l.HeaderLength, v4.HeaderLength * 4, 0, 1), (l.DifferentiatedServices, v4.TypeOfService, 1, 1),
@@ -77,20 +79,15 @@ namespace NetAnalyzer.Core
                         Layer(nodes, l.UDP, o, hl, (l.SourcePort, u.SourcePort, 0, 2), (l.DestinationPort, u.DestinationPort, 2, 2), (l.Length, u.Length, 4, 2),
                             (l.Checksum, Checksum(u.Checksum, u.Checksum == 0 || u.ValidUdpChecksum), 6, 2));
                         break;
-                    case IcmpV4Packet i4:
-                        Layer(nodes, l.ICMPv4, o, hl, (l.Type, i4.TypeCode, 0, 2), (l.Checksum, $"0x{i4.Checksum:X4}", 2, 2), (l.Identifier, i4.Id, 4, 2), (l.SequenceNumber, i4.Sequence, 6, 2));
-                        break;
                     case IcmpV6Packet i6:
                         Layer(nodes, l.ICMPv6, o, hl, (l.Type, i6.Type, 0, 1), (l.Code, i6.Code, 1, 1), (l.Checksum, $"0x{i6.Checksum:X4}", 2, 2));
                         break;
-                    case IgmpV2Packet g:
-                        Layer(nodes, l.IGMPv2, o, hl, (l.Type, g.Type, 0, 1), (l.MaxResponseTime, g.MaxResponseTime, 1, 1), (l.Checksum, $"0x{g.Checksum:X4}", 2, 2), (l.GroupAddress, g.GroupAddress, 4, 4));
-                        break;
                     default:
-                        Layer(nodes, q.GetType().Name.Replace("Packet", ""), o, hl);
+                        hl = Layers(nodes, q, d, o, hl);
                         break;
                 }
                 o += hl;
+                o += Payload(nodes, q, d, o);
             }
             if (o < d.Length) Application(nodes, p, d.Skip(o).ToArray(), o);
             return nodes.ToArray();

@@ -5,8 +5,9 @@ using NetAnalyzer.Unitls;
 namespace NetAnalyzer.ZalnetecProtocol
 {
     /// <summary>
-    /// Fixed offsets that assume every optional field is present: checksum at 4, offset at 6, key
-    /// at 8, sequence at 12, payload at 16. They do not shift when a flag is clear.
+    /// Offsets when every optional field is present: checksum at 4, offset at 6, key at 8, sequence
+    /// at 12, payload at 16. A field whose flag is clear takes no room, so key and sequence move
+    /// forward (see GREv0Packet.KeyPostion).
     /// </summary>
     internal struct GREv0Fields
     {
@@ -96,6 +97,14 @@ namespace NetAnalyzer.ZalnetecProtocol
             }
             
             /// <summary>
+            /// Key follows the checksum/offset word, which is there only when C or R is set.
+            /// </summary>
+            int KeyPostion
+            {
+                get { return C == 1 || R == 1 ? GREv0Fields.KeyPostion : GREv0Fields.ChecksumPostion; }
+            }
+
+            /// <summary>
             /// Requires K set; returns the key as "0x"-prefixed text.
             /// </summary>
             public string Key
@@ -104,7 +113,7 @@ namespace NetAnalyzer.ZalnetecProtocol
                 {
                     if (K == 1)
                     {
-                        return "0x" + rawData.Sub(GREv0Fields.KeyPostion, GREv0Fields.Key).StringValue();
+                        return "0x" + rawData.Sub(KeyPostion, GREv0Fields.Key).StringValue();
                     }
                     else
                     {
@@ -114,7 +123,7 @@ namespace NetAnalyzer.ZalnetecProtocol
             }
 
             /// <summary>
-            /// Requires S set; reads from the fixed offset 12.
+            /// Requires S set; follows the key when K is set.
             /// </summary>
             public int SequenceNumber
             {
@@ -122,7 +131,7 @@ namespace NetAnalyzer.ZalnetecProtocol
                 {
                     if (S == 1)
                     {
-                        return rawData.Sub(GREv0Fields.SequenceNumberPostion, GREv0Fields.SequenceNumber).ToInt();
+                        return rawData.Sub(KeyPostion + K * GREv0Fields.Key, GREv0Fields.SequenceNumber).ToInt();
                     }
                     else
                     {

@@ -3,7 +3,7 @@ namespace NetAnalyzer.ZalnetecProtocol
     /// <summary>
     /// Version 1 field offsets: payload length at 4, call ID at 6, sequence number at 8.
     /// </summary>
-    internal struct GREv1Fields
+    public struct GREv1Fields
     {
         public static readonly int PayloadLength;
         public static readonly int CallID;

@@ -81,8 +81,9 @@ namespace NetAnalyzer.ZalnetecProtocol
         }
 
         /// <summary>
-        /// Walks the payload chunk by chunk, moving ahead by each chunk's own ChunkLength. With two
-        /// chunks of 16 and 20 bytes, the reads start at offsets 0 and 16.
+        /// Walks the payload chunk by chunk, moving ahead by each chunk's own ChunkLength padded to a
+        /// multiple of 4 (RFC 4960 3.2). With chunks of 15 and 20 bytes, the reads start at offsets
+        /// 0 and 16.
         /// </summary>
         private List<SctpChunkPacket> getChunkData()
         {
@@ -91,9 +92,9 @@ namespace NetAnalyzer.ZalnetecProtocol
             while (position < PayloadData.Length)
             {
                 byte[] subRawData = PayloadData.Skip(position).ToArray();
-                // A remainder of 4 bytes or fewer is not parsed as a chunk, and the walk ends
-                // there.
-                if (subRawData.Length > 4)
+                // A remainder shorter than a 4-byte chunk header is not parsed as a chunk, and the
+                // walk ends there; a header-only chunk such as COOKIE ACK is kept.
+                if (subRawData.Length >= 4)
                 {
                     SctpChunkPacket newChunk = new SctpChunkPacket(subRawData);
                     chunkList.Add(newChunk);
@@ -103,7 +104,7 @@ namespace NetAnalyzer.ZalnetecProtocol
                     {
                         break;
                     }
-                    position += newChunk.ChunkLength;
+                    position += (newChunk.ChunkLength + 3) & ~3;
                 }
                 else
                 {

@@ -140,14 +140,15 @@ namespace NetAnalyzer.ZalnetecProtocol
         {
             get
             {
-                // X set reads six sequence bytes; otherwise three, from the same start offset 10.
+                // X set reads six sequence bytes from offset 10; otherwise the short form's three
+                // bytes start at offset 9, right after the type byte.
                 if (X == 1)
                 {
                     return this.rawData.Skip(DCCPFields.SequenceNumberPostion, DCCPFields.SequenceNumber).BytesToHexStr();
                 }
                 else
                 {
-                    return this.rawData.Skip(DCCPFields.SequenceNumberPostion, 3).BytesToHexStr();
+                    return this.rawData.Skip(DCCPFields.RecBitPostion, 3).BytesToHexStr();
                 }
             }
         }
@@ -166,9 +167,8 @@ namespace NetAnalyzer.ZalnetecProtocol
                     }
                     else
                     {
-                        // Short form starts at PayloadPostion+1+3 = 20, not counted from
-                        // SequenceNumberPostion as the payload is.
-                        return this.rawData.Skip(DCCPFields.PayloadPostion + 1 + 3, 3).BytesToHexStr();
+                        // Short form: after the 12-byte header and one reserved byte, at 9+3+1 = 13.
+                        return this.rawData.Skip(DCCPFields.RecBitPostion + 3 + 1, 3).BytesToHexStr();
                     }
                 }
                 else
@@ -186,13 +186,13 @@ namespace NetAnalyzer.ZalnetecProtocol
                 {
                     if (X == 1)
                     {
-                        // Payload follows the six-byte acknowledgement: 10+2+6+6 = 26.
+                        // Payload follows the six-byte acknowledgement: 10+2+6+6 = 24.
                         return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 2 + 6 + 6).ToArray();
                     }
                     else
                     {
-                        // Short form with acknowledgement: 10+1+3+3 = 17.
-                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 1 + 3 + 3).ToArray();
+                        // Short form with acknowledgement: 9+3+1+3 = 16.
+                        return this.rawData.Skip(DCCPFields.RecBitPostion + 3 + 1 + 3).ToArray();
                     }
                 }
                 else
@@ -204,8 +204,8 @@ namespace NetAnalyzer.ZalnetecProtocol
                     else
                     {
                         // Short form without acknowledgement: payload starts right after three
-                        // sequence bytes, at 13.
-                        return this.rawData.Skip(DCCPFields.SequenceNumberPostion + 3).ToArray();
+                        // sequence bytes, at 9+3 = 12.
+                        return this.rawData.Skip(DCCPFields.RecBitPostion + 3).ToArray();
                     }
                 }
             }

@@ -26,13 +26,14 @@ namespace NetAnalyzer.ZalnetecProtocol.ICMPv4
             o.AddressEntrySize = data[postion + 1];
             o.LifeTime = data.Copy(postion + 2, 2).ToUInt16();
             postion += 4;
-            // Takes 4 bytes per address until the buffer ends, ignoring AdvertisementCount and
-            // AddressEntrySize; e.g. 12 bytes after the header give 3 addresses.
-            while (data.Length > postion)
+            // AdvertisementCount entries of AddressEntrySize 4-byte words each: the router address,
+            // then its preference level (RFC 1256); e.g. count 2, size 2 read the addresses at +4
+            // and +12.
+            for (int i = 0; i < o.AdvertisementCount && data.Length > postion; i++)
             {
                 o.RouterAddressList.Add(data.ToIPv4(postion));
-                postion += 4;
-            } 
+                postion += 4 * o.AddressEntrySize;
+            }
             return o;
         }
     }
