@@ -169,7 +169,7 @@ namespace NetAnalyzer.Core
                 case GrePacket g: n = Ether(nodes, (ushort)g.Protocol, d, o, ref next); break;
                 case PppPacket pp: n = Ppp(nodes, (ushort)pp.Protocol, d, o, ref next); break;
                 case IPv4Packet v4 when v4.FragmentOffset > 0: return 0;
-                case IPPacket ip: n = Ip(nodes, (byte)ip.Protocol, d, o, ref next); break;
+                case IPPacket ip: n = Ip(nodes, (byte)ip.Protocol, d.Take(ip.HeaderSegment.Offset + ip.TotalLength).ToArray(), o, ref next); break; //以太网填充不属于IP负载
                 default: return 0;
             }
             if (next == null) return n;
@@ -215,8 +215,6 @@ namespace NetAnalyzer.Core
             Layer(nodes, $"{title}: {l.ErrorData}: {d.Length - o} {l.Bytes}", o, d.Length - o);
             return d.Length - o;
         }
-
-        static string Hex(byte[] b) => "0x" + BitConverter.ToString(b).Replace("-", "");
 
         static ByteArraySegment Segment(byte[] d, int o) => new ByteArraySegment(d, o, d.Length - o);
         #endregion
