@@ -1,6 +1,6 @@
 // Stand-in for Fluent.Ribbon (assembly Fluent), the classes part 013 (NetAnalyzer.Components) uses
-// that Fluent.cs lacks, on plain WPF controls: a split button is a drop-down button whose own
-// area raises Click, a ribbon menu item is a MenuItem.
+// that Fluent.cs lacks, on plain WPF controls: a split button is a drop-down button whose header
+// raises Click, a ribbon menu item is a MenuItem.
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
@@ -15,7 +15,8 @@ namespace Fluent
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonUp(e);
-            if (ContainerFromElement(this, (DependencyObject)e.OriginalSource) == null)
+            // With the drop-down open, the click was in it (one outside closes it first).
+            if (!IsDropDownOpen)
                 RaiseEvent(new RoutedEventArgs(ClickEvent, this));
         }
     }

@@ -109,8 +109,44 @@ namespace Fluent
         }
     }
 
+    /// <summary>
+    /// The header with a ▾ toggle; the items drop down in a popup below it, which a click on an item
+    /// closes. A split button's header stands beside the toggle, so a click on it is its own Click.
+    /// </summary>
     public partial class DropDownButton : HeaderedItemsControl
     {
+        static readonly ControlTemplate dropTemplate = DropTemplate(false), splitTemplate = DropTemplate(true);
+
+        static ControlTemplate DropTemplate(bool split)
+        {
+            const string header = "<ContentPresenter Content='{TemplateBinding Header}' VerticalAlignment='Center'/>";
+            return (ControlTemplate)XamlReader.Parse(string.Format("<ControlTemplate TargetType='HeaderedItemsControl'"
+                + " xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>"
+                + "<StackPanel Orientation='Horizontal'>{0}<ToggleButton x:Name='drop'><StackPanel Orientation='Horizontal'>{1}<TextBlock Text=' ▾'/></StackPanel></ToggleButton>"
+                + "<Popup IsOpen='{{Binding IsChecked, ElementName=drop}}' StaysOpen='False'><Border Background='{{x:Static SystemColors.WindowBrush}}' BorderBrush='Gray' BorderThickness='1'>"
+                + "<ItemsPresenter/></Border></Popup></StackPanel></ControlTemplate>", split ? header : "", split ? "" : header));
+        }
+
+        static DropDownButton()
+        {
+            // The toggle's Click stays here (a split button's Click is ButtonBase's event too); an item's closes the drop-down.
+            RoutedEventHandler click = (s, e) =>
+            {
+                var d = (DropDownButton)s;
+                if (e.OriginalSource == d.GetTemplateChild("drop")) e.Handled = true; else d.IsDropDownOpen = false;
+            };
+            EventManager.RegisterClassHandler(typeof(DropDownButton), System.Windows.Controls.Primitives.ButtonBase.ClickEvent, click, true);
+            EventManager.RegisterClassHandler(typeof(DropDownButton), System.Windows.Controls.MenuItem.ClickEvent, click, true);
+        }
+
+        public DropDownButton() { Template = this is SplitButton ? splitTemplate : dropTemplate; }
+
+        internal bool IsDropDownOpen
+        {
+            get => (GetTemplateChild("drop") as System.Windows.Controls.Primitives.ToggleButton)?.IsChecked == true;
+            set { if (GetTemplateChild("drop") is System.Windows.Controls.Primitives.ToggleButton t) t.IsChecked = value; }
+        }
+
         public object Icon { get; set; }
         public RibbonControlSize Size { get; set; }
     }
