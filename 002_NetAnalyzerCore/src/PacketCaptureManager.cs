@@ -324,10 +324,11 @@ namespace NetAnalyzer.Core
         {
             names = new List<string>();
             for (Packet q = p; q != null; q = q.PayloadPacket) names.Add(q.GetType().Name.Replace("Packet", "").ToUpper());
-            //内置表没有名称的端口用端口编辑器保存的名称
+            //内置表没有名称的端口（RTP按载荷识别，不按端口）用端口编辑器保存的名称
             var t = p?.Extract<TransportPacket>();
             var saved = t is TcpPacket ? PacketTools.DicAppType.TcpLst : PacketTools.DicAppType.UdpLst;
-            string app = AppName(p) ?? (t?.PayloadData?.Length > 0 && (saved.TryGetValue(t.DestinationPort, out string s) || saved.TryGetValue(t.SourcePort, out s)) ? s : null);
+            string app = AppName(p);
+            if ((app ?? "RTP") == "RTP" && t?.PayloadData?.Length > 0 && (saved.TryGetValue(t.DestinationPort, out string s) || saved.TryGetValue(t.SourcePort, out s))) app = s;
             if (app != null) names.Add(app);
             var ip = p?.Extract<IPPacket>();
             var arp = p?.Extract<ArpPacket>();

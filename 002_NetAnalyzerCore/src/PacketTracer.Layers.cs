@@ -31,6 +31,7 @@ namespace NetAnalyzer.Core
         /// </summary>
         internal static Packet Settle(Packet p)
         {
+            if (p != null && Beyond(p.HeaderSegment)) return null;
             for (Packet q = p; q != null;)
             {
                 ByteArraySegment h = q.HeaderSegment;
@@ -42,16 +43,22 @@ namespace NetAnalyzer.Core
                         var rest = new ByteArraySegment(h.Bytes, h.Offset, GreLength(g)).NextSegment();
                         SetPayload(q, EtherPacket((ushort)g.Protocol, rest), rest);
                     }
+                    //截断的包：下一层的头部或本层的负载超出数据时，PacketDotNet到读取字段时才出错
+                    if (Beyond(q.PayloadPacket?.HeaderSegment ?? q.PayloadDataSegment)) throw new IndexOutOfRangeException();
                     q = q.PayloadPacket;
                 }
                 catch (Exception)
                 {
-                    SetPayload(q, null, h.NextSegment());
+                    ByteArraySegment rest = h.NextSegment();
+                    rest.Length = Math.Min(rest.Length, rest.Bytes.Length - rest.Offset);
+                    SetPayload(q, null, rest);
                     q = null;
                 }
             }
             return p;
         }
+
+        static bool Beyond(ByteArraySegment s) => s != null && s.Offset + s.Length > s.Bytes.Length;
 
         //把q的负载换成另行解析的包，或留作字节
         static void SetPayload(Packet q, Packet next, ByteArraySegment bytes)
@@ -192,7 +199,7 @@ namespace NetAnalyzer.Core
                 if (type != 0x8035)
                 {
                     int n = Ether(nodes, type, d, o, ref p);
-                    Settle(p);
+                    p = Settle(p);
                     return o + n;
                 }
                 title = l.CiscoSLARP;

@@ -124,9 +124,8 @@ namespace NetAnalyzer.ZalnetecProtocol
         {
             get
             {
-                // Same four types tested by AcknowledgementNumber and PayloadData; keep the three
-                // lists in step.
-                return DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck;
+                // Every type but Request and Data carries the acknowledgement subheader (RFC 4340 5.1).
+                return DccpType != DCCPType.DCCPRequest && DccpType != DCCPType.DCCPData;
             }
         }
         public byte RecBit
@@ -156,9 +155,8 @@ namespace NetAnalyzer.ZalnetecProtocol
         {
             get
             {
-                // Only these four types carry an acknowledgement number; all others yield an empty
-                // string.
-                if (DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck)
+                // Request and Data carry no acknowledgement number and yield an empty string.
+                if (isAckPacket)
                 {
                     if (X == 1)
                     {
@@ -182,7 +180,7 @@ namespace NetAnalyzer.ZalnetecProtocol
         {
             get
             {
-                if (DccpType == DCCPType.DCCPResponse || DccpType == DCCPType.DCCPAck || DccpType == DCCPType.DCCPDataAck || DccpType == DCCPType.DCCPSyncAck)
+                if (isAckPacket)
                 {
                     if (X == 1)
                     {

@@ -97,8 +97,8 @@ namespace NetAnalyzer.Core.Tests
             PacketTools.SaveAppPort();
             PacketTools.dicAppType = null;
             Assert.Equal(("web", "dns"), (PacketTools.DicAppType.TcpLst[8080], PacketTools.DicAppType.UdpLst[53]));
-            //表格协议列：内置表没有名称的端口用保存的名称，内置表有的仍用内置名称
-            var cells = new[] { Ip(ipA, ipB, new UdpPacket(40000, 9999), new byte[] { 1 }), Sample()[1] }
+            //表格协议列：内置表没有名称的端口用保存的名称（载荷像RTP也是），内置表有的仍用内置名称
+            var cells = new[] { Ip(ipA, ipB, new UdpPacket(40000, 9999), new byte[] { 0x80, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 1 }), Sample()[1] }
                 .Select(b => new SharpPcap.RawCapture(LinkLayers.Ethernet, new SharpPcap.PosixTimeval(), b)).Select(r => PacketCaptureManager.RowCells(r, PacketCaptureManager.Parse(r), 1, out _)[1]);
             Assert.Equal(new object[] { "MYAPP", "DNS" }, cells);
         }

@@ -81,6 +81,8 @@ namespace NetAnalyzer.Core.Tests
             Check(LinkLayers.Ethernet, Ip(47, "30 81 88 0B 00 18 00 07 00 00 00 09 00 00 00 08 FF 03 00 21 " + Ip4), (lm.GREv1, "8", 46), (lm.PPP, "IPv4", 52), (lm.IPv4, "127.0.0.2", 70));
             //DCCP X=0：序号在9，确认号在13
             Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 04 00 00 00 06 00 00 2A 00 00 00 07 AA"), (lm.DCCP, "0x00002A", 43), (lm.DCCP, "0x000007", 47));
+            //DCCP-Close（X=1）同样带确认号，在18
+            Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 06 00 00 00 0D 00 00 00 00 00 00 2A 00 00 00 00 00 00 00 07"), (lm.DCCP, "0x000000000007", 52));
             //SCTP：17字节的块填充到20字节，其后4字节的COOKIE ACK
             var sctp = Check(LinkLayers.Ethernet, Ip(132, "13 88 13 89 00 00 00 2A 00 00 00 00 00 03 00 11 00 00 00 01 00 00 00 00 00 00 00 00 61 00 00 00 0B 00 00 04"),
                 (lm.SCTP, $"{lm.Length} 4", 66));
@@ -103,8 +105,10 @@ namespace NetAnalyzer.Core.Tests
             Check(LinkLayers.Ethernet, Ip(7, "21 04 AB CD"), (lm.Cbt, "JoinRequest", 34));
             Check(LinkLayers.Ethernet, Ip(103, "20 00 AB CD"), (lm.PIM, "0xABCD", 36));
             Check(LinkLayers.Ethernet, Ip(113, "00 01 00 02 40 41 AB CD 02 00 00 00 00 01 00 05 AA"), (lm.PGM, "5", 48));
-            Read(WritePcap(new List<byte[]> { B(ospfv3), B(egp) }));
-            Assert.Equal(2, PacketCaptureManager.CurrPacketList.Count);
+            //抓包长度截断的TCP（IP长度超出数据）也不中断读取
+            byte[] cut = B(Ip(6, "9C 40 00 50 00 00 00 01 00 00 00 00 50 18 04 00 00 00 00 00 61 62 63 64")).Take(56).ToArray();
+            Read(WritePcap(new List<byte[]> { B(ospfv3), cut, B(egp) }));
+            Assert.Equal(3, PacketCaptureManager.CurrPacketList.Count);
             RawCapture raw = PacketCaptureManager.CurrPacketList[0];
             PacketCaptureManager.RowCells(raw, PacketCaptureManager.Parse(raw), 1, out List<string> names);
             Assert.Equal(new[] { "ETHERNET", "IPV6" }, names);
