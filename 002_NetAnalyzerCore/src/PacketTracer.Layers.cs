@@ -80,6 +80,8 @@ namespace NetAnalyzer.Core
                 case EthernetProtocolType.IPv4: return new IPv4Packet(b);
                 case EthernetProtocolType.IPv6: return new IPv6Packet(b);
                 case EthernetProtocolType.ARP: return new ArpPacket(b);
+                case EthernetProtocolType.VLAN: return new Ieee8021QPacket(b);
+                case (EthernetProtocolType)0x6558: return new EthernetPacket(b); //透明以太网桥接：GRE承载的以太网帧
                 default: return null;
             }
         }

@@ -78,6 +78,7 @@ namespace NetAnalyzer.Core.Tests
             //GREv0带校验和、密钥、序号时头部16字节；只带密钥时密钥在4
             Check(LinkLayers.Ethernet, Ip(47, "B0 00 08 00 12 34 00 00 01 02 03 04 00 00 00 05 " + Ip4), (lm.GREv0, "5", 46), (lm.IPv4, "127.0.0.2", 66));
             Check(LinkLayers.Ethernet, Ip(47, "20 00 08 00 01 02 03 04 " + Ip4), (lm.GREv0, "0x01020304", 38), (lm.IPv4, "127.0.0.2", 58));
+            Check(LinkLayers.Ethernet, Ip(47, "00 00 65 58 " + Eth("08 00", Ip4)), (lm.EthernetII, "IPv4", 50), (lm.IPv4, "127.0.0.2", 68));
             Check(LinkLayers.Ethernet, Ip(47, "30 81 88 0B 00 18 00 07 00 00 00 09 00 00 00 08 FF 03 00 21 " + Ip4), (lm.GREv1, "8", 46), (lm.PPP, "IPv4", 52), (lm.IPv4, "127.0.0.2", 70));
             //DCCP X=0：序号在9，确认号在13
             Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 04 00 00 00 06 00 00 2A 00 00 00 07 AA"), (lm.DCCP, "0x00002A", 43), (lm.DCCP, "0x000007", 47));
