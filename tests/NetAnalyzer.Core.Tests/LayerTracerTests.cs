@@ -89,6 +89,8 @@ namespace NetAnalyzer.Core.Tests
                 (lm.SCTP, $"{lm.Length} 4", 66));
             Assert.Equal(2, ((SelectText)sctp.First(n => n.Text == lm.SCTP).Tag).SctpChunkList.Count);
             Check(LinkLayers.Ethernet, Ip(136, "13 88 13 89 00 08 00 00 AA"), (lm.UDPLite, "8", 38));
+            //IPv6的后续分片（偏移不为0）是数据，不按协议号解析
+            Assert.DoesNotContain(Check(LinkLayers.Ethernet, Eth("86 DD", "60 00 00 00 00 14 2C 40 " + string.Concat(Enumerable.Repeat("00 ", 31)) + "01 84 00 05 A8 00 00 00 01 13 88 13 89 00 00 00 2A 00 00 00 00")), n => n.Text == lm.SCTP);
         }
 
         [Fact]
