@@ -382,7 +382,8 @@ namespace NetAnalyzer.Core
             var t = p?.Extract<TransportPacket>();
             byte[] d = PacketTracer.AppData(t);
             if (d == null || d.Length == 0) return null;
-            return appPorts.TryGetValue(t.DestinationPort, out string name) || appPorts.TryGetValue(t.SourcePort, out name) ? name : PacketTracer.IsRtp(t, d) ? "RTP" : null;
+            //QQ只在UDP 8000（017按UDP报文解析），TCP 8000多为HTTP
+            return (appPorts.TryGetValue(t.DestinationPort, out string name) || appPorts.TryGetValue(t.SourcePort, out name)) && !(name == "QQ" && t is TcpPacket) ? name : PacketTracer.IsRtp(t, d) ? "RTP" : null;
         }
 
         public static Packet Parse(RawCapture raw)
