@@ -405,7 +405,7 @@ namespace NetAnalyzer.Core
                         return pgm.PacketHeadLength;
                     case IPType.DCCP:
                         var dccp = new DCCPPacket(b);
-                        int x = dccp.X, hl = b.Length - dccp.PayloadData.Length;
+                        int x = dccp.X, hl = Math.Min(b.Length, dccp.DataOffset * 4); //数据偏移含选项
                         var f = new List<(string, object, int, int)> { (l.SourcePort, dccp.SourcePort, 0, 2), (l.DestinationPort, dccp.DestinationPort, 2, 2), (l.DataOffset, dccp.DataOffset * 4, 4, 1),
                             (l.CCVal, dccp.CCVal, 5, 1), (l.ChecksumCoverage, dccp.ChecksumCoverage, 5, 1), (l.Checksum, $"0x{dccp.Checksum:X4}", 6, 2), (l.Type, dccp.DccpType, 8, 1), (l.X, x, 8, 1),
                             (l.SequenceNumber, "0x" + dccp.SequenceNumber, 9 + x, 3 + 3 * x) };

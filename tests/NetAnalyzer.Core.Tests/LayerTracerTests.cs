@@ -82,8 +82,8 @@ namespace NetAnalyzer.Core.Tests
             Check(LinkLayers.Ethernet, Ip(47, "30 81 88 0B 00 18 00 07 00 00 00 09 00 00 00 08 FF 03 00 21 " + Ip4), (lm.GREv1, "8", 46), (lm.PPP, "IPv4", 52), (lm.IPv4, "127.0.0.2", 70));
             //DCCP X=0：序号在9，确认号在13
             Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 04 00 00 00 06 00 00 2A 00 00 00 07 AA"), (lm.DCCP, "0x00002A", 43), (lm.DCCP, "0x000007", 47));
-            //DCCP-Close（X=1）同样带确认号，在18
-            Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 06 00 00 00 0D 00 00 00 00 00 00 2A 00 00 00 00 00 00 00 07"), (lm.DCCP, "0x000000000007", 52));
+            //DCCP-Close（X=1）同样带确认号，在18；其后4字节选项在数据偏移之内，不是数据
+            Assert.Equal(lm.DCCP, Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 07 00 00 00 0D 00 00 00 00 00 00 2A 00 00 00 00 00 00 00 07 00 00 00 00"), (lm.DCCP, "0x000000000007", 52)).Last().Text);
             //SCTP：17字节的块填充到20字节，其后4字节的COOKIE ACK
             var sctp = Check(LinkLayers.Ethernet, Ip(132, "13 88 13 89 00 00 00 2A 00 00 00 00 00 03 00 11 00 00 00 01 00 00 00 00 00 00 00 00 61 00 00 00 0B 00 00 04"),
                 (lm.SCTP, $"{lm.Length} 4", 66));
