@@ -31,6 +31,7 @@ namespace NetAnalyzer.Core
         /// </summary>
         internal static Packet Settle(Packet p)
         {
+            if (p != null && Beyond(p.HeaderSegment)) return null;
             for (Packet q = p; q != null;)
             {
                 ByteArraySegment h = q.HeaderSegment;
@@ -42,16 +43,22 @@ namespace NetAnalyzer.Core
                         var rest = new ByteArraySegment(h.Bytes, h.Offset, GreLength(g)).NextSegment();
                         SetPayload(q, EtherPacket((ushort)g.Protocol, rest), rest);
                     }
+                    //截断的包：下一层的头部或本层的负载超出数据时，PacketDotNet到读取字段时才出错
+                    if (Beyond(q.PayloadPacket?.HeaderSegment ?? q.PayloadDataSegment)) throw new IndexOutOfRangeException();
                     q = q.PayloadPacket;
                 }
                 catch (Exception)
                 {
-                    SetPayload(q, null, h.NextSegment());
+                    ByteArraySegment rest = h.NextSegment();
+                    rest.Length = Math.Min(rest.Length, rest.Bytes.Length - rest.Offset);
+                    SetPayload(q, null, rest);
                     q = null;
                 }
             }
             return p;
         }
+
+        static bool Beyond(ByteArraySegment s) => s != null && s.Offset + s.Length > s.Bytes.Length;
 
         //把q的负载换成另行解析的包，或留作字节
         static void SetPayload(Packet q, Packet next, ByteArraySegment bytes)
@@ -73,6 +80,8 @@ namespace NetAnalyzer.Core
                 case EthernetProtocolType.IPv4: return new IPv4Packet(b);
                 case EthernetProtocolType.IPv6: return new IPv6Packet(b);
                 case EthernetProtocolType.ARP: return new ArpPacket(b);
+                case EthernetProtocolType.VLAN: return new Ieee8021QPacket(b);
+                case (EthernetProtocolType)0x6558: return new EthernetPacket(b); //透明以太网桥接：GRE承载的以太网帧
                 default: return null;
             }
         }
@@ -169,6 +178,7 @@ namespace NetAnalyzer.Core
                 case GrePacket g: n = Ether(nodes, (ushort)g.Protocol, d, o, ref next); break;
                 case PppPacket pp: n = Ppp(nodes, (ushort)pp.Protocol, d, o, ref next); break;
                 case IPv4Packet v4 when v4.FragmentOffset > 0: return 0;
+                case IPv6Packet v6 when v6.ExtensionHeaders.OfType<IPv6FragmentationExtensionHeader>().Any(f => f.FragmentOffset > 0): return 0;
                 case IPPacket ip: n = Ip(nodes, (byte)ip.Protocol, d.Take(ip.HeaderSegment.Offset + ip.TotalLength).ToArray(), o, ref next); break; //以太网填充不属于IP负载
                 default: return 0;
             }
@@ -192,7 +202,7 @@ namespace NetAnalyzer.Core
                 if (type != 0x8035)
                 {
                     int n = Ether(nodes, type, d, o, ref p);
-                    Settle(p);
+                    p = Settle(p);
                     return o + n;
                 }
                 title = l.CiscoSLARP;
@@ -395,7 +405,7 @@ namespace NetAnalyzer.Core
                         return pgm.PacketHeadLength;
                     case IPType.DCCP:
                         var dccp = new DCCPPacket(b);
-                        int x = dccp.X, hl = b.Length - dccp.PayloadData.Length;
+                        int x = dccp.X, hl = Math.Min(b.Length, dccp.DataOffset * 4); //数据偏移含选项
                         var f = new List<(string, object, int, int)> { (l.SourcePort, dccp.SourcePort, 0, 2), (l.DestinationPort, dccp.DestinationPort, 2, 2), (l.DataOffset, dccp.DataOffset * 4, 4, 1),
                             (l.CCVal, dccp.CCVal, 5, 1), (l.ChecksumCoverage, dccp.ChecksumCoverage, 5, 1), (l.Checksum, $"0x{dccp.Checksum:X4}", 6, 2), (l.Type, dccp.DccpType, 8, 1), (l.X, x, 8, 1),
                             (l.SequenceNumber, "0x" + dccp.SequenceNumber, 9 + x, 3 + 3 * x) };
