@@ -34,13 +34,14 @@ namespace Fluent
         {
             // Selectors inside the tabs and the backstage raise SelectionChanged through here too.
             if (e.OriginalSource != strip) return;
-            if (menu is Backstage b) b.isOpen = strip.SelectedItem == menuHeader;
             if (!(strip.SelectedItem is RibbonTabItem tab) || tab == selectedTab) return;
             var old = selectedTab;
             selectedTab = tab;
             SelectedTabChanged?.Invoke(this, new SelectionChangedEventArgs(Selector.SelectionChangedEvent,
                 old == null ? new object[0] : new object[] { old }, new object[] { tab }));
         }
+
+        internal bool MenuShown => strip.SelectedItem == menuHeader;
 
         /// <summary>Backstage.IsOpen: shows the backstage, or goes back from it to the selected tab.</summary>
         internal void ShowMenu(bool open)

@@ -6,7 +6,6 @@ namespace Fluent
     public partial class Backstage
     {
         internal Ribbon Owner;
-        internal bool isOpen;
-        public bool IsOpen { get => isOpen; set { isOpen = value; Owner?.ShowMenu(value); } }
+        public bool IsOpen { get => Owner?.MenuShown == true; set => Owner?.ShowMenu(value); }
     }
 }
