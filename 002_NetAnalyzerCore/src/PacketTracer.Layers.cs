@@ -179,7 +179,7 @@ namespace NetAnalyzer.Core
                 case PppPacket pp: n = Ppp(nodes, (ushort)pp.Protocol, d, o, ref next); break;
                 case IPv4Packet v4 when v4.FragmentOffset > 0: return 0;
                 case IPv6Packet v6 when v6.ExtensionHeaders.OfType<IPv6FragmentationExtensionHeader>().Any(f => f.FragmentOffset > 0): return 0;
-                case IPPacket ip: n = Ip(nodes, (byte)ip.Protocol, d.Take(ip.HeaderSegment.Offset + ip.TotalLength).ToArray(), o, ref next); break; //以太网填充不属于IP负载
+                case IPPacket ip: n = Ip(nodes, (byte)ip.Protocol, d.Take(IpEnd(ip, d)).ToArray(), o, ref next); break;
                 default: return 0;
             }
             if (next == null) return n;

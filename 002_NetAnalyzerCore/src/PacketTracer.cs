@@ -91,12 +91,15 @@ namespace NetAnalyzer.Core
                 o += hl;
                 o += Payload(nodes, q, d, o);
             }
-            //应用层数据只在IP长度之内（传输层载荷，或没有传输层时其余的字节），以太网填充不算
+            //应用层数据只在IP长度之内（传输层载荷，或没有传输层时其余的字节）
             var ipLayer = p?.Extract<IPPacket>();
-            int appEnd = ipLayer == null ? 0 : Math.Min(d.Length, ipLayer.HeaderSegment.Offset + ipLayer.TotalLength);
+            int appEnd = ipLayer == null ? 0 : IpEnd(ipLayer, d);
             if (o < appEnd) Application(nodes, p, d.Skip(o).Take(appEnd - o).ToArray(), o);
             return nodes.ToArray();
         }
+
+        //IP包在帧中的结束位置：其后的以太网填充不属于IP数据
+        static int IpEnd(IPPacket ip, byte[] d) => Math.Min(d.Length, ip.HeaderSegment.Offset + ip.TotalLength);
 
         string Checksum(ushort value, bool valid) => $"0x{value:X4} [{(valid ? l.Correct : l.ErrorPakcet)}]";
 
