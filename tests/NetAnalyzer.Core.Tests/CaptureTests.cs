@@ -10,8 +10,6 @@ using PacketDotNet;
 using SharpPcap;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace NetAnalyzer.Core.Tests
 {
     public partial class CaptureTests
