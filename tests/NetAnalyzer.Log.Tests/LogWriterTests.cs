@@ -21,7 +21,8 @@ namespace NetAnalyzer.Log.Tests
             LogWriter.StartRecoder();
             LogWriter.W(LogType.INFO, "first");
             LogWriter.W("second");
-            for (int i = 0; i < 50 && !File.Exists(file); i++) Thread.Sleep(100);
+            // Both lines may come in one batch or in two: wait for the second.
+            for (int i = 0; i < 50 && !(File.Exists(file) && File.ReadAllLines(file).Length == 2); i++) Thread.Sleep(100);
             LogWriter.StopRecoder();
 
             // The line format comes from the obfuscated string table, whose stand-in decodes
