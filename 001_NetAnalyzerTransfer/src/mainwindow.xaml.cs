@@ -298,7 +298,6 @@ namespace NetAnalyzer.Transfer
         /// </summary>
         private void BtnDoInsert_Click(object sender, RoutedEventArgs e)
         {
-            e.Handled = true;   //按钮在btnSpliteDataLine的下拉中：不再冒泡到它的Click（SplitData）
             try
             {
                 int count = int.Parse(txt_postion.Text);

@@ -239,7 +239,6 @@ namespace FenlerenExpress
         //加载数据文件
         private void btnLoadData_Click(object sender, RoutedEventArgs e)
         {
-            e.Handled = true;   //按钮在btnLoadHexStr的下拉中：不再冒泡到它的Click
             OpenFileDialog open = new OpenFileDialog();
             open.Filter = "全部文件|*.*";
             if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -1930,7 +1929,6 @@ namespace FenlerenExpress
 
         private void BtnCvrtScale_Click(object sender, RoutedEventArgs e)
         {
-            e.Handled = true;   //下拉中的按钮不再冒泡到btnCvrtDec（否则结果再按"dec"转换一次）
             if (CurrCodeEditor == null)
             {
                 return;

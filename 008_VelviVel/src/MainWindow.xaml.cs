@@ -563,7 +563,6 @@ namespace VelviVel
         /// </summary>
         private void BtnCvrtScale_Click(object sender, RoutedEventArgs e)
         {
-            e.Handled = true;   //下拉中的按钮不再冒泡到btnCvrtDec（否则结果再按"dec"转换一次）
             // The Tag string picks the conversion, so each case label must match a Tag in
             // MainWindow.xaml exactly, including "desc_e" for the big-endian item. The split
             // button's own face carries "dec".

@@ -119,7 +119,6 @@ namespace NetAnalyzer
         private void OnFilterClearClick(object sender, RoutedEventArgs e)
         {
             this.cbxFilter.Text = "";
-            e.Handled = true;   //按钮在btnFilter的下拉中：不再冒泡到它的Click（打开过滤器窗口）
         }
 
         /// <summary>

@@ -129,11 +129,17 @@ namespace Fluent
 
         static DropDownButton()
         {
-            // The toggle's Click stays here (a split button's Click is ButtonBase's event too); an item's closes the drop-down.
+            // The toggle's Click stays here (a split button's Click is ButtonBase's event too); an item's closes the
+            // drop-down, and a button's in a split button's drop-down is not the split button's own Click.
             RoutedEventHandler click = (s, e) =>
             {
                 var d = (DropDownButton)s;
-                if (e.OriginalSource == d.GetTemplateChild("drop")) e.Handled = true; else d.IsDropDownOpen = false;
+                if (e.OriginalSource == d.GetTemplateChild("drop")) e.Handled = true;
+                else
+                {
+                    d.IsDropDownOpen = false;
+                    if (d is SplitButton && e.OriginalSource != d && e.RoutedEvent == System.Windows.Controls.Primitives.ButtonBase.ClickEvent) e.Handled = true;
+                }
             };
             EventManager.RegisterClassHandler(typeof(DropDownButton), System.Windows.Controls.Primitives.ButtonBase.ClickEvent, click, true);
             EventManager.RegisterClassHandler(typeof(DropDownButton), System.Windows.Controls.MenuItem.ClickEvent, click, true);
