@@ -83,8 +83,7 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public void Replace(ISegment segment, string text)
         {
-            area.Select(segment.Offset, segment.Length);
-            area.SelectedText = text;
+            Replace(segment.Offset, segment.Length, text);
             area.CaretIndex = segment.Offset + text.Length;
         }
     }

@@ -41,13 +41,11 @@ namespace Fluent
 
         public ObservableCollection<RibbonTabItem> Tabs { get; } = new ObservableCollection<RibbonTabItem>();
 
-        object menu;
         public object Menu
         {
-            get => menu;
+            get => menuHeader.Content;
             set
             {
-                menu = value;
                 menuHeader.Content = value;
                 menuHeader.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
                 if (value is Backstage b) b.Owner = this;
