@@ -100,10 +100,7 @@ namespace NetAnalyzer.Core
             try
             {
                 device = devList[index];
-                device.OnPacketArrival += OnPacketArrival;
-                device.Open(new DeviceConfiguration { Mode = CurrMode, ReadTimeout = 500 });
-                if (!string.IsNullOrEmpty(Filter)) device.Filter = Filter;
-                device.StartCapture();
+                Open();
             }
             catch (Exception e)
             {
@@ -134,11 +131,17 @@ namespace NetAnalyzer.Core
             if (device == null) return;
             //重新打开设备（Close会去掉OnPacketArrival）：暂停期间内核排队的包随旧句柄丢弃，抓包线程空闲时StopCapture留下的停止请求也随之失效
             device.Close();
+            Open();
+            IsPauseFlag = false;
+        }
+
+        //Start与ReCapture同样打开设备：模式、超时与过滤器
+        static void Open()
+        {
             device.OnPacketArrival += OnPacketArrival;
             device.Open(new DeviceConfiguration { Mode = CurrMode, ReadTimeout = 500 });
             if (!string.IsNullOrEmpty(Filter)) device.Filter = Filter;
             device.StartCapture();
-            IsPauseFlag = false;
         }
 
         public static void Stop()
@@ -328,7 +331,7 @@ namespace NetAnalyzer.Core
             var t = p?.Extract<TransportPacket>();
             var saved = t is TcpPacket ? PacketTools.DicAppType.TcpLst : PacketTools.DicAppType.UdpLst;
             string app = AppName(p);
-            if ((app ?? "RTP") == "RTP" && t?.PayloadData?.Length > 0 && (saved.TryGetValue(t.DestinationPort, out string s) || saved.TryGetValue(t.SourcePort, out s))) app = s;
+            if ((app ?? "RTP") == "RTP" && t?.PayloadDataSegment?.Length > 0 && (saved.TryGetValue(t.DestinationPort, out string s) || saved.TryGetValue(t.SourcePort, out s))) app = s;
             if (app != null) names.Add(app);
             var ip = p?.Extract<IPPacket>();
             var arp = p?.Extract<ArpPacket>();
@@ -355,13 +358,13 @@ namespace NetAnalyzer.Core
             {
                 src += " [" + tcp.SourcePort + "]";
                 dst += " [" + tcp.DestinationPort + "]";
-                info = $"{tcp.SourcePort} → {tcp.DestinationPort} [{TcpFlags(tcp)}] Seq={tcp.SequenceNumber} Ack={tcp.AcknowledgmentNumber} Win={tcp.WindowSize} Len={tcp.PayloadData?.Length ?? 0}";
+                info = $"{tcp.SourcePort} → {tcp.DestinationPort} [{TcpFlags(tcp)}] Seq={tcp.SequenceNumber} Ack={tcp.AcknowledgmentNumber} Win={tcp.WindowSize} Len={tcp.PayloadDataSegment?.Length ?? 0}";
             }
             else if (udp != null)
             {
                 src += " [" + udp.SourcePort + "]";
                 dst += " [" + udp.DestinationPort + "]";
-                info = $"{udp.SourcePort} → {udp.DestinationPort} Len={udp.PayloadData?.Length ?? 0}";
+                info = $"{udp.SourcePort} → {udp.DestinationPort} Len={udp.PayloadDataSegment?.Length ?? 0}";
             }
             string protocol = names.Count > 0 ? names[names.Count - 1] : raw.LinkLayerType.ToString();
             return new object[] { no, protocol, raw.Timeval.Date.ToLocalTime().ToString("HH:mm:ss.ffffff"), src, dst, info };

@@ -46,7 +46,7 @@ namespace NetAnalyzer.Core
                         TcpCount++;
                         TcpPacket += len;
                         if (err) { TcpErrorCount++; TcpErrorSize += len; }
-                        PacketTransferManager.Add(ip, "TCP", tcp.SourcePort, tcp.DestinationPort, tcp.PayloadData?.Length ?? 0, len, err);
+                        PacketTransferManager.Add(ip, "TCP", tcp.SourcePort, tcp.PayloadDataSegment?.Length ?? 0, len, err);
                     }
                     else if (udp != null)
                     {
@@ -55,7 +55,7 @@ namespace NetAnalyzer.Core
                         UdpCount++;
                         UdpPacket += len;
                         if (err) { UdpErrorCount++; UdpErrorSize += len; }
-                        PacketTransferManager.Add(ip, "UDP", udp.SourcePort, udp.DestinationPort, udp.PayloadData?.Length ?? 0, len, err);
+                        PacketTransferManager.Add(ip, "UDP", udp.SourcePort, udp.PayloadDataSegment?.Length ?? 0, len, err);
                     }
                     else if (ip.Protocol == PacketDotNet.ProtocolType.Icmp || ip.Protocol == PacketDotNet.ProtocolType.IcmpV6)
                     {
@@ -180,7 +180,7 @@ namespace NetAnalyzer.Core
     {
         public static ConcurrentDictionary<PacketTransferFlag, PacketTransferItem> buffer = new ConcurrentDictionary<PacketTransferFlag, PacketTransferItem>();
 
-        internal static void Add(IPPacket ip, string protocol, ushort srcPort, ushort dstPort, int payload, int len, bool err)
+        internal static void Add(IPPacket ip, string protocol, ushort srcPort, int payload, int len, bool err)
         {
             string s = ip.SourceAddress.ToString(), d = ip.DestinationAddress.ToString();
             //反方向已存在时记为目的端
