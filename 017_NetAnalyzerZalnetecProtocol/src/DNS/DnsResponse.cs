@@ -106,7 +106,7 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                         rscRecord.rescData = rawData.RolandGetDomainNameFromResponse(postion, out _);
                         break;
                     case DnsType.MX:
-                        rscRecord.rescData = rawData.Skip(postion).Take(2).ToArray().ToUInt16() + " " + rawData.RolandGetDomainNameFromResponse(postion + 2, out _);
+                        rscRecord.rescData = postion + 2 <= rawData.Length ? rawData.Skip(postion).Take(2).ToArray().ToUInt16() + " " + rawData.RolandGetDomainNameFromResponse(postion + 2, out _) : string.Empty;
                         break;
                     default:
                         // Every other type is decoded as domain data, limited to payLength bytes.
