@@ -2,14 +2,14 @@ using System.Linq;
 
 namespace NetAnalyzer.Unitls.Extensions
 {
-    /// <summary>Host: 数据为网络字节序, 转为主机数值; Network: 数据已是低字节在前</summary>
-    internal enum NetworkOrder { Network, Host }
+    /// <summary>Host: 数据为网络字节序, 转为主机数值</summary>
+    internal enum NetworkOrder { Host }
 
     internal static class ByteOrderExtensions
     {
         public static ushort ToUShortEx(this byte[] data, NetworkOrder order)
         {
-            return StringMethods.Ba2ushort(order == NetworkOrder.Host ? data : data.Reverse().ToArray());
+            return StringMethods.Ba2ushort(data);
         }
 
         public static string ToHexString(this byte[] data, string separator)
