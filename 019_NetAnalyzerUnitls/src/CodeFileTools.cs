@@ -30,7 +30,7 @@ namespace NetAnalyzer.Unitls
         public static string R(string path)
         {
             // This StreamReader constructor detects byte order marks, so the BOM written by
-            // WriteFile is not returned as content.
+            // W is not returned as content.
             using (StreamReader reader = new StreamReader(path, Encoding.UTF8))
             {
                 return reader.ReadToEnd();

@@ -28,7 +28,7 @@ namespace NetAnalyzer.Unitls.UI
 
         /// <summary>
         /// Result is preset to the value returned when the window is closed without pressing a
-        /// button. OkCancel and YesNoCancel give Cancel, YesNo gives No, and any other value gives
+        /// button. OkCancel, YesNoCancel and YesCancel give Cancel, YesNo gives No, and any other value gives
         /// OK.
         /// </summary>
         public static NDialogResult Show(Window host, string msg, string title = "NetAnalyzer提示", NMessageButton button = NMessageButton.OK, BitmapSource icon = null, double minHeight = 0)
