@@ -18,14 +18,13 @@ namespace NetAnalyzer.Core.Tests
         [Fact]
         public void ConnectionListFollowsOneConversation()
         {
-            IPAddress a = IPAddress.Parse("10.0.0.1"), b = IPAddress.Parse("10.0.0.2");
             Read(WritePcap(new[]
             {
-                Ip(a, b, new TcpPacket(40000, 80) { Synchronize = true }, new byte[0]),
-                Ip(b, a, new UdpPacket(53, 40000), new byte[] { 1 }),
-                Ip(b, a, new TcpPacket(80, 40000) { Synchronize = true, Acknowledgment = true }, new byte[0]),
-                Ip(a, b, new TcpPacket(40001, 80), new byte[] { 2 }),
-                Ip(a, b, new UdpPacket(40000, 53), new byte[] { 3 }),
+                Ip(ipA, ipB, new TcpPacket(40000, 80) { Synchronize = true }, new byte[0]),
+                Ip(ipB, ipA, new UdpPacket(53, 40000), new byte[] { 1 }),
+                Ip(ipB, ipA, new TcpPacket(80, 40000) { Synchronize = true, Acknowledgment = true }, new byte[0]),
+                Ip(ipA, ipB, new TcpPacket(40001, 80), new byte[] { 2 }),
+                Ip(ipA, ipB, new UdpPacket(40000, 53), new byte[] { 3 }),
             }));
             var all = PacketCaptureManager.CurrPacketList;
             Assert.Equal(new[] { all[0], all[2] }, Connsion.GetConnectionList(2, ConnectionType.TcpUdpIP));
