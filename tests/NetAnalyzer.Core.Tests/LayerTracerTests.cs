@@ -45,8 +45,9 @@ namespace NetAnalyzer.Core.Tests
             var ipx = "FF FF 00 1E 00 11 00 00 00 01 FF FF FF FF FF FF 04 51 00 00 00 02 02 00 00 00 00 01 40 00";
             Check(LinkLayers.Ethernet, Eth("00 1E", ipx), (lm.EthernetRaw, "30", 12), (lm.IPX, "NCP", 30));
             Check(LinkLayers.Ethernet, Eth("81 37", ipx), (lm.IPX, "020000000001", 36));
-            Check(LinkLayers.Ethernet, Eth("80 F3", "00 01 80 9B 06 04 00 01 02 00 00 00 00 01 00 00 01 05 00 00 00 00 00 00 00 00 01 06"), (lm.AARP, "0x00000106", 38));
-            Check(LinkLayers.Ethernet, Eth("80 35", "00 01 08 00 06 04 00 03 02 00 00 00 00 01 00 00 00 00 02 00 00 00 00 01 00 00 00 00"), (lm.RARP, "RequestReverse", 20));
+            Check(LinkLayers.Ethernet, Eth("80 F3", "00 01 80 9B 06 04 00 01 02 00 00 00 00 01 00 00 01 05 00 00 00 00 00 00 00 00 01 06"), (lm.AARP, "Ethernet", 14), (lm.AARP, "Request", 20),
+                (lm.AARP, "0x00000105", 28), (lm.AARP, "000000000000", 32), (lm.AARP, "0x00000106", 38));
+            Check(LinkLayers.Ethernet, Eth("80 35", "00 01 08 00 06 04 00 03 02 00 00 00 00 01 00 00 00 00 02 00 00 00 00 01 00 00 00 00"), (lm.RARP, "IPv4", 16), (lm.RARP, "RequestReverse", 20));
             Check(LinkLayers.Ieee80211, "08 01 00 00 02 00 00 00 00 03 02 00 00 00 00 01 02 00 00 00 00 02 00 00 AA AA 03 00 00 00 08 00 " + Ip4,
                 (lm.MacFrme, "True", 1), (lm.EthernetSNAP, "IPv4", 30), (lm.IPv4, "127.0.0.2", 48));
         }
@@ -57,7 +58,8 @@ namespace NetAnalyzer.Core.Tests
             Func<string, string, string> pppoe = (proto, payload) => Eth("88 64", $"11 00 00 01 00 {2 + B(payload).Length:X2} {proto} {payload}");
             Check(LinkLayers.Ethernet, pppoe("C0 21", "01 01 00 08 01 04 05 D4"), (lm.PPPoE, "0x0001", 16), (lm.PPP, "LCP", 20), (lm.LCP, "8", 24));
             Check(LinkLayers.Ethernet, pppoe("C2 23", "01 02 00 09 04 AA BB CC DD 61"), (lm.Chap, "Challenge", 22));
-            Check(LinkLayers.Ethernet, pppoe("80 21", "01 03 00 10 03 06 7F 00 00 01 81 06 7F 00 00 02"), (lm.Ipcp, "PrimaryDNSServerAddress: 127.0.0.2", 32));
+            Check(LinkLayers.Ethernet, pppoe("80 21", "01 03 00 10 03 06 7F 00 00 01 81 06 7F 00 00 02"), (lm.Ipcp, "ConfigureRequest", 22), (lm.Ipcp, "3", 23), (lm.Ipcp, "16", 24),
+                (lm.Ipcp, "IPAddress: 127.0.0.1", 26), (lm.Ipcp, "PrimaryDNSServerAddress: 127.0.0.2", 32));
             Check(LinkLayers.Ethernet, pppoe("80 57", "01 04 00 0E 01 0A 00 00 00 00 00 00 00 01"), (lm.Ipcpv6, "InterfaceIdentifier: 0x0000000000000001", 26));
             Check(LinkLayers.Ethernet, pppoe("80 FD", "01 05 00 0A 12 06 01 00 00 40"), (lm.CCP, "MPPC_MPPE: 0x01000040", 26));
             Check(LinkLayers.Ethernet, pppoe("80 53", "05 06 00 04"), (lm.ECP, "6", 23));
@@ -69,14 +71,16 @@ namespace NetAnalyzer.Core.Tests
         public void IpProtocolsDecodeByPacketDotNetOrZalnetec()
         {
             Check(LinkLayers.Ethernet, Ip(1, "0D 00 00 00 00 01 00 02 00 00 00 0A 00 00 00 0B 00 00 00 0C"), (lm.ICMPv4, "12", 50));
-            Check(LinkLayers.Ethernet, Ip(1, "03 04 00 00 00 00 05 DC 45 00"), (lm.ICMPv4, "1500", 40));
+            Assert.Equal($"{lm.Data}: 2 {lm.Bytes}", Check(LinkLayers.Ethernet, Ip(1, "03 04 00 00 00 00 05 DC 45 00"), (lm.ICMPv4, "1500", 40)).Last().Text);
             Check(LinkLayers.Ethernet, Ip(2, "12 00 00 00 E0 00 00 01"), (lm.IGMPv1, "224.0.0.1", 38));
             Check(LinkLayers.Ethernet, Ip(2, "FF 00 00 00 E0 00 00 01"), (lm.RGMP, "224.0.0.1", 38));
             Check(LinkLayers.Ethernet, Ip(51, "06 04 00 00 00 00 01 00 00 00 00 07 AA AA AA AA BB BB BB BB CC CC CC CC 00 50 1F 90 00 00 00 01 00 00 00 00 50 02 04 00 00 00 00 00"),
                 (lm.AH, "0x00000100", 38), (lm.TCP, "8080", 60));
             Check(LinkLayers.Ethernet, Ip(50, "00 00 01 00 00 00 00 07 DE AD"), (lm.ESP, "7", 38));
             //GREv0带校验和、密钥、序号时头部16字节；只带密钥时密钥在4
-            Check(LinkLayers.Ethernet, Ip(47, "B0 00 08 00 12 34 00 00 01 02 03 04 00 00 00 05 " + Ip4), (lm.GREv0, "5", 46), (lm.IPv4, "127.0.0.2", 66));
+            var gre = Check(LinkLayers.Ethernet, Ip(47, "B0 00 08 00 12 34 00 00 01 02 03 04 00 00 00 05 " + Ip4),
+                (lm.GREv0, "0x1234", 38), (lm.GREv0, "0x01020304", 42), (lm.GREv0, "5", 46), (lm.IPv4, "127.0.0.2", 66));
+            Assert.Equal(B(Ip4), ((SelectText)gre.First(n => n.Text == lm.GREv0).Tag).grev0.PayloadData);
             Check(LinkLayers.Ethernet, Ip(47, "20 00 08 00 01 02 03 04 " + Ip4), (lm.GREv0, "0x01020304", 38), (lm.IPv4, "127.0.0.2", 58));
             Check(LinkLayers.Ethernet, Ip(47, "00 00 65 58 " + Eth("08 00", Ip4)), (lm.EthernetII, "IPv4", 50), (lm.IPv4, "127.0.0.2", 68));
             Check(LinkLayers.Ethernet, Ip(47, "30 81 88 0B 00 18 00 07 00 00 00 09 00 00 00 08 FF 03 00 21 " + Ip4), (lm.GREv1, "8", 46), (lm.PPP, "IPv4", 52), (lm.IPv4, "127.0.0.2", 70));
@@ -86,8 +90,10 @@ namespace NetAnalyzer.Core.Tests
             Assert.Equal(lm.DCCP, Check(LinkLayers.Ethernet, Ip(33, "13 88 13 89 07 00 00 00 0D 00 00 00 00 00 00 2A 00 00 00 00 00 00 00 07 00 00 00 00"), (lm.DCCP, "0x000000000007", 52)).Last().Text);
             //SCTP：17字节的块填充到20字节，其后4字节的COOKIE ACK
             var sctp = Check(LinkLayers.Ethernet, Ip(132, "13 88 13 89 00 00 00 2A 00 00 00 00 00 03 00 11 00 00 00 01 00 00 00 00 00 00 00 00 61 00 00 00 0B 00 00 04"),
-                (lm.SCTP, $"{lm.Length} 4", 66));
-            Assert.Equal(2, ((SelectText)sctp.First(n => n.Text == lm.SCTP).Tag).SctpChunkList.Count);
+                (lm.SCTP, "5000", 34), (lm.SCTP, "0x0000002A", 38), (lm.SCTP, $"DATA, {lm.Flags} 0x03, {lm.Length} 17", 46), (lm.SCTP, $"COOKIE_ACK, {lm.Flags} 0x00, {lm.Length} 4", 66));
+            var chunks = ((SelectText)sctp.First(n => n.Text == lm.SCTP).Tag).SctpChunkList;
+            Assert.Equal(2, chunks.Count);
+            Assert.Equal(B("00 00 00 01 00 00 00 00 00 00 00 00 61"), chunks[0].PayloadData);
             Check(LinkLayers.Ethernet, Ip(136, "13 88 13 89 00 08 00 00 AA"), (lm.UDPLite, "8", 38));
             //IPv6的后续分片（偏移不为0）是数据，不按协议号解析
             Assert.DoesNotContain(Check(LinkLayers.Ethernet, Eth("86 DD", "60 00 00 00 00 14 2C 40 " + string.Concat(Enumerable.Repeat("00 ", 31)) + "01 84 00 05 A8 00 00 00 01 13 88 13 89 00 00 00 2A 00 00 00 00")), n => n.Text == lm.SCTP);
@@ -101,9 +107,12 @@ namespace NetAnalyzer.Core.Tests
                 (lm.OSPFv2, "127.0.0.1", 38), (lm.HelloPacke, "127.0.0.2", 78));
             string ospfv3 = Eth("86 DD", "60 00 00 00 00 28 59 01 FE 80 00 00 00 00 00 00 00 00 00 00 00 00 00 01 FF 02 00 00 00 00 00 00 00 00 00 00 00 00 00 05"
                 + " 03 01 00 28 7F 00 00 01 00 00 00 00 12 34 00 00 00 00 00 05 01 00 00 13 00 0A 00 28 7F 00 00 01 00 00 00 00 7F 00 00 02");
-            Check(LinkLayers.Ethernet, ospfv3, (lm.OSPFv3, "0x1234", 66), (lm.HelloPacke, "5", 70), (lm.HelloPacke, "127.0.0.2", 90));
-            string egp = Ip(8, "02 05 00 01 AB CD 00 2A 00 09");
-            Check(LinkLayers.Ethernet, egp, (lm.EGP, "42", 40));
+            var hello = Check(LinkLayers.Ethernet, ospfv3, (lm.OSPFv3, "0x1234", 66), (lm.HelloPacke, "5", 70), (lm.HelloPacke, "10", 78), (lm.HelloPacke, "40", 80),
+                (lm.HelloPacke, "127.0.0.1", 82), (lm.HelloPacke, "0.0.0.0", 86), (lm.HelloPacke, "127.0.0.2", 90)).First(n => n.Text == lm.HelloPacke);
+            Assert.Single(hello.Nodes.Cast<TreeNode>(), n => n.Text.StartsWith(lm.ActiveNeighbor));
+            string egp = Ip(8, "02 05 00 01 AB CD 00 2A 00 09 EE");
+            Assert.Equal($"{lm.Data}: 1 {lm.Bytes}", Check(LinkLayers.Ethernet, egp, (lm.EGP, "NeighborReachability", 35), (lm.EGP, "1", 37), (lm.EGP, "0xABCD", 38),
+                (lm.EGP, "42", 40), (lm.EGP, "9", 42)).Last().Text);
             Check(LinkLayers.Ethernet, Ip(3, "0C 00 00 07"), (lm.GGP, "7", 36));
             Check(LinkLayers.Ethernet, Ip(7, "21 04 AB CD"), (lm.Cbt, "JoinRequest", 34));
             Check(LinkLayers.Ethernet, Ip(103, "20 00 AB CD"), (lm.PIM, "0xABCD", 36));

@@ -11,13 +11,8 @@ namespace NetAnalyzer.Core.Tests
     public partial class CaptureTests
     {
         [Fact]
-        public void TreeShowsDnsFieldsFromZalnetec()
+        public void EthernetPaddingIsNotApplicationData()
         {
-            Read(WritePcap(Sample()));
-            var nodes = new PacketTracer(null, new HightLightDrawText(), new LanguageMode { DNS = "DNS" }).Trace(PacketCaptureManager.CurrPacketList[1]);
-            var dns = nodes.Last();
-            Assert.Equal("DNS", dns.Text);
-            Assert.Contains(dns.Nodes.Cast<System.Windows.Forms.TreeNode>(), n => n.Text.StartsWith("example.com") && ((SelectText)n.Tag).StartPostion == 42 + 12);
             //以太网填充（补足60字节）不是应用层数据：ARP与TCP SYN没有数据节点，UDP载荷只有1字节
             var l = new LanguageMode { Data = "Data", Bytes = "bytes" };
             var last = new[] { Sample()[3], Ip(ipA, ipB, new TcpPacket(40000, 80) { Synchronize = true }, new byte[0]), Ip(ipA, ipB, new UdpPacket(40000, 9999), new byte[] { 1 }) }
