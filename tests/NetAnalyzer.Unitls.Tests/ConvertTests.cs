@@ -2,11 +2,11 @@ using System;
 using NetAnalyzer.Unitls;
 using Xunit;
 
-namespace NetAnalyzer.ConvertTool.Tests
+namespace NetAnalyzer.Unitls.Tests
 {
     /// <summary>
     /// 014's conversions run inside its WPF window (MainWindow.InsertData); these go through the
-    /// 019/006 functions its buttons call that tests/NetAnalyzer.Unitls.Tests does not cover.
+    /// 019 functions its buttons call that UnitlsTests does not cover.
     /// </summary>
     public class ConvertTests
     {
