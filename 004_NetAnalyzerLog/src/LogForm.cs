@@ -41,6 +41,7 @@ namespace NetAnalyzer.Log
     {
 
         static List<string> LogCache = new List<string>();
+        private static readonly object LogLock = new object();
         static Thread RecodeThread;
         private static string FullLogName;
         private static bool autoThreadSwitch;
@@ -70,7 +71,7 @@ namespace NetAnalyzer.Log
             {
                 return;
             }
-            lock (LogCache)
+            lock (LogLock)
             {
                 LogCache.Add(string.Format(ryMP83fnhUmdEf9cFO.XA22ZGi1X(38), DateTime.Now.ToLocalTime().ToString(), ryMP83fnhUmdEf9cFO.XA22ZGi1X(76), msg));
             }
@@ -82,7 +83,7 @@ namespace NetAnalyzer.Log
             {
                 return;
             }
-            lock (LogCache)
+            lock (LogLock)
             {
                 LogCache.Add(string.Format(ryMP83fnhUmdEf9cFO.XA22ZGi1X(38), DateTime.Now.ToLocalTime().ToString(), logType.ToString(), msg));
             }
@@ -92,10 +93,10 @@ namespace NetAnalyzer.Log
         {
             RecodeThread = new Thread(() =>
             {
-                while (autoThreadSwitch)
+                while (true)
                 {
                     bool sleep = true;
-                    lock (LogCache)
+                    lock (LogLock)
                     {
                         if (LogCache.Count != 0)
                         {
@@ -106,11 +107,15 @@ namespace NetAnalyzer.Log
                     // once.
                     if (sleep)
                     {
+                        if (!autoThreadSwitch)
+                        {
+                            break;
+                        }
                         Thread.Sleep(1000);
                         continue;
                     }
                     List<string> temp = null;
-                    lock (LogCache)
+                    lock (LogLock)
                     {
                         // The queue is swapped under the lock so the file write runs outside it
                         // and callers of W never wait on disk I/O.
@@ -123,7 +128,13 @@ namespace NetAnalyzer.Log
                         sb.AppendLine(item);
                     }
                     // Path must be set before the first batch is written.
-                    System.IO.File.AppendAllText(Path, sb.ToString(), Encoding.UTF8);
+                    try
+                    {
+                        System.IO.File.AppendAllText(Path, sb.ToString(), Encoding.UTF8);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             });
             // Background, so a running recorder does not keep the process alive on exit.
