@@ -103,9 +103,9 @@ namespace MangoScriptLib.API
            
             MethodModel mm = new MethodModel();
             mm.Name = mi.Name;
-            // Reads only the first custom attribute; a method with no attributes throws here, and
-            // one whose first attribute is another type is skipped as null.
-            var attr = mi.GetCustomAttributes(false)[0] as TraceFlagAttribute;
+            // Reads only the first custom attribute; a method with no attributes, or one whose
+            // first attribute is another type, is skipped as null.
+            var attr = mi.GetCustomAttributes(false).FirstOrDefault() as TraceFlagAttribute;
             if (attr == null)
             {
                 return null;
