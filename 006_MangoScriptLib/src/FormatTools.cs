@@ -314,13 +314,13 @@ namespace MangoScriptLib
             return sb.ToString();
         }
         /// <summary>
-        /// The first field is read with BitConverter, so its byte order follows the host machine;
+        /// The first field is read as a big-endian (network order) 16-bit number;
         /// data needs at least 3 bytes.
         /// </summary>
         public static string GetAppleTalkID(byte[] data)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(BitConverter.ToUInt16(data, 0));
+            sb.Append((ushort)((data[0] << 8) | data[1]));
             sb.Append(".");
             sb.Append(data[2]);
             return sb.ToString();
