@@ -353,14 +353,16 @@ namespace MangoScriptLib
             uint result = 0;
             try
             {
-                // Only the hex and binary branches can report false; a bad decimal string still
-                // returns true with num = 0.
+                // Any branch reports false when the string cannot be parsed; num is then 0.
                 if (uintStr.StartsWith("0x"))
                     result = Convert.ToUInt32(uintStr, 16);
                 else if (uintStr.StartsWith("0b"))
                     result = Convert.ToUInt32(uintStr.Remove(0, 2), 2);
-                else
-                    uint.TryParse(uintStr, out result);
+                else if (!uint.TryParse(uintStr, out result))
+                {
+                    num = 0;
+                    return false;
+                }
                 num = result;
                 return true;
             }
