@@ -46,8 +46,13 @@ namespace MangoScriptLib
         public void ReadXml(XmlReader reader)
         {
             // Steps past the wrapper start element. An empty element such as <X/> has no end
-            // element to reach, so the loop and the final ReadEndElement fail on it.
+            // element to reach, so reading stops right after it.
+            bool wasEmpty = reader.IsEmptyElement;
             reader.Read();
+            if (wasEmpty)
+            {
+                return;
+            }
             XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
             XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
 
