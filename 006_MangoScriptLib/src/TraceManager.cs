@@ -267,6 +267,10 @@ namespace MangoScriptLib
             {
                 // Children see only this node's bytes, so their offsets are relative to its start.
                 var subNodeTree = GetTreeNodes(data.Skip(node.Offset).Take(node.Length).ToArray(), sub, node.Offset + offset);
+                if (subNodeTree == null)
+                {
+                    return null;
+                }
                 foreach (var item in subNodeTree)
                 {
                     tmpNode.SubNodes.Add(item);
@@ -381,6 +385,10 @@ namespace MangoScriptLib
                     // offsets are pass-relative and rawOffset+node.Offset+offset makes them
                     // absolute.
                     var subNodeTree = GetTreeNodes(data.Skip(offset).ToArray(), wnode,rawOffset+node.Offset+offset);
+                    if (subNodeTree == null)
+                    {
+                        return null;
+                    }
                     foreach (var item in subNodeTree)
                     {
                         Nodes.Add(item);
@@ -391,7 +399,11 @@ namespace MangoScriptLib
                         tmpMaxOff = wnode.Offset + wnode.Length;
                     }
                 }
-                // If every member has zero end, tmpMaxOff stays 0 and the loop never advances.
+                // If every member has zero end, tmpMaxOff stays 0 and the loop stops.
+                if (tmpMaxOff == 0)
+                {
+                    break;
+                }
                 offset += tmpMaxOff;
             }
 
