@@ -371,9 +371,8 @@ namespace VelviVel
                 selectionLengthWithSyntax += syntax.Length;
             }
 
-            var line = this.txtCode.Document.GetLineByOffset(this.txtCode.CaretOffset);
-            // Widens forward only while the range stays on the caret's line.
-            if ((selectionStartWithSyntax + selectionLengthWithSyntax + syntax.Length) <= line.EndOffset)
+            // Widens forward only while the range stays within the document.
+            if ((selectionStartWithSyntax + selectionLengthWithSyntax + syntax.Length) <= this.txtCode.Document.TextLength)
             {
                 selectionLengthWithSyntax += syntax.Length;
             }
