@@ -71,7 +71,9 @@ namespace VelviVel
         /// </summary>
         private bool FindNext(string textToFind)
         {
-            var regex = GetRegEx(textToFind);
+            Regex regex;
+            try { regex = GetRegEx(textToFind); }
+            catch (ArgumentException) { return false; }
             // Searching up starts at the selection start and searching down starts after its end,
             // so the current match is not found again.
             int selectFrom = regex.Options.HasFlag(RegexOptions.RightToLeft) ? editor.SelectionStart : editor.SelectionStart + editor.SelectionLength;
