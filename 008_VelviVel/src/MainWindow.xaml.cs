@@ -229,6 +229,7 @@ namespace VelviVel
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)//需要保存
                 {
                     Save();
+                    if (!File.Exists(txtCode.CurrPath)) { return; }
                 }
             }
             txtCode.txtCode.Text = Properties.Resources.MangoScript.Replace("<DATE>", (DateTime.Now.ToLocalTime()).ToString("yyyy-MM-dd HH:mm:ss")).Replace("<MangoScript>", "main");
@@ -376,6 +377,11 @@ namespace VelviVel
                 else if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)
                 {
                     Save();
+                    if (!File.Exists(txtCode.CurrPath))
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                 }
             }
             // The recent list and the window config are written only when the window really
@@ -491,6 +497,11 @@ namespace VelviVel
                 return;
             }
             Save();
+            if (!File.Exists(txtCode.CurrPath))
+            {
+                SetStatus("已取消");
+                return;
+            }
 
             var codeName = Path.GetFileName(txtCode.CurrPath);
             // Only the file name is kept. Scripts with the same name from different folders map to
