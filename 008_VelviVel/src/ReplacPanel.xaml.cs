@@ -151,7 +151,12 @@ namespace VelviVel
             if (this.cbCaseSensitive.IsChecked == false) opt |= RegexOptions.IgnoreCase;
 
             // 用正则表达式以匹配你输入的东西
-            if (this.cbRegex.IsChecked == true) return new Regex(textToFind, opt);
+            if (this.cbRegex.IsChecked == true)
+            {
+                try { return new Regex(textToFind, opt); }
+                // An incomplete pattern matches nothing.
+                catch (ArgumentException) { return new Regex("(?!)", opt); }
+            }
             // else RegEx is our "normal" find
             string escapeRegEx = Regex.Escape(textToFind);
             // Escape turns * into \* and ? into \?, so for example "a*b" becomes the pattern
