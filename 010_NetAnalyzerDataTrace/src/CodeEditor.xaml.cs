@@ -153,8 +153,10 @@ namespace NetAnalyzer.DataTrace
         /// </summary>
         private void Load()
         {
-            // Handlers are attached on Loaded rather than in the constructor; if Loaded fires
-            // again the handlers are added again and each keystroke runs them twice.
+            // Handlers are attached on Loaded rather than in the constructor; each is detached
+            // first so a repeated Loaded leaves only one subscription.
+            this.txtCode.TextArea.TextEntered -= txtEditor_KeyUp;
+            this.txtCode.TextArea.TextEntering -= txtEditor_KeyDown;
             this.txtCode.TextArea.TextEntered += txtEditor_KeyUp;
             this.txtCode.TextArea.TextEntering += txtEditor_KeyDown;
         }
@@ -463,9 +465,9 @@ namespace NetAnalyzer.DataTrace
             //计算结果：存在======================
             if (matchExpandRange.Success)
             {
-                // Only the text before the start marker is kept, so the enclosed text and both
-                // markers are replaced by group 1.
-                selectText = matchExpandRange.Groups[1].Value;
+                // The text before the start marker and the enclosed text are kept, so only both
+                // markers are removed.
+                selectText = matchExpandRange.Groups[1].Value + matchExpandRange.Groups[2].Value;
 
                 txtCode.SelectionStart = selStart;
                 txtCode.SelectionLength = selLength;
