@@ -188,7 +188,7 @@ namespace NetAnalyzer.Controls
             txtEx.Document = new PayloadFlowDocument();//每次载入先清除内容
             if (plists == null) return;
 
-            FlowDocument doc = new FlowDocument();
+            FlowDocument doc = txtEx.Document;
             foreach (var p in plists)
             {
                 doc.Blocks.Add(p);
