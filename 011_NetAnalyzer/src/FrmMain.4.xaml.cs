@@ -462,10 +462,10 @@ namespace NetAnalyzer
             grd_slip2 = new System.Windows.Controls.GridSplitter();
             hexProtocol = new CtrHexEditor();
             menuHex = new System.Windows.Controls.ContextMenu();
-            // The hex context menu is a WPF ContextMenu, and its opening event is hooked before
-            // the items are added below. The handler can adjust which items are enabled each time
-            // the menu opens.
-            menuHex.ContextMenuOpening += OnHexMenuOpening;
+            // The hex context menu is a WPF ContextMenu, and the hex editor's opening event is
+            // hooked before the items are added below. The handler can adjust which items are
+            // enabled each time the menu opens.
+            hexProtocol.ContextMenuOpening += OnHexMenuOpening;
             menuHexCopyBytes = new System.Windows.Controls.MenuItem();
             menuHexCopyBytes.Click += OnCopyBytesClick;
             menuHexCopyRaw = new System.Windows.Controls.MenuItem();
