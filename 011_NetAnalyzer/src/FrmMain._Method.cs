@@ -144,7 +144,7 @@ namespace NetAnalyzer
                         if (info00[0].ToLower().Contains(a.ToLower())) return pageIndex - 1;
                     }
                 }
-                else if (dIpInfo.ToLower().Contains(a.ToLower()))
+                if (dIpInfo.ToLower().Contains(a.ToLower()))
                 {
                     string[] info01 = dIpInfo.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (info01.Length == 3)
@@ -174,7 +174,7 @@ namespace NetAnalyzer
                     // match has to be exact, so "80" finds "[80]" but not "[8080]".
                     if (GetPortByIP(sIpInfo) == a) return pageIndex - 1;
                 }
-                else if (dIpInfo.Contains(a))
+                if (dIpInfo.Contains(a))
                 {
                     if (GetPortByIP(dIpInfo) == a) return pageIndex - 1;
                 }
@@ -230,9 +230,9 @@ namespace NetAnalyzer
             // must split into exactly two parts: a byte offset, then the hex bytes.
             string[] sts = a.Split(CommonResource.BytePositionQFollowedByBytes.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             if (sts.Length != 2) return -1;
-            // int.Parse sits outside the try block, so an offset that is not numeric throws
-            // instead of returning -1.
-            int position = int.Parse(sts[0]);
+            // An offset that is not a non-negative number returns -1.
+            int position;
+            if (!int.TryParse(sts[0], out position) || position < 0) return -1;
             // Bytes may be separated by spaces, dashes or commas, for example "0a-0b,0c" gives
             // 0x0A 0x0B 0x0C. A single token that is not valid hex aborts the search with -1.
             string[] hexStrs = sts[1].Split(new char[] { ' ', '-', ',' }, StringSplitOptions.RemoveEmptyEntries);
