@@ -436,6 +436,7 @@ namespace NetAnalyzer.Components.EvalRun
             {
                 offSet = this.Host.CvHost.Children.Count-1;
             }
+            offSet--;
             OffsetDownAndUp();
         }
 
