@@ -371,7 +371,7 @@ namespace NetAnalyzer.Components.Payload.Lines
         {
             // A typed newline never opens completion.
             if (e.Text == "\n") return;
-            if (Regex.IsMatch(e.Text, @"[a-zA-Z]|\.|=|\s", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            if (Regex.IsMatch(e.Text, @"[a-zA-Z]|\.|=", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
                 // Keeps a second window from opening while one is visible.
                 if (completionWindow != null && completionWindow.IsVisible) return;
