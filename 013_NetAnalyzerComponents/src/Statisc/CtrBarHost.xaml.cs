@@ -69,6 +69,7 @@ namespace NetAnalyzer.Components.Statisc
             SeriesCollection.Add(ct);
             // The XAML bindings to SeriesCollection, Labels and SizeFormatter resolve against this
             // control.
+            this.DataContext = null;
             this.DataContext = this;
         }
 
