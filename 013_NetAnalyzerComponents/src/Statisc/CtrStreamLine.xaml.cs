@@ -49,6 +49,7 @@ namespace NetAnalyzer.Components.Statisc
 
             SeriesCollection.Add(s1);
             // Set last so bindings read the Labels and YFormatter built above.
+            this.DataContext = null;
             this.DataContext = this;
         }
     }
