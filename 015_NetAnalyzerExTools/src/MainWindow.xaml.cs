@@ -78,7 +78,16 @@ namespace NetAnalyzer.ExTools
 
                 this.txtDesp.Text = rootDir.Name + "相关说明：";
 
-                this.treView.Items.Add(CreateTreeViewItem(fd.SelectedPath));
+                try
+                {
+                    this.treView.Items.Add(CreateTreeViewItem(fd.SelectedPath));
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    Clear();
+
+                    NTips.Show(this, "无法读取所选目录中的部分文件夹，请重新选择");
+                }
             }
         }
 
