@@ -41,6 +41,11 @@ namespace NetAnalyzer.Ping
         private bool isBackGroundStart = false;
 
         /// <summary>
+        /// 是否有尚未完成的ping请求
+        /// </summary>
+        private volatile bool isPingPending = false;
+
+        /// <summary>
         /// 扩容数据量==》用来处理数据丢失问题：确保稳定基准值（可消除数据丢失的情况出现）
         /// </summary>
         private int baseCount = 64;
@@ -159,9 +164,9 @@ namespace NetAnalyzer.Ping
         {
             //配置数据
             pingOptions = CreatPingOptions(Config.Cfg.TTL, Config.Cfg.DontFragment);
-            // The size restarts at 64 on every run because each round of five replies doubles it:
-            // 64, 128, 256 and so on.
-            baseCount = 64;
+            // The size restarts at the configured value on every run because each round of five
+            // replies doubles it.
+            baseCount = Config.Cfg.Size;
             BufferArry = CreatBuffer(baseCount);
             //清空数据
             txtPingContent.Document = new FlowDocument();
@@ -220,7 +225,8 @@ namespace NetAnalyzer.Ping
         /// </summary>
         private void ThreadMethod()
         {
-            // One request is sent per second until Stop clears the flag. The lock keeps the send
+            // One request is sent per second, once the previous one has completed, until Stop
+            // clears the flag. The lock keeps the send
             // from reading BufferArry while the completion handler swaps it.
             while (isBackGroundStart)
             {
@@ -228,14 +234,19 @@ namespace NetAnalyzer.Ping
                 {
                     try
                     {
-                        BufferCount++;
-                        //start ping
-                        ping.SendAsync(hostOrIPaddress, Config.Cfg.TimeOut, BufferArry, pingOptions, null);
+                        if (!isPingPending)
+                        {
+                            isPingPending = true;
+                            BufferCount++;
+                            //start ping
+                            ping.SendAsync(hostOrIPaddress, Config.Cfg.TimeOut, BufferArry, pingOptions, null);
+                        }
                     }
                     catch (Exception ex)
                     {
-                        // SendAsync throws here when a previous request is still pending or the
-                        // host is invalid; the error is shown and the run stops.
+                        isPingPending = false;
+                        // SendAsync throws here when the host is invalid; the error is shown and
+                        // the run stops.
                         this.Dispatcher.Invoke(new Action(() =>
                         {
                             txtPingContent.Document.Blocks.Add(PingTools.AddSegument("错误：" + ex.Message));
@@ -256,6 +267,7 @@ namespace NetAnalyzer.Ping
         /// <param name="e"></param>
         private void Ping_PingCompleted(object sender, PingCompletedEventArgs e)
         {
+            isPingPending = false;
             // PingCompleted may be raised off the UI thread, so every document and counter update
             // is made through the dispatcher.
             this.Dispatcher.Invoke(new Action(() =>
