@@ -24,7 +24,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         /// <summary>
         /// AS-External-LSA
         /// </summary>
-        ASExternalLSA = 0x2005,
+        ASExternalLSA = 0x4005,
         /// <summary>
         /// Group-membership-LSA
         /// </summary>
@@ -36,7 +36,7 @@ namespace NetAnalyzer.ZalnetecProtocol.OSPFv3
         /// <summary>
         /// Link-LSA
         /// </summary>
-        LinkLSA = 0x2008,
+        LinkLSA = 0x0008,
         /// <summary>
         /// Intra-Area-Prefix-LSA.
         /// </summary>
