@@ -52,10 +52,10 @@ namespace NetAnalyzer.ZalnetecProtocol
         }
 
         /// <summary>
-        /// Returns the fixed 24 even when HardwareAddressLength and ProtocolAddressLength make the
-        /// real header longer or shorter.
+        /// Computed from HardwareAddressLength and ProtocolAddressLength, so it follows the
+        /// real header length.
         /// </summary>
-        public int PacketHeadLength { get { return RawArpFields.PacketHeadLength; } }
+        public int PacketHeadLength { get { return RawArpFields.SourceHardwareAddressPostion + 2 * HardwareAddressLength + 2 * ProtocolAddressLength; } }
         /// <summary>
         /// The 16-bit value is cut to its low byte before the cast to HardLayers.
         /// </summary>
