@@ -47,9 +47,9 @@ namespace NetAnalyzer.ZalnetecProtocol
         public static List<RipRouterItem> CreatRouterItem(byte[] rawData, int postion)
         {
             List<RipRouterItem> Items = new List<RipRouterItem>();
-            // Each pass consumes 2 + 2 + 4 + 4 + 4 + 4 = 20 bytes; the loop only checks the start
-            // offset, so a trailing fragment shorter than 20 bytes is still read.
-            while (postion < rawData.Length)
+            // Each pass consumes 2 + 2 + 4 + 4 + 4 + 4 = 20 bytes; the loop runs only while a whole
+            // item remains, so a trailing fragment shorter than 20 bytes is skipped.
+            while (rawData.Length - postion >= 20)
             {
                 RipRouterItem item = new RipRouterItem();
                 // Fields are read in wire order; the offset is advanced right after each read, so
