@@ -114,6 +114,10 @@ namespace NetAnalyzer.ZalnetecProtocol
             TelnetCommandRow newRow = new TelnetCommandRow();
             newRow.CommandRawData = data;
             newRow.Postion = postion;
+            if (data.Length < 2)
+            {
+                return newRow;
+            }
             // A 2-byte row has a command code only. TelnetOption keeps its default value.
             if (data.Length <= 2)
             {
