@@ -98,7 +98,7 @@ namespace NetAnalyzer.Unitls.Common
             // This holds only when exactly one byte is left after the word loop.
             if(ms.Position < len) {
             	//odd byte at end
-                sum += br.ReadByte();
+                sum += br.ReadByte() << 8;
             }
 			// A single fold can produce a new carry, so folding repeats until the sum fits in 16
 			// bits. For example, 0x1FFFE folds to 0xFFFF.
