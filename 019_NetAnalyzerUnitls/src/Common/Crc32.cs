@@ -64,34 +64,49 @@ namespace NetAnalyzer.Unitls.Common
 
         public static int Compute(string asciiString)
         {
-            s_hash.Initialize();
-            // HashFinal writes the CRC most significant byte first, and BitConverter reads in
-            // machine order, so on little-endian hardware CRC 0x12345678 comes back as 0x78563412.
-            return BitConverter.ToInt32(s_hash.ComputeHash(asciiString), 0);
+            lock (s_hash)
+            {
+                s_hash.Initialize();
+                // HashFinal writes the CRC most significant byte first, and BitConverter reads in
+                // machine order, so on little-endian hardware CRC 0x12345678 comes back as 0x78563412.
+                return BitConverter.ToInt32(s_hash.ComputeHash(asciiString), 0);
+            }
         }
 
         public static int Compute(Stream inputStream)
         {
-            s_hash.Initialize();
-            return BitConverter.ToInt32(s_hash.ComputeHash(inputStream), 0);
+            lock (s_hash)
+            {
+                s_hash.Initialize();
+                return BitConverter.ToInt32(s_hash.ComputeHash(inputStream), 0);
+            }
         }
 
         public static int Compute(byte[] buffer)
         {
-            s_hash.Initialize();
-            return BitConverter.ToInt32(s_hash.ComputeHash(buffer), 0);
+            lock (s_hash)
+            {
+                s_hash.Initialize();
+                return BitConverter.ToInt32(s_hash.ComputeHash(buffer), 0);
+            }
         }
 
         public static uint ComputeUint(byte[] buffer)
         {
-            s_hash.Initialize();
-            return BitConverter.ToUInt32(s_hash.ComputeHash(buffer), 0);
+            lock (s_hash)
+            {
+                s_hash.Initialize();
+                return BitConverter.ToUInt32(s_hash.ComputeHash(buffer), 0);
+            }
         }
 
         public static int Compute(byte[] buffer, int offset, int count)
         {
-            s_hash.Initialize();
-            return BitConverter.ToInt32(s_hash.ComputeHash(buffer, offset, count), 0);
+            lock (s_hash)
+            {
+                s_hash.Initialize();
+                return BitConverter.ToInt32(s_hash.ComputeHash(buffer, offset, count), 0);
+            }
         }
 
         public byte[] ComputeHash(string asciiString)
