@@ -465,7 +465,7 @@ namespace NetAnalyzer.Unitls
                 {
                     // A segment with no '=' has no kvs[1]. The exception is caught below and the
                     // fixed hint text is returned.
-                    string[] kvs = line.Split(new char[] { '=' });
+                    string[] kvs = line.Split(new char[] { '=' }, 2);
                     waitToFormatKeys.Add(kvs[0]);
                     waitToFormatValues.Add(kvs[1]);
                 }
