@@ -120,23 +120,28 @@ namespace NetAnalyzer.Unitls
                 if (position.GetPointerContext(Direction) == TextPointerContext.Text)
                 {
                     string textrun = position.GetTextInRun(Direction);
-                    // Case is ignored using the current culture. An empty input matches at 0 and
-                    // gives an empty range without moving the position.
-                    int findindex = textrun.IndexOf(input, StringComparison.CurrentCultureIgnoreCase);
+                    // Case is ignored using the current culture. An empty input matches and
+                    // gives an empty range.
+                    int findindex = Direction == LogicalDirection.Forward
+                        ? textrun.IndexOf(input, StringComparison.CurrentCultureIgnoreCase)
+                        : textrun.LastIndexOf(input, StringComparison.CurrentCultureIgnoreCase);
                     if (findindex >= 0)
                     {
-                        position = position.GetPositionAtOffset(findindex);
+                        position = position.GetPositionAtOffset(Direction == LogicalDirection.Forward ? findindex : findindex - textrun.Length);
                         TextPointer endpintBuffer = position.GetPositionAtOffset(input.Length);
                         range = new TextRange(position, endpintBuffer);
                         // Moving past the match keeps the next forward search from returning the
                         // same text again.
-                        position = position.GetPositionAtOffset(input.Length);
+                        if (Direction == LogicalDirection.Forward)
+                        {
+                            position = position.GetPositionAtOffset(input.Length);
+                        }
                         break;
                     }
 
                     // With no match in this run, the whole run is skipped before the next context
                     // is examined.
-                    position = position.GetPositionAtOffset(textrun.Length);
+                    position = position.GetPositionAtOffset(Direction == LogicalDirection.Forward ? textrun.Length : -textrun.Length);
                 }
                 else
                 {
