@@ -29,6 +29,7 @@ namespace NetAnalyzer.Unitls.Job
                 // Formatting and parsing back drops the sub-second part, so every comparison below
                 // works in whole seconds.
                 DateTime now = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                _timerInfo = TimerInfo;
                 // A new time is computed only once the cached one has passed; until then the
                 // cached value is returned unchanged.
                 if (_nextrunTime < now)
@@ -37,7 +38,7 @@ namespace NetAnalyzer.Unitls.Job
                     //计算预定时间
                     if (_timerInfo.Month < 0)
                     {
-                        _nextrunTime = new DateTime(_nextrunTime.Year, _nextrunTime.Month, _timerInfo.Day, _timerInfo.Hour, _timerInfo.Minute, _timerInfo.Second);
+                        _nextrunTime = new DateTime(_nextrunTime.Year, _nextrunTime.Month, Math.Max(1, Math.Min(_timerInfo.Day, DateTime.DaysInMonth(_nextrunTime.Year, _nextrunTime.Month))), _timerInfo.Hour, _timerInfo.Minute, _timerInfo.Second);
                         if (_nextrunTime < now)
                             _nextrunTime = _nextrunTime.AddMonths(-_timerInfo.Month);
                     }
@@ -73,6 +74,8 @@ namespace NetAnalyzer.Unitls.Job
         /// </summary>
 		public virtual void Run(){}
 
+        private static readonly object _errorLogLock = new object();
+
         public void RunJob()
         {
             // Any exception from Run stops here. It is logged and never reaches the caller.
@@ -85,23 +88,26 @@ namespace NetAnalyzer.Unitls.Job
                 // The log goes to the process's current working directory, not the executable's
                 // folder.
                 string path = currdir + @"\Error_Job.txt";
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
-                StreamWriter sw = new StreamWriter(fs);
-                sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                Exception nowex = ex;
-                // The InnerException chain is followed so nested causes are written after the
-                // outer one.
-                while (nowex != null)
+                lock (_errorLogLock)
                 {
-                    sw.WriteLine(nowex.Message);
-                    sw.WriteLine(nowex.StackTrace);
-                    nowex = nowex.InnerException;
+                    FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
+                    StreamWriter sw = new StreamWriter(fs);
+                    sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    Exception nowex = ex;
+                    // The InnerException chain is followed so nested causes are written after the
+                    // outer one.
+                    while (nowex != null)
+                    {
+                        sw.WriteLine(nowex.Message);
+                        sw.WriteLine(nowex.StackTrace);
+                        nowex = nowex.InnerException;
+                    }
+                    // Writes an extra blank line that separates one logged failure from the next.
+                    sw.WriteLine(Environment.NewLine);
+                    sw.Flush();
+                    sw.Close();
+                    fs.Close();
                 }
-                // Writes an extra blank line that separates one logged failure from the next.
-                sw.WriteLine(Environment.NewLine);
-                sw.Flush();
-                sw.Close();
-                fs.Close();
                 Console.WriteLine("出现异常，请查看错误文件 " + path);
             }
         }
