@@ -9,6 +9,8 @@ namespace NetAnalyzer.Unitls.Job
     {
         private System.Collections.Generic.List<Job> JobList;
 
+        private Dictionary<Job, DateTime> startedRunTimes = new Dictionary<Job, DateTime>();
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public TaskService(System.Collections.Generic.List<Job> JobList)
         {
@@ -35,8 +37,10 @@ namespace NetAnalyzer.Unitls.Job
                     Console.WriteLine($"任务{item.GetType().Name}下次执行时间为{times}");
                     // Matches at minute precision: both times are formatted without seconds, so a
                     // run time of 10:05:40 matches any pass from 10:05:00 to 10:05:59.
-                    if (times.ToString("yyyy/MM/dd HH:mm").Equals(now.ToString("yyyy/MM/dd HH:mm")))
+                    if (times.ToString("yyyy/MM/dd HH:mm").Equals(now.ToString("yyyy/MM/dd HH:mm"))
+                        && !(startedRunTimes.ContainsKey(item) && startedRunTimes[item] == times))
                     {
+                        startedRunTimes[item] = times;
                         OpList.Add(item);
                     }
                 }
