@@ -60,12 +60,12 @@ namespace NetAnalyzer.Unitls
             string arg = "" ;
             if (ON_OFF)
             {
-                arg = string.Format("route add {0} mask {0} {1} metric {0}", n.IPAddress, n.IPGateway);
+                arg = string.Format("add {0} mask 255.255.255.255 {1} metric 1", n.IPAddress, n.IPGateway);
                 n.IsSet = true;
             }
             else
             {
-                arg = string.Format("route delete {0}", n.IPAddress, n.IPGateway);
+                arg = string.Format("delete {0}", n.IPAddress, n.IPGateway);
                 n.IsSet = false;
             }
             return arg;
