@@ -25,7 +25,7 @@ namespace NetAnalyzer.Unitls {
         private static string ExpandEntity(string entity)
         {
             string s;
-            switch (entity.ToLower()) {
+            switch (entity) {
                 case "&nbsp;":
                 return new string((char)160, 1);
                 case "&iexcl;":
@@ -509,7 +509,7 @@ namespace NetAnalyzer.Unitls {
                 case "&ndash;":
                 return new string((char)8211, 1);
                 case "&mdash;":
-                return new string((char)151, 1);
+                return new string((char)8212, 1);
                 case "&lsquo;":
                 return new string((char)8216, 1);
                 case "&rsquo;":
@@ -1054,6 +1054,10 @@ namespace NetAnalyzer.Unitls {
 
             // Don't know if this is an entity, or if it is an entity; return it as-is.
             if (entity[1] != '#') {
+                string lower = entity.ToLower();
+                if ((lower != entity) && ((s = ExpandEntity(lower)) != lower)) {
+                    return s;
+                }
                 return entity;
             }
 
@@ -1062,7 +1066,12 @@ namespace NetAnalyzer.Unitls {
                 return "&#;";
             }
             try {
-                s = ((char)(Int16.Parse(entity.Substring(2, entity.Length-3)))).ToString();
+                string num = entity.Substring(2, entity.Length-3);
+                if ((num.Length > 1) && ((num[0] == 'x') || (num[0] == 'X'))) {
+                    s = char.ConvertFromUtf32(int.Parse(num.Substring(1), System.Globalization.NumberStyles.HexNumber));
+                } else {
+                    s = char.ConvertFromUtf32(int.Parse(num));
+                }
             } catch {
                 s = entity;
             }
@@ -1116,10 +1125,6 @@ namespace NetAnalyzer.Unitls {
             if (off == -1) {
                 return ReadRawText();
             }
-            int tmp = _padString.IndexOf('<', _pos, off - _pos);
-            if (tmp != -1) {
-                off = tmp;
-            }
             string retVal = _padString.Substring(_pos, off - _pos);
             _pos = off + delimiter.Length;
             return retVal;
@@ -1154,7 +1159,10 @@ namespace NetAnalyzer.Unitls {
                 if (i != pos) {
                     builder.Append(s, i, pos - i);
                 }
-                builder.Append(ExpandEntity(s.Substring(pos, posDelimiter + 1 - pos)));
+                string expanded = ExpandEntity(s.Substring(pos, posDelimiter + 1 - pos));
+                if ((expanded.Length != 1) || (expanded[0] >= ' ') || (expanded[0] == '\t') || (expanded[0] == '\n') || (expanded[0] == '\r')) {
+                    builder.Append(expanded);
+                }
                 i = posDelimiter + 1;
                 if (i >= len) {
                     break;
@@ -1208,7 +1216,7 @@ namespace NetAnalyzer.Unitls {
             } else if (string.Compare(_padString, _pos, "--",0, "--".Length, true) == 0) {
                 _pos += 2;
                 string text = ReadUntil("-->");
-                if (text.IndexOf("--") != -1) {
+                while (text.IndexOf("--") != -1) {
                     text = text.Replace("--", "- -");
                 }
                 if (text.StartsWith("-") || text.EndsWith("-")) {
@@ -1296,6 +1304,8 @@ namespace NetAnalyzer.Unitls {
                         attributeValue = FixupHtml(attributeValue);
                     }
                     SetAttribute(parent, attributeName, attributeValue);
+                } else {
+                    SetAttribute(parent, attributeName, attributeName);
                 }
             }
         }
@@ -1377,7 +1387,7 @@ namespace NetAnalyzer.Unitls {
                         if (_pos >= len) {
                             return;
                         }
-                        if ("APPLET,BUTTON,DEL,FIELDSET,FORM,IFRAME,INS,LABEL,LEGEND,LI,MAP,OBJECT,SCRIPT,TD,TH".IndexOf(string.Concat(",", s, ",")) != -1) {
+                        if (",AREA,BASE,BASEFONT,BR,COL,FRAME,HR,IMG,INPUT,ISINDEX,LINK,META,PARAM,".IndexOf(string.Concat(",", s, ",")) != -1) {
                             return;
                         }
                         if (s == "SCRIPT") {
@@ -1399,7 +1409,7 @@ namespace NetAnalyzer.Unitls {
                         } else {
                             // Referring tags could have text and/or tags as part of their body content ...
                             ReadChildNodes(tmp);
-                            if (("APPLET,BUTTON,DEL,FIELDSET,FORM,IFRAME,INS,LABEL,LEGEND,MAP,OBJECT,SCRIPT,TD,TH".IndexOf(string.Concat(",", s, ",")) != -1) && (tmp.ChildNodes.Count == 0)) {
+                            if ((",APPLET,BUTTON,DEL,FIELDSET,FORM,IFRAME,INS,LABEL,LEGEND,MAP,OBJECT,SCRIPT,TD,TH,".IndexOf(string.Concat(",", s, ",")) != -1) && (tmp.ChildNodes.Count == 0)) {
                                 // If no children were found we create and empty string to make
                                 // sure we get a closing tag for the given element ...
                                 tmp.AppendChild(_doc.CreateTextNode(""));
@@ -1507,6 +1517,8 @@ namespace NetAnalyzer.Unitls {
                     parent.AppendChild(_doc.CreateTextNode(text + FixupHtml(raw)));
                 } else if (text == null) {
                     ++_pos; // HTML Broken beyond recognition; default to treating '<' as on its own ...
+                } else {
+                    parent.AppendChild(_doc.CreateTextNode(text));
                 }
             }
         }
