@@ -31,7 +31,7 @@ namespace NetAnalyzer.Unitls.SendMessage
                 // first and second '@' are used.
                 string[] UserMessage = value.Split('@');
                 sender = UserMessage[0];
-                smtpServer = "smtp" + "@" + UserMessage[1];
+                smtpServer = "smtp" + "." + UserMessage[1];
                 from = value;
             }
         }
@@ -84,7 +84,7 @@ namespace NetAnalyzer.Unitls.SendMessage
 
             string[] UserMessage = FromAddress.Split('@');
             sender = UserMessage[0];
-            smtpServer = "smtp" + "@" + UserMessage[1];
+            smtpServer = "smtp" + "." + UserMessage[1];
         }
 
         public bool SendMessage(string msg, MessageType msgType, string AttPath)
