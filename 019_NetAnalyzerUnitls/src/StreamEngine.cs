@@ -86,12 +86,12 @@ namespace NetAnalyzer.Unitls
             int rc;
             do
             {
-                rc = (position + data.Length <= lenNeedCopy - buffer.Length ? buffer.Length : lenNeedCopy - position);
+                rc = (lenNeedCopy - position >= buffer.Length ? buffer.Length : lenNeedCopy - position);
                 stream.Position = lenNeedCopy - rc;
                 stream.Read(buffer, 0, rc);
                 stream.Position = lenNeedCopy - rc + data.Length;
                 stream.Write(buffer, 0, rc);
-                lenNeedCopy -= rc - data.Length;
+                lenNeedCopy -= rc;
             }
             while (rc >= buffer.Length);
 
