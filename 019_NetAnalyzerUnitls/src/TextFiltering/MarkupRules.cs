@@ -66,7 +66,7 @@ namespace TextFiltering
         }
 
         /// <summary>
-        /// The argument is lower-cased with the current culture before the lookup, so stored
+        /// The argument is lower-cased with the invariant culture before the lookup, so stored
         /// keywords must be lower case to ever match. A null argument throws NullReferenceException
         /// here.
         /// </summary>
@@ -74,7 +74,7 @@ namespace TextFiltering
         {
             // ArrayList.Contains is a linear scan using Equals. With 13 entries, the cost per call
             // stays small.
-            return restrictedKeywords.Contains(d.ToLower());
+            return restrictedKeywords.Contains(d.ToLowerInvariant());
         }
 
         /// <summary>
