@@ -167,7 +167,15 @@ namespace NetAnalyzer
             sfd.FileName = StringTable.StringLookup.x1lJGb81vx(3524) + DateTime.Now.ToString(StringTable.StringLookup.x1lJGb81vx(3540));
             if (sfd.ShowDialog() == SysWinForm.DialogResult.OK)
             {
-                ctrPayloadData.ExportPdf(sfd.FileName);
+                try
+                {
+                    ctrPayloadData.ExportPdf(sfd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    NMessageBox.Show(this, ex.Message);
+                    return;
+                }
                 NTips.Show(this, StringTable.StringLookup.x1lJGb81vx(3572), 3000);
             }
         }
@@ -617,7 +625,15 @@ namespace NetAnalyzer
             sfd.FileName = StringTable.StringLookup.x1lJGb81vx(3726) + DateTime.Now.ToString(StringTable.StringLookup.x1lJGb81vx(3540));
             if (sfd.ShowDialog() == SysWinForm.DialogResult.OK)
             {
-                ctrWebStatisctics.ExportPDF(sfd.FileName);
+                try
+                {
+                    ctrWebStatisctics.ExportPDF(sfd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    NMessageBox.Show(this, ex.Message);
+                    return;
+                }
                 NDialogResult result = NMessageBox.Show(this, StringTable.StringLookup.x1lJGb81vx(3742), StringTable.StringLookup.x1lJGb81vx(2692), NMessageButton.YesNo, null);
                 // The PDF is opened with the shell's default handler only if the user answers Yes.
                 if (result == NDialogResult.Yes) Process.Start(sfd.FileName);

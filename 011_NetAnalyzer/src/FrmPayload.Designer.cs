@@ -78,7 +78,15 @@ namespace NetAnalyzer
             saveDialog.FileName = StringTable.StringLookup.x1lJGb81vx(3524) + System.DateTime.Now.ToString(StringTable.StringLookup.x1lJGb81vx(3540));
             if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                ctrPayloadData.ExportPdf(saveDialog.FileName);
+                try
+                {
+                    ctrPayloadData.ExportPdf(saveDialog.FileName);
+                }
+                catch (Exception ex)
+                {
+                    NMessageBox.Show(this, ex.Message);
+                    return;
+                }
 
                 NTips.Show(this, StringTable.StringLookup.x1lJGb81vx(3572), 3000);
             }

@@ -61,6 +61,7 @@ namespace NetAnalyzer.Unitls
                 }
                 catch
                 {
+                    throw;
                 }
             }
         }
@@ -117,11 +118,11 @@ namespace NetAnalyzer.Unitls
             {
                 reVal = Encoding.UTF8;
             }
-            else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            else if (ss[0] == 0xFE && ss[1] == 0xFF)
             {
                 reVal = Encoding.BigEndianUnicode;
             }
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+            else if (ss[0] == 0xFF && ss[1] == 0xFE)
             {
                 reVal = Encoding.Unicode;
             }
@@ -165,7 +166,7 @@ namespace NetAnalyzer.Unitls
             }
             if (charByteCounter > 1)
             {
-                throw new Exception("非预期的byte格式");
+                return false;
             }
             return true;
         }
@@ -423,6 +424,9 @@ namespace NetAnalyzer.Unitls
         #endregion
 
         #region Image转换
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// 将Bitmap转换为BitmapSource
         /// </summary>
@@ -433,7 +437,15 @@ namespace NetAnalyzer.Unitls
         {
             try
             {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hBitmap = bmap.GetHbitmap();
+                try
+                {
+                    return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
             }
             catch (Exception)
             {
@@ -468,12 +480,12 @@ namespace NetAnalyzer.Unitls
                 encode = Encoding.UTF8;
                 return true;
             }
-            else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            else if (ss[0] == 0xFE && ss[1] == 0xFF)
             {
                 encode = Encoding.BigEndianUnicode;
                 return true;
             }
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+            else if (ss[0] == 0xFF && ss[1] == 0xFE)
             {
                 encode = Encoding.Unicode;
                 return true;
