@@ -421,7 +421,7 @@ namespace NetAnalyzer.Unitls
                     bytes.AppendLine();
                     chars.AppendLine();
                 }
-                else { if (i == data.Count) { address.Append((((i - rowLength) / rowLength + 1) * rowLength).ToString("X6")); } count = i; }
+                else { if (i == data.Count) { address.Append(((i - 1) / rowLength * rowLength).ToString("X6")); } count = i; }
 
             }
             InsertLine(count, address.ToString(), bytes.ToString(), chars.ToString());
