@@ -405,7 +405,7 @@ namespace NetAnalyzer.Unitls.language
             TitleDstAddress = "Целевой адрес: ";
             TitleSrcAddress = "Адрес отправителя: ";
             Destination = "Цель";
-            Source = "Назначение";
+            Source = "Источник";
             Type = "Тип";
             // Several short labels, such as AH, SPI, ESP, TCP and UDP, keep the Latin protocol
             // acronym unchanged. This one, like ECP, is written in Cyrillic, so a search for the
