@@ -117,6 +117,11 @@ namespace NetAnalyzer.Unitls.language
                 return;
             }
 
+            if (this.dataGridView.Rows.Count == 0)
+            {
+                return;
+            }
+
             //new 一个语言操作对象
             LanguageManger lazyLM = new LanguageManger();
 
