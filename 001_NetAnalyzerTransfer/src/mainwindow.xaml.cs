@@ -84,8 +84,9 @@ namespace NetAnalyzer.Transfer
         }
 
         /// <summary>
-        /// Yes saves before closing. Cancel keeps the window open and also skips writing the
-        /// recent-file list. Any other answer closes without saving the project.
+        /// Yes saves before closing. Cancel, or cancelling the save dialog, keeps the window open
+        /// and also skips writing the recent-file list. Any other answer closes without saving the
+        /// project.
         /// </summary>
         private void RibbonWindow_Closing(object sender, CancelEventArgs e)
         {
@@ -94,7 +95,11 @@ namespace NetAnalyzer.Transfer
                 NDialogResult res = NMessageBox.Show(this, "当前方案未保存，是否需要保存？", "提示", NMessageButton.YesNoCancel);
                 if (res == NDialogResult.Yes)
                 {
-                    ctrLoadPay.SaveProject();
+                    if (!ctrLoadPay.SaveProject())
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                 }
                 else if (res == NDialogResult.Cancel)
                 {
@@ -181,7 +186,7 @@ namespace NetAnalyzer.Transfer
 
                 if (res == NDialogResult.Yes)
                 {
-                    ctrLoadPay.SaveProject();
+                    if (!ctrLoadPay.SaveProject()) return;
                 }
                 else if (res == NDialogResult.Cancel)
                 {
@@ -214,7 +219,7 @@ namespace NetAnalyzer.Transfer
 
                 if (res == NDialogResult.Yes)
                 {
-                    ctrLoadPay.SaveProject();
+                    if (!ctrLoadPay.SaveProject()) return;
                 }
                 else if (res == NDialogResult.Cancel)
                 {

@@ -876,7 +876,7 @@ namespace NetAnalyzer.Components
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
                 if (re == NDialogResult.Yes)
                 {
-                    SaveProject();
+                    if (!SaveProject()) return;
                 }
                 else if (re == NDialogResult.No)
                 {
@@ -1209,7 +1209,7 @@ namespace NetAnalyzer.Components
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
                 if (re == NDialogResult.Yes)
                 {
-                    SaveProject();
+                    if (!SaveProject()) return;
                 }
                 else if (re == NDialogResult.No)
                 {
@@ -1247,7 +1247,7 @@ namespace NetAnalyzer.Components
                 var re = NMessageBox.Show(Host, "当前方案没有保存，是否保存？", button: NMessageButton.YesNoCancle);
                 if (re == NDialogResult.Yes)
                 {
-                    SaveProject();
+                    if (!SaveProject()) return;
                 }
                 else if (re == NDialogResult.No)
                 {
