@@ -125,6 +125,10 @@ namespace FenlerenExpress
                 var rect = Tools.GetChildObjects<System.Windows.Shapes.Rectangle>(_scrollViewer)[0];
                 rect.Opacity = 0;
             }
+            // Loaded runs again each time the document tab is shown, so each handler is detached
+            // first and only one subscription is left.
+            txtCode.TextArea.TextEntered -= TextArea_TextEntered;
+            txtCode.TextArea.TextEntering -= TextArea_TextEntering;
             txtCode.TextArea.TextEntered += TextArea_TextEntered;
             txtCode.TextArea.TextEntering += TextArea_TextEntering;
         }
