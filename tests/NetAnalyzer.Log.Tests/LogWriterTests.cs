@@ -23,11 +23,13 @@ namespace NetAnalyzer.Log.Tests
             LogWriter.W("second");
             // Both lines may come in one batch or in two: wait for the second.
             for (int i = 0; i < 50 && !(File.Exists(file) && File.ReadAllLines(file).Length == 2); i++) Thread.Sleep(100);
+            // A line still queued when the recorder stops is written before it ends.
+            LogWriter.W("third");
             LogWriter.StopRecoder();
 
             // The line format comes from the obfuscated string table, whose stand-in decodes
             // nothing, so each queued message is written as one (empty) line.
-            Assert.Equal(2, File.ReadAllLines(file).Length);
+            Assert.Equal(3, File.ReadAllLines(file).Length);
         }
     }
 }

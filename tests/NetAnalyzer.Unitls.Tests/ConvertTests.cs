@@ -36,6 +36,8 @@ namespace NetAnalyzer.Unitls.Tests
         {
             Assert.Equal("a<b>c", ConvertTools.NoHTML("<p>a<script>x()</script>&lt;b&gt;</p>\r\n  c"));
             Assert.Equal("<div>\n    <p>a</p>\n</div>", ConvertTools.FormatHTML("<div><p>a</p></div>").Replace("\r\n", "\n"));
+            // List items keep their text, and a line break takes none.
+            Assert.Equal("<ul>\n    <li>a<br />b</li>\n</ul>", ConvertTools.FormatHTML("<ul><li>a<br>b</li></ul>").Replace("\r\n", "\n"));
         }
 
         /// <summary>The encoding tags of 014 (and 011) and of 001 (and 013's WinCmdEval).</summary>

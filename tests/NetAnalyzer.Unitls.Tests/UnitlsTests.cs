@@ -93,7 +93,17 @@ namespace NetAnalyzer.Unitls.Tests
             Assert.Equal("{\n    \"a\": 1\n}", Lf(ConvertTools.FormatJson("{\"a\":1}")));
             Assert.Equal("<a>\n    <b />\n</a>", Lf(ConvertTools.FormatXml("<a><b/></a>")));
             Assert.Equal("   a = 1\n sid = x\n", Lf(ConvertTools.CookieFormat("a=1; sid=x")));
+            Assert.Equal("sid = YQ==\n", Lf(ConvertTools.CookieFormat("sid=YQ==")));
             Assert.Equal("格式化细节异常,建议检查下cookie格式.", ConvertTools.CookieFormat("novalue"));
+        }
+
+        /// <summary>WinLocalCaputre runs these as route's arguments: a host route to this machine through its gateway.</summary>
+        [Fact]
+        public void LocalCaptureRouteGoesThroughTheGateway()
+        {
+            NetItem n = new NetItem { IPAddress = "192.0.2.10", IPSubMask = "255.255.255.0", IPGateway = "192.0.2.1" };
+            Assert.Equal("add 192.0.2.10 mask 255.255.255.255 192.0.2.1 metric 1", NetTools.GetRouterSctipt(true, n));
+            Assert.Equal("delete 192.0.2.10", NetTools.GetRouterSctipt(false, n));
         }
 
         [Fact]
