@@ -35,9 +35,7 @@ namespace NetAnalyzer.ExTools
         {
             try
             {
-                string zipfile = packageFile;
-
-                using (ZipFile zip = ZipFile.Read(zipfile, new ReadOptions { Encoding = System.Text.Encoding.UTF8 }))
+                using (ZipFile zip = ZipFile.Read(packageFile, new ReadOptions { Encoding = System.Text.Encoding.UTF8 }))
                 {
                     zip.Password = "_0x1118";
 

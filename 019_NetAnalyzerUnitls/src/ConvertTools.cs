@@ -152,10 +152,9 @@ namespace NetAnalyzer.Unitls
         /// <returns>MD5值</returns>
         public static string MD5(byte[] src)
         {
-            byte[] data = src;
             //初始化MD5
             System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            byte[] buf = md5.ComputeHash(data);
+            byte[] buf = md5.ComputeHash(src);
             // BitConverter.ToString gives upper-case hex pairs joined by '-', so the 16 MD5 bytes
             // become 47 characters.
             string str = System.BitConverter.ToString(buf);
@@ -256,11 +255,10 @@ namespace NetAnalyzer.Unitls
         /// <returns></returns>
         public static string SHA1(byte[] src)
         {
-            byte[] data = src;
             //初始化SHA1
             SHA1 sha1 = new SHA1Managed();
 
-            byte[] buf = sha1.ComputeHash(data);
+            byte[] buf = sha1.ComputeHash(src);
             // The 20 SHA1 bytes become 59 characters in the same dash-separated form.
             string str = System.BitConverter.ToString(buf);
             return str;

@@ -53,8 +53,7 @@ namespace NetAnalyzer.Unitls
                 try
                 {
                     #region
-                    string file1 = filePath;
-                    FileStream fileStream = new FileStream(file1, FileMode.Create);
+                    FileStream fileStream = new FileStream(filePath, FileMode.Create);
                     fileStream.Write(buffy, 0, buffy.Length);
                     fileStream.Close();
                     #endregion

@@ -154,12 +154,11 @@ namespace NetAnalyzer.Unitls.SendMessage
             string HtmlTemplate = Resources.BugPageTemplate();
             HtmlTemplate = HtmlTemplate.Replace("{title}", Title + "--<bold>NetAnalyzer 错误诊断报告</bold>");
             HtmlTemplate = HtmlTemplate.Replace("{EXType}", ex.GetType().ToString());
-            string HtmlTemplate1 = HtmlTemplate;
             string Data = "{time}";
             DateTime now = DateTime.Now;
             // DateTime.Now is already local, so this leaves the value unchanged.
             now = now.ToLocalTime();
-            HtmlTemplate = HtmlTemplate1.Replace(Data, now.ToString());
+            HtmlTemplate = HtmlTemplate.Replace(Data, now.ToString());
             HtmlTemplate = HtmlTemplate.Replace("{ExMsg}", ex.Message);
             // The exception must have been thrown, because the StackTrace of one that never was is
             // null and this call would then throw. The text is searched for the last "行号" marker.
@@ -220,11 +219,10 @@ namespace NetAnalyzer.Unitls.SendMessage
 
             string HtmlTemplate = Resources.MessagePageTemplate();
             HtmlTemplate = HtmlTemplate.Replace("{EXType}", user);
-            string HtmlTemplate1 = HtmlTemplate;
             string Data = "{time}";
             DateTime now = DateTime.Now;
             now = now.ToLocalTime();
-            HtmlTemplate = HtmlTemplate1.Replace(Data, now.ToString());
+            HtmlTemplate = HtmlTemplate.Replace(Data, now.ToString());
             msg = msg.Replace(Environment.NewLine, "<br />");
 
             HtmlTemplate = HtmlTemplate.Replace("{BootMsg}", msg);
