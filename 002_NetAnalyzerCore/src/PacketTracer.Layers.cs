@@ -444,7 +444,7 @@ namespace NetAnalyzer.Core
         //RARP、AARP与ARP同格式，地址长度取自报文（SelectText带硬件、协议地址长度）
         int Arp(List<TreeNode> nodes, string title, RawArpPacket a, int o)
         {
-            int h = a.HardwareAddressLength, p = a.ProtocolAddressLength, len = 8 + 2 * (h + p);
+            int h = a.HardwareAddressLength, p = a.ProtocolAddressLength, len = a.PacketHeadLength;
             Func<byte[], object> addr = x => a.ProtocolType == EthernetProtocolType.IPv4 && p == 4 ? (object)new IPAddress(x) : Hex(x);
             Layer(nodes, title, o, len, (l.HardwareType, a.HardwareType, 0, 2), (l.ProtocolType, a.ProtocolType, 2, 2), (l.HardwareSize, h, 4, 1), (l.ProtocolSize, p, 5, 1),
                 (l.Operation, a.Opcode, 6, 2), (l.SenderHardwareAddress, new PhysicalAddress(a.SourceHardwareAddress), 8, h), (l.SenderProtocolAddress, addr(a.SourceProtocolAddress), 8 + h, p),
