@@ -228,8 +228,7 @@ namespace VelviVel
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Cancel) { return; }
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)//需要保存
                 {
-                    Save();
-                    if (!File.Exists(txtCode.CurrPath)) { return; }
+                    if (!Save()) { return; }
                 }
             }
             txtCode.txtCode.Text = Properties.Resources.MangoScript.Replace("<DATE>", (DateTime.Now.ToLocalTime()).ToString("yyyy-MM-dd HH:mm:ss")).Replace("<MangoScript>", "main");
@@ -253,7 +252,7 @@ namespace VelviVel
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Cancel) { return; }
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)//需要保存
                 {
-                    Save();
+                    if (!Save()) { return; }
                 }
             }
             System.Windows.Forms.OpenFileDialog open = new System.Windows.Forms.OpenFileDialog();
@@ -278,7 +277,7 @@ namespace VelviVel
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Cancel) { return; }
                 if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)//需要保存
                 {
-                    Save();
+                    if (!Save()) { return; }
                 }
             }
 
@@ -298,10 +297,10 @@ namespace VelviVel
         /// <summary>
         /// 保存
         /// </summary>
-        void Save()
+        bool Save()
         {
-            // A path that is not an existing file triggers the dialog. Cancelling the dialog
-            // returns without writing anything.
+            // A path that is not an existing file triggers the dialog. Cancelling the dialog returns
+            // false without writing anything.
             if (!File.Exists(txtCode.CurrPath))
             {
                 System.Windows.Forms.SaveFileDialog save = new System.Windows.Forms.SaveFileDialog();
@@ -312,7 +311,7 @@ namespace VelviVel
                 }
                 else
                 {
-                    return;
+                    return false;
                 }
             }
 
@@ -324,6 +323,7 @@ namespace VelviVel
             }
             Title = RawTitle + " " + txtCode.CurrPath;
             SetStatus("就绪");
+            return true;
         }
 
         /// <summary>
@@ -376,8 +376,7 @@ namespace VelviVel
                 }
                 else if (result == NetAnalyzer.Unitls.UI.NDialogResult.Yes)
                 {
-                    Save();
-                    if (!File.Exists(txtCode.CurrPath))
+                    if (!Save())
                     {
                         e.Cancel = true;
                         return;
@@ -496,8 +495,7 @@ namespace VelviVel
                 SetStatus("已取消");
                 return;
             }
-            Save();
-            if (!File.Exists(txtCode.CurrPath))
+            if (!Save())
             {
                 SetStatus("已取消");
                 return;
