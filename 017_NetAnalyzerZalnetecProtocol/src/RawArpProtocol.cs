@@ -78,6 +78,6 @@ namespace NetAnalyzer.ZalnetecProtocol
         /// <summary>
         /// Starts after both address pairs; with lengths 6 and 4 that is 8 + 12 + 8 = 28.
         /// </summary>
-        public byte[] PayloadData { get { return rawData.Skip(RawArpFields.SourceHardwareAddressPostion + 2 * HardwareAddressLength + 2 * ProtocolAddressLength).ToArray(); } }
+        public byte[] PayloadData { get { return rawData.Skip(PacketHeadLength).ToArray(); } }
     }
 }
