@@ -226,8 +226,8 @@ namespace NetAnalyzer.Ping
         private void ThreadMethod()
         {
             // One request is sent per second, once the previous one has completed, until Stop
-            // clears the flag. The lock keeps the send
-            // from reading BufferArry while the completion handler swaps it.
+            // clears the flag. The lock keeps the send from reading BufferArry while the
+            // completion handler swaps it.
             while (isBackGroundStart)
             {
                 lock (lockQueue)
