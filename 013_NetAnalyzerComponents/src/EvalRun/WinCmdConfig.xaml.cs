@@ -54,10 +54,10 @@ namespace NetAnalyzer.Components.EvalRun
 
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            SaveCmd();
             // WPF only allows DialogResult on a window opened with ShowDialog and throws
-            // otherwise. When the window is modeless it stays open after saving.
-            if (ComponentDispatcher.IsThreadModal)
+            // otherwise. When the window is modeless it stays open after saving; a refused save
+            // leaves it open either way.
+            if (SaveCmd() && ComponentDispatcher.IsThreadModal)
             {
                 this.DialogResult = true;
             }
@@ -65,9 +65,8 @@ namespace NetAnalyzer.Components.EvalRun
 
         private void BtnApp_Click(object sender, RoutedEventArgs e)
         {
-            SaveCmd();
             // Apply saves but leaves the window open, unlike the OK button.
-            NTips.Show(this, "保存成功。", 1000);
+            if (SaveCmd()) NTips.Show(this, "保存成功。", 1000);
             return;
         }
         private void BtnUp_Click(object sender, RoutedEventArgs e)
@@ -115,11 +114,11 @@ namespace NetAnalyzer.Components.EvalRun
                 }
             }
         }
-        public void SaveCmd()
+        public bool SaveCmd()
         {
-            // The list is emptied before checking. An early return leaves only the entries before
-            // the bad one in memory, and SaveCmdLst is skipped.
-            Config.Cmd.CmdList.Clear();
+            // The entries are checked into a new list, which replaces Config's only when all of
+            // them pass, so a refused save leaves the commands in memory and on disk as they were.
+            var cmdList = new SerDictionary<string, Unitls.FileModel.CmdItemModel>();
 
             //全部添加进去
             foreach (CtrCmdItem ctr in LstCmd.Items)
@@ -128,21 +127,23 @@ namespace NetAnalyzer.Components.EvalRun
                 if (string.IsNullOrEmpty(ctr.txtCmdName.Text.Trim()) || string.IsNullOrEmpty(ctr.txtCode.Text.Trim()))
                 {
                     NTips.Show(this, "命令：" + ctr.txtCmdName.Text + " 表达式：" + ctr.txtCode.Text + " 为空。", 3000);
-                    return;
+                    return false;
                 }
                 try
                 {
                     // The untrimmed name is used as both the key and the title. Entries are added
                     // in list order, so reordering in the list sets the saved order.
-                    Config.Cmd.CmdList.Add(ctr.txtCmdName.Text, new Unitls.FileModel.CmdItemModel() { Title = ctr.txtCmdName.Text, GroupName = ctr.txtGroupName.Text, FunStr = ctr.txtCode.Text });
+                    cmdList.Add(ctr.txtCmdName.Text, new Unitls.FileModel.CmdItemModel() { Title = ctr.txtCmdName.Text, GroupName = ctr.txtGroupName.Text, FunStr = ctr.txtCode.Text });
                 }
                 catch (Exception ex)
                 {
                     NTips.Show(this, "添加命令：" + ctr.txtCmdName.Text + " 表达式：" + ctr.txtCode.Text + " 异常--" + ex.Message + " 。", 3000);
-                    return;
+                    return false;
                 }
             }
+            Config.Cmd.CmdList = cmdList;
             Config.SaveCmdLst();
+            return true;
         }
         /// <summary>
         /// 改变Index
