@@ -1434,13 +1434,15 @@ namespace NetAnalyzer.Components
         /// </summary>
         public void Undo()
         {
-            if (undoList.Count == 0) return;
+            // The newest snapshot is the current layout, so undo needs one before it.
+            if (undoList.Count < 2) return;
 
             // The current layout is pushed onto redo before it is replaced, so Redo can return to
-            // it.
+            // it. Its snapshot leaves undo, and the one before it is restored and stays as the
+            // current layout.
             AddRedoLst();
+            undoList.RemoveAt(undoList.Count - 1);
             CvrtProjectModel model = undoList[undoList.Count - 1];
-            undoList.Remove(model);
 
             SetProjectModel(model);
 
@@ -1456,13 +1458,12 @@ namespace NetAnalyzer.Components
         {
             if (redoList.Count == 0) return;
 
-            // The current layout is pushed onto undo before the redo snapshot replaces it.
-            AddUndoLst();
-
             CvrtProjectModel model = redoList[redoList.Count - 1];
             redoList.Remove(model);
 
             SetProjectModel(model);
+            // The restored layout is pushed onto undo as the newest snapshot, as an edit's is.
+            AddUndoLst();
 
             UpdatePos_and_Id(false);
         }
