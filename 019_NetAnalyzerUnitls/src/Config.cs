@@ -255,7 +255,7 @@ namespace NetAnalyzer.Unitls
             Directory.CreateDirectory(TmpCacheDir);
             Directory.CreateDirectory(ModsPath);
            DonateUrl = "http://git.oschina.net/dev_user/iNetAnalyzer/releases/";
-            // Any failure here runs the catch in ReadConfig. If the retry in that catch also
+            // Any failure here runs a catch in ReadConfig. If the retry in that catch also
             // fails, the exception leaves the static constructor, and every later use of Config
             // throws TypeInitializationException.
             ReadConfig();
@@ -311,13 +311,21 @@ namespace NetAnalyzer.Unitls
                 // Replaces the instance created at the top of the constructor, so values set on
                 // that instance before this call are not kept.
                 Common = ReadByXML<ConfigData>(ConfigPath);
-                ReadTheme();
             }
             catch (Exception)
             {
                 //读取错误则新建新的配置文件
                 CreatConfigFile();
                 Common = ReadByXML<ConfigData>(ConfigPath);
+            }
+            // A theme that cannot be read leaves Theme null and the config as it was read;
+            // SetTheme reads the theme again and throws there.
+            try
+            {
+                ReadTheme();
+            }
+            catch (Exception)
+            {
             }
         }
 

@@ -65,6 +65,14 @@ namespace NetAnalyzer.Unitls.Tests
             Assert.Equal(123, read.PanelOffset);
             Assert.Equal(ThemeType.BaseDark, read.ThemeType);
             Assert.Equal("localhost", read.SSHList[0].Host);
+
+            // A theme that cannot be read leaves the valid config as it is.
+            string theme = Path.Combine(System.Windows.Forms.Application.StartupPath, "Config", "BaseDark.xml");
+            File.Move(theme, theme + ".off");
+            try { Config.ReadConfig(); }
+            finally { File.Move(theme + ".off", theme); }
+            Assert.Equal(123, Config.Common.PanelOffset);
+            Assert.Equal(123, Config.ReadByXML<ConfigData>(Config.ConfigPath).PanelOffset);
         }
 
         [Fact]
