@@ -90,7 +90,7 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                 ///////接下来是两个字节的包长度，用来计算后续部分RDATA部分的长度
                 rscRecord.payLength = rawData.Skip(postion).Take(2).ToArray().ToUInt16();
                 postion += 2;
-                //////A、AAAA解析为IP地址，CNAME等与MX（2字节优先级之后）为报文中的域名，其他按域名数据解析
+                //////A、AAAA解析为IP地址，CNAME等、MX（2字节优先级之后）与SOA为报文中的域名，TXT为文本，其他按域名数据解析
                 switch (rscRecord.dnsType)
                 {
                     case DnsType.A:
@@ -107,6 +107,18 @@ namespace NetAnalyzer.ZalnetecProtocol.DNS
                         break;
                     case DnsType.MX:
                         rscRecord.rescData = postion + 2 <= rawData.Length ? rawData.Skip(postion).Take(2).ToArray().ToUInt16() + " " + rawData.RolandGetDomainNameFromResponse(postion + 2, out _) : string.Empty;
+                        break;
+                    case DnsType.SOA:
+                        // The primary server and the mailbox, both names in the message.
+                        rscRecord.rescData = rawData.RolandGetDomainNameFromResponse(postion, out int mailbox) + " " + rawData.RolandGetDomainNameFromResponse(mailbox, out _);
+                        break;
+                    case DnsType.TXT:
+                        // Character strings, each a length byte and that many bytes of text, shown
+                        // apart by spaces.
+                        List<string> texts = new List<string>();
+                        for (int t = postion; t < postion + rscRecord.payLength && t < rawData.Length; t += rawData[t] + 1)
+                            texts.Add(System.Text.Encoding.UTF8.GetString(rawData.Skip(t + 1).Take(rawData[t]).ToArray()));
+                        rscRecord.rescData = string.Join(" ", texts);
                         break;
                     default:
                         // Every other type is decoded as domain data, limited to payLength bytes.
